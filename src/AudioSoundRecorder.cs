@@ -3,11 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using audiodev;
 using AdjMmsEngWrapper;
-using ZLibNetWrapper;
-using ZLibNetWrapperEx;
-using m3uman;
 
 namespace AudioSoundRecorder
 {
@@ -380,11 +376,6 @@ namespace AudioSoundRecorder
 		public Int16					nTotalDiscs;
 	}
 	public delegate void				RecordingStoppedEventHandler(object sender, RecordingStoppedEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the RecordingStopped event.</summary>
-	public class						RecordingStoppedEventArgs: EventArgs 
-	{
-		public enumStoppedReason		Reason;
-	}
 	/// <summary>
 	/// Only value 0 carries the ERR_ prefix; the rest are WRN_. A RecordingStoppedEventArgs created
 	/// without setting Reason reports ERR_RECORDING_STOPPED_REACH_NEW_OUT_FILE, because that is
@@ -404,183 +395,39 @@ namespace AudioSoundRecorder
 	}
 
 	public delegate void				VUMeterValueChangeEventHandler(object sender, VUMeterValueChangeEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the VUMeterValueChange event.</summary>
-	public class						VUMeterValueChangeEventArgs: EventArgs 
-	{
-		public int						nValue;
-	}
 	public delegate void				WaveformValueChangeEventHandler(object sender, WaveformValueChangeEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the WaveformValueChange event.</summary>
-	public class						WaveformValueChangeEventArgs: EventArgs 
-	{
-		public int						nValue;
-	}
 	public delegate void				CdPlayerStatusChangedEventHandler(object sender, CdPlayerStatusChangedEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the CdPlayerStatusChanged event.</summary>
-	public class						CdPlayerStatusChangedEventArgs: EventArgs 
-	{
-		public	int						nPlayerIndex;
-		public	enumCdPlayerStatus		nStatus;
-	}
 	#endregion
 	#region waveform analyzer events
 	public delegate void				WaveAnalysisPercEventHandler(object sender, WaveAnalysisPercEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the WaveAnalisysPerc event.</summary>
-	public class						WaveAnalysisPercEventArgs: EventArgs 
-	{
-		public int						nPerc;
-	}
 	public delegate void				WaveAnalysisStopEventHandler(object sender, WaveAnalysisStopEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the WaveAnalisysStop event.</summary>
-	public class						WaveAnalysisStopEventArgs: EventArgs 
-	{
-		/// <summary>
-		/// Selection values are long, matching the 64-bit positions used by the other analyzer
-		/// events.
-		/// </summary>
-		public long						lSelectionStart;
-		public long						lSelectionEnd;
-		public long						lSelectionDuration;
-	}
 	public delegate void				WaveAnalysisDoneEventHandler(object sender, WaveAnalysisDoneEventArgs e);
-	/// <summary>This private class is intended only to add a class to the WaveAnalisysDone event.</summary>
-	public class						WaveAnalysisDoneEventArgs: EventArgs 
-	{
-		public object					instance;
-	}
 	public delegate void				SoundEditStartedEventHandler(object sender, EventArgs e);
 	public delegate void				SoundEditDoneEventHandler(object sender, SoundEditDoneEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the SoundEditDone event.</summary>
-	public class						SoundEditDoneEventArgs: EventArgs 
-	{
-		public enumSoundEditSessionType SessionType;
-		public int						StatusCode;
-		public long						lSelectionStart;
-		public long						lSelectionEnd;
-		public long						lSelectionDuration;
-		public long						lSoundDuration;
-		public long						lSoundSize;
-	}
 	public delegate void				RecordingFinalizationStartedEventHandler(object sender, EventArgs e);
 	public delegate void				RecordingFinalizationDoneEventHandler(object sender, RecordingFinalizationDoneEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the RecordingFinalizationDone event.</summary>
-	public class						RecordingFinalizationDoneEventArgs: EventArgs 
-	{
-		public int						StatusCode;
-		public long						lSoundDuration;
-		public long						lSoundSize;
-	}
 	public delegate void				WaveAnalyzerSelectionChangeEventHandler(object sender, WaveAnalyzerSelectionChangeEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the WaveAnalyzerSelectionChange event.</summary>
-	public class						WaveAnalyzerSelectionChangeEventArgs: EventArgs 
-	{
-		public long						lSelectionStart;
-		public long						lSelectionEnd;
-		public long						lSelectionDuration;
-		/// <summary>
-		/// Declared as int rather than bool, so handlers should read it as a numeric flag.
-		/// </summary>
-		public int						bSelected;
-	}
 	public delegate void				WaveAnalyzerDisplayRangeChangeEventHandler(object sender, WaveAnalyzerDisplayRangeChangeEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the WaveAnalyzerDisplayRangeChange event.</summary>
-	public class						WaveAnalyzerDisplayRangeChangeEventArgs: EventArgs 
-	{
-		/// <summary>
-		/// lSoundSize, the two positions and lVisibleDuration describe the visible window.
-		/// WaveScrollerManualScrollEventArgs repeats these four and adds the scroller position.
-		/// </summary>
-		public long						lSoundSize;
-		public long						lStartingPos;
-		public long						lEndingPos;
-		public long						lVisibleDuration;
-	}
 	public delegate void				WaveAnalyzerDisplayWidthChangeEventHandler(object sender, WaveAnalyzerDisplayWidthChangeEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the WaveAnalyzerDisplayWidthChange event.</summary>
-	public class						WaveAnalyzerDisplayWidthChangeEventArgs: EventArgs 
-	{
-		public long						lTotalTime;
-		public int						nClientWidth;
-		public int						nAbsoluteWidth;
-		public int						nPenWidth;
-	}
 	public delegate void				SoundExportStartedEventHandler(object sender, EventArgs e);
 	public delegate void				SoundExportDoneEventHandler(object sender, SoundExportDoneEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the SoundExportDone event.</summary>
-	public class						SoundExportDoneEventArgs: EventArgs 
-	{
-		public long						lStart;
-		public long						lEnd;
-		public int						nResult;
-	}
 	public delegate void				SoundPlaybackDoneEventHandler(object sender, EventArgs e);
 	public delegate void				SoundPlaybackStoppedEventHandler(object sender, EventArgs e);
 	public delegate void				SoundPlaybackPausedEventHandler(object sender, EventArgs e);
 	public delegate void				SoundPlaybackPlayingEventHandler(object sender, EventArgs e);
 	public delegate void				ConnectionToUrlStartedEventHandler(object sender, EventArgs e);
 	public delegate void				ConnectionToUrlDoneEventHandler(object sender, ConnectionToUrlDoneEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the ConnectionToUrlDone event.</summary>
-	public class						ConnectionToUrlDoneEventArgs: EventArgs 
-	{
-		public short					StatusCode;
-	}
 	public delegate void				SoundUploadStartedEventHandler(object sender, EventArgs e);
 	public delegate void				SoundUploadPercEventHandler(object sender, SoundUploadPercEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the SoundUploadPerc event.</summary>
-	public class						SoundUploadPercEventArgs: EventArgs 
-	{
-		public int						nPerc;
-	}
 	public delegate void				SoundUploadDoneEventHandler(object sender, SoundUploadDoneEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the SoundUploadDone event.</summary>
-	public class						SoundUploadDoneEventArgs: EventArgs 
-	{
-		public short					StatusCode;
-	}
 	public delegate void				RecordingPercEventHandler(object sender, RecordingPercEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the RecordingPerc event.</summary>
-	public class						RecordingPercEventArgs: EventArgs 
-	{
-		public int						nPerc;
-	}
 	public delegate void				SoundExportPercEventHandler(object sender, SoundExportPercEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the SoundExportPerc event.</summary>
-	public class						SoundExportPercEventArgs: EventArgs 
-	{
-		public int						nPerc;
-	}
 	public delegate void				InputFormatsAvailableEventHandler(object sender, EventArgs e);
 	public delegate void				WarnNoOutputDeviceEventHandler(object sender, EventArgs e);
 	public delegate void				WarnNoInputDeviceEventHandler(object sender, EventArgs e);
 	public delegate void				WaveAnalyzerMouseActionEventHandler(object sender, WaveAnalyzerMouseActionEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the WaveAnalyzerMouseAction event.</summary>
-	public class						WaveAnalyzerMouseActionEventArgs: EventArgs 
-	{
-		public uint						uiMsg;
-		public Point					pntMouse;
-		public uint						uiButtonDown;
-		public bool						horzLine_1;
-		public bool						horzLine_2;
-		public bool						horzLine_3;
-		public bool						vertLine_weak;
-		public bool						vertLine_medium;
-		public bool						vertLine_strong;
-	}
 	public delegate void				WaveAnalyzerMouseNotificationEventHandler(object sender, WaveAnalyzerMouseNotificationEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the WaveAnalyzerMouseNotification event.</summary>
-	public class						WaveAnalyzerMouseNotificationEventArgs: EventArgs 
-	{
-		public uint						uiMsg;
-		public Point					pntMouse;
-		public enumMouseNotifyEvents	nMouseNotifyEvent;
-	}
 	public delegate void				WavChunkSavedEventHandler(object sender, WavChunkSavedEventArgs e);
-	/// <summary>This private class is intended only to add a parameter to the WavChunkSaved event.</summary>
-	public class						WavChunkSavedEventArgs: EventArgs 
-	{
-		public long						lStatusCode;
-		public long						lUserCode;
-	}
 	public delegate void				WaveAnalyzerLineMovedEventHandler(object sender, EventArgs e);
 	public delegate void				WaveAnalyzerLineMoveBeginEventHandler(object sender, WaveAnalyzerLineMoveEventArgs e);
 	/// <summary>This private class is intended only to add parameters to the WaveAnalyzerLineMoveBegin event.</summary>
@@ -613,45 +460,12 @@ namespace AudioSoundRecorder
 	public delegate void				WaveAnalyzerHorzLineReachedEventHandler(object sender, WaveAnalyzerHorzLineMoveEventArgs e);
 	public delegate void				WaveAnalyzerHorzLineLeavedEventHandler(object sender, WaveAnalyzerHorzLineMoveEventArgs e);
 	public delegate void				WaveAnalyzerWaveRangeReachedEventHandler(object sender, WaveAnalyzerWaveRangeEventArgs e);
-	/// <summary>This private class is intended only to add parameters to the WaveAnalyzerWaveRangeReached event.</summary>
-	public class						WaveAnalyzerWaveRangeEventArgs: EventArgs 
-	{
-		public short					nBar;
-		public uint						uiBarColor;
-		public short					nMouseY;
-	}
 	public delegate void				WaveAnalyzerWaveRangeLeavedEventHandler(object sender, WaveAnalyzerWaveRangeEventArgs e);
 	public delegate void				WaveAnalyzerPaintDoneEventHandler(object sender, EventArgs e);
 
 	public delegate void				CdRippingAutomationTotalPercEventHandler(object sender, CdRippingAutomationTotalPercEventArgs e);
-	public class						CdRippingAutomationTotalPercEventArgs: EventArgs 
-	{
-		/// <summary>
-		/// nSongPercent covers the current track, identified by nSongIndex. nOverallPercent covers
-		/// the whole automated ripping job.
-		/// </summary>
-		public int						nSongIndex;
-		public int						nSongPercent;
-		public int						nOverallPercent;
-	}
 	public delegate void				CdRippingAutomationStoppedEventHandler(object sender, CdRippingAutomationStoppedEventArgs e);
-	public class						CdRippingAutomationStoppedEventArgs: EventArgs 
-	{
-		/// <summary>
-		/// False unless set, so args left at their defaults describe a session that was not
-		/// aborted.
-		/// </summary>
-		public bool						bAborted;
-	}
 	public delegate void				RecordingOutputFileSwitchEventHandler(object sender, RecordingOutputFileSwitchEventArgs e);
-	public class						RecordingOutputFileSwitchEventArgs: EventArgs 
-	{
-		/// <summary>
-		/// The output index that reached its limit, followed by the index recording switches to.
-		/// </summary>
-		public int						nReachedOutputIndex;
-		public int						nNewOutputIndex;
-	}
 	public delegate void				CoreAudioDeviceVolumeChangeEventHandler(object sender, CoreAudioDeviceVolumeChangeEventArgs e);
 	public class						CoreAudioDeviceVolumeChangeEventArgs: EventArgs
 	{
@@ -687,44 +501,10 @@ namespace AudioSoundRecorder
 		public int						nRightVuMeter;
 	}
 	public delegate void				CoreAudioDeviceStateChangeEventHandler(object sender, CoreAudioDeviceStateChangeEventArgs e);
-	public class						CoreAudioDeviceStateChangeEventArgs: EventArgs
-	{
-		public int						nDeviceInputOutput;
-		public int						nOldState;
-		public int						nNewState;
-	}
 	public delegate void				CoreAudioDeviceDefaultChangeEventHandler(object sender, CoreAudioDeviceDefaultChangeEventArgs e);
-	public class						CoreAudioDeviceDefaultChangeEventArgs: EventArgs
-	{
-		public int						nDeviceInputOutput;
-		/// <summary>
-		/// Console and communications default devices are reported separately, each with its old
-		/// and new value.
-		/// </summary>
-		public int						nOldConsoleDefaultDev;
-		public int						nNewConsoleDefaultDev;
-		public int						nOldCommunicationsDefaultDev;
-		public int						nNewCommunicationsDefaultDev;
-	}
 	public delegate void				RecordingSizeSplitEventHandler(object sender, RecordingSizeSplitEventArgs e);
-	public class						RecordingSizeSplitEventArgs: EventArgs 
-	{
-		public int						nOutputIndex;
-		/// <summary>
-		/// Size for the output given by nOutputIndex, held in a long.
-		/// </summary>
-		public long						lSize32;
-	}
 	public delegate void				AudioExtractFromVideoPercEventHandler(object sender, AudioExtractFromVideoPercEventArgs e);
-	public class						AudioExtractFromVideoPercEventArgs: EventArgs 
-	{
-		public int						nPerc;
-	}
 	public delegate void				AudioExtractFromVideoDoneEventHandler(object sender, AudioExtractFromVideoDoneEventArgs e);
-	public class						AudioExtractFromVideoDoneEventArgs: EventArgs 
-	{
-		public long						StatusCode;
-	}
 	public delegate void				WaveScrollerManualScrollEventHandler(object sender, WaveScrollerManualScrollEventArgs e);
 	public class						WaveScrollerManualScrollEventArgs: EventArgs 
 	{

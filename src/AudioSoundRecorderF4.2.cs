@@ -5,7 +5,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Reflection;
 using System.Windows.Forms;
-using AdjRenvatecEngWrapper;
+using AdjMmsEngWrapper;
 
 namespace AudioSoundRecorder
 {

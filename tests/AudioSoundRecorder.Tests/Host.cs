@@ -1,0 +1,39 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AudioSoundRecorder.Tests
+{
+	/// <summary>Hosts the control on a form as a program does, and pumps its messages.</summary>
+	sealed class Host : IDisposable
+	{
+		public readonly Form Form = new Form();
+		public readonly AudioSoundRecorder Recorder = new AudioSoundRecorder();
+
+		public Host(bool bInit = true)
+		{
+			Form.Controls.Add(Recorder);
+			Form.Show();
+			if (bInit)
+				Assert.Equal(enumErrorCodes.ERR_NOERROR, Recorder.InitRecordingSystem());
+		}
+
+		/// <summary>Pumps the form's messages until the condition holds or two seconds pass.</summary>
+		public static bool PumpUntil(Func<bool> condition)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (!condition() && watch.ElapsedMilliseconds < 2000)
+				Application.DoEvents();
+			return condition();
+		}
+
+		public void Dispose()
+		{
+			Form.Close();
+			Form.Dispose();
+		}
+	}
+}
