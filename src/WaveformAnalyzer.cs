@@ -2723,8 +2723,7 @@ namespace AudioSoundRecorder
             settings.nWaveLineIntensityFactor = dllSettings.nWaveLineIntensityFactor;
             m_recorder.IntToColor(dllSettings.colorWaveBackground, ref settings.colorWaveBackground);
             settings.bUseHalfColorsForPeaks = dllSettings.bUseHalfColorsForPeaks == 1 ? true : false;
-            // The selection background color is sent by SettingsWaveSet but not read back here, so
-            // it is never written to settings.
+            m_recorder.IntToColor(dllSettings.colorWaveSelBackground, ref settings.colorWaveSelBackground);
             settings.nSelectionMode = (enumWaveformSelectionMode)dllSettings.nSelectionMode;
             m_recorder.IntToColor(dllSettings.colorWaveLineSelPeak, ref settings.colorWaveLineSelPeak);
             m_recorder.IntToColor(dllSettings.colorWaveLineSelCenter, ref settings.colorWaveLineSelCenter);
@@ -2764,7 +2763,6 @@ namespace AudioSoundRecorder
             dllSettings.nSelectionMode = (short)(int)settings.nSelectionMode;
             dllSettings.colorWaveLineSelPeak = m_recorder.ColorToInt(settings.colorWaveLineSelPeak);
             dllSettings.colorWaveLineSelCenter = m_recorder.ColorToInt(settings.colorWaveLineSelCenter);
-            // Sent here, but SettingsWaveGet does not read it back.
             dllSettings.colorWaveSelBackground = m_recorder.ColorToInt(settings.colorWaveSelBackground);
             dllSettings.colorTransparentGlass = m_recorder.ColorToInt(settings.colorTransparentGlass);
             dllSettings.nTransparentGlassFactor = settings.nTransparentGlassFactor;

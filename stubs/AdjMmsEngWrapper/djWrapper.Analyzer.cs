@@ -194,7 +194,7 @@ namespace AdjMmsEngWrapper
 		}
 
 		/// <summary>
-		/// The number of peaks in a range in ms of the analysed sound (the whole sound when nEnd is 0),
+		/// The number of peaks in a range in ms of the analysed sound (to its end when nEnd is 0 or -1),
 		/// or a negative error code; either way kept as the last error.
 		/// </summary>
 		private int WaPeaks(short nIndex, int nStart, int nEnd)
@@ -203,7 +203,7 @@ namespace AdjMmsEngWrapper
 			WaveAnalyzer an = Wa(nIndex, out nError);
 			if (an != null && an.nPeaks == 0)
 				nError = ERR_NOT_AVAILABLE;
-			else if (an != null && nEnd == 0)
+			else if (an != null && (nEnd == 0 || nEnd == -1))
 				nEnd = an.nDurationMs;
 			if (nError == ERR_NOERROR && (nStart < 0 || nEnd > an.nDurationMs || nStart > nEnd))
 				nError = ERR_GENERIC;
