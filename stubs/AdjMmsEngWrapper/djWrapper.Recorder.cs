@@ -11,9 +11,9 @@ namespace AdjMmsEngWrapper
 {
 	public partial class djWrapper
 	{
-		// Both stand-in inputs are plain capture devices (type 0), neither a loopback; -2 (the
-		// system's default input) is the first of them.
-		internal static readonly int[]		InputDeviceTypes	= { 0, 0 };
+		// The first stand-in input is a line input (type 2), the second a microphone (type 4);
+		// neither is a loopback. -2 (the system's default input) is the first of them.
+		internal static readonly int[]		InputDeviceTypes	= { 2, 4 };
 		internal static readonly bool[]		InputDeviceLoopback	= { false, false };
 		// The bands LoadPresets sets; their gains follow from the preset number.
 		internal static readonly float[]	PresetFrequencies	= { 31, 62, 125, 250, 500, 1000, 2000, 4000, 8000, 16000 };
@@ -170,13 +170,17 @@ namespace AdjMmsEngWrapper
 			return Result(ERR_NOERROR);
 		}
 
-		/// <summary>Finishes a start from a finite source: the output is finalized and the recording stops with success.</summary>
+		/// <summary>
+		/// Finishes a recording: it reports the size, duration and position reached, the output is
+		/// finalized and the recording stops with success.
+		/// </summary>
 		internal void FinishStart(short nRecorder, Recorder rec)
 		{
-			Post(rec, UM_REC_FINALIZATION_STARTED, nRecorder, 0);
-			Post(rec, UM_REC_FINALIZATION_DONE, nRecorder, ERR_NOERROR);
 			rec.nElapsedMs = rec.DurationMs;
 			rec.nStatus = 0;
+			ReportProgress(nRecorder, rec);
+			Post(rec, UM_REC_FINALIZATION_STARTED, nRecorder, 0);
+			Post(rec, UM_REC_FINALIZATION_DONE, nRecorder, ERR_NOERROR);
 			Post(rec, UM_RECORDING_STOP, nRecorder, 1);
 			InvokeCallback(rec.cbRecorderEvents, nRecorder, UM_RECORDING_STOP, 1);
 		}
@@ -659,6 +663,7 @@ namespace AdjMmsEngWrapper
 			if (nResult != ERR_NOERROR)
 				return nResult;
 			rec.strSourceEntry = strEntryName ?? "";
+			rec.nElapsedMs = SoundLengthMs(strZipPathname);
 			Post(rec, UM_ZIP_OPERATION_START, nRecorder, 0);
 			foreach (short nPerc in new short[] { 50, 100 })
 			{
@@ -710,7 +715,12 @@ namespace AdjMmsEngWrapper
 		}
 
 		// The loaded sound ////////////////////////////////
-		/// <summary>The length follows from the file's size, as 16-bit 44.1 kHz stereo (176.4 bytes a ms).</summary>
+		/// <summary>The length of a sound file: it follows from the file's size, as 16-bit 44.1 kHz stereo (176.4 bytes a ms).</summary>
+		internal static long SoundLengthMs(string strPathname)
+		{
+			return (long)(new FileInfo(strPathname).Length / 176.4);
+		}
+
 		public short LoadSoundFast(short nPlayer, string strPathname)
 		{
 			Recorder rec = Rec(nPlayer);
@@ -719,7 +729,7 @@ namespace AdjMmsEngWrapper
 			if (!File.Exists(strPathname))
 				return Result(ERR_FILE_NOT_FOUND);
 			rec.strLoadedSound = strPathname;
-			rec.nLoadedDurationMs = (long)(new FileInfo(strPathname).Length / 176.4);
+			rec.nLoadedDurationMs = SoundLengthMs(strPathname);
 			Post(rec, UM_SOUNDLOADED, nPlayer, 0);
 			return Result(ERR_NOERROR);
 		}
