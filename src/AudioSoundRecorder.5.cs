@@ -347,7 +347,8 @@ namespace AudioSoundRecorder
             UM_TRACKSBOARD_LINE_REACHED,
             UM_TRACKSBOARD_LINE_MOVED,
             UM_COREAUDIO_SESSION_VOLUME_CHANGE,
-            UM_COREAUDIO_DEVICE_PART_CHANGE
+            UM_COREAUDIO_DEVICE_PART_CHANGE,
+            WM_DESTROY = 0x0002
         }
     }
 

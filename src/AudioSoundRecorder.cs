@@ -520,6 +520,13 @@ namespace AudioSoundRecorder
 		public uint						uiMsg;
 		public Point					pntMouse;
 		public enumMouseNotifyEvents	nMouseNotifyEvent;
+		public IntPtr					hWndWaveformScroller;
+		public enumMouseActions			nAction;
+		public uint						nFlags;
+		public int						xPos;
+		public int						yPos;
+		public int						nPressPosInPix;
+		public int						nPressPosInMs;
 	}
 	public delegate void				WaveAnalyzerGraphicItemClickEventHandler(object sender, WaveAnalyzerGraphicItemClickEventArgs e);
 	public class						WaveAnalyzerGraphicItemClickEventArgs: EventArgs 
@@ -543,11 +550,16 @@ namespace AudioSoundRecorder
 		/// </summary>
 		public Int32					nGetCodeError;
 		public Int32					nSetCodeError;
+		public short					nCdDriveIndex;
+		public short					nCdTrackIndex;
+		public int						nPositionInBytes;
+		public int						nPositionInMs;
 	}
 	public delegate void				CdDriveSpeedChangeEventHandler(object sender, CdDriveSpeedChangeEventArgs e);
 	public class						CdDriveSpeedChangeEventArgs: EventArgs 
 	{
 		public int						nNewSpeed;
+		public short					nCdDriveIndex;
 	}
 	public delegate void				WaveAnalyzerSpectralViewStartEventHandler(object sender, EventArgs e);
 	public delegate void				WaveAnalyzerSpectralViewPercEventHandler(object sender, WaveAnalyzerSpectralViewPercEventArgs e);
@@ -555,6 +567,7 @@ namespace AudioSoundRecorder
 	public class						WaveAnalyzerSpectralViewPercEventArgs: EventArgs 
 	{
 		public int						nPerc;
+		public short					nPercentage;
 	}
 	public delegate void				WaveAnalyzerSpectralViewDoneEventHandler(object sender, EventArgs e);
 	public delegate void				ZipOperationStartEventHandler(object sender, EventArgs e);
@@ -563,12 +576,13 @@ namespace AudioSoundRecorder
 	public class						ZipOperationPercEventArgs: EventArgs 
 	{
 		public int						nPerc;
+		public short					nPercentage;
 	}
 	public delegate void				ZipOperationDoneEventHandler(object sender, ZipOperationDoneEventArgs e);
 	/// <summary>This private class is intended only to add parameters to the ZipOperationDone event.</summary>
 	public class						ZipOperationDoneEventArgs: EventArgs 
 	{
-		public int						nResult;
+		public enumErrorCodes			nResult;
 	}
 	public delegate void				DwnLoadStartedEventHandler(object sender, EventArgs e);
 	public delegate void				DwnLoadStoppedEventHandler(object sender, EventArgs e);
@@ -590,6 +604,8 @@ namespace AudioSoundRecorder
 		/// Transfer speed in KB, held as a double so fractional rates are kept.
 		/// </summary>
 		public double					nSpeedKB;
+		public int						nUniqueId;
+		public short					nProgressPerc;
 	}
 	public delegate void				DownloaderSessionFailedEventHandler(object sender, DownloaderSessionFailedEventArgs e);
 	/// <summary>This private class is intended only to add parameters to the DownloaderSessionFailed event.</summary>
@@ -597,6 +613,10 @@ namespace AudioSoundRecorder
 	{
 		public long						lStatusCode;
 		public string					strErrorDetail;
+		public int						nUniqueId;
+		public enumErrorCodes			nDjErrorCode;
+		public short					nExceptionCause;
+		public int						nWinSdkErrorCode;
 	}
 
 	public delegate void				CoreAudioSessionVolumeChangeEventHandler(object sender, CoreAudioSessionVolumeChangeEventArgs e);
@@ -609,6 +629,8 @@ namespace AudioSoundRecorder
 		public int						nCurrLevel;
 		public int						nNewLevel;
 		public int						nResetLevel;
+		public float					fVolumeLevel;
+		public bool						bMute;
 	}
 	public delegate void				CoreAudioDevicePartVolumeChangeEventHandler(object sender, CoreAudioDevicePartVolumeChangeEventArgs e);
 	public class						CoreAudioDevicePartVolumeChangeEventArgs: EventArgs
@@ -627,6 +649,9 @@ namespace AudioSoundRecorder
 		public int						nMaxVal;
 		public int						nCurrVal;
 		public string					strDescription;
+		public int						nDeviceIndex;
+		public enumCoreAudioDataFlows	nDataFlow;
+		public int						nPartIndex;
 	}
 	public delegate void				MetaTagChangedEventHandler(object sender, EventArgs e);
 	#endregion

@@ -44,8 +44,48 @@ namespace AudioSoundRecorder
 	#endregion
 
 	#region managers
+	/// <summary>The sound just recorded to memory: its playback, saving and memory, in the engine for this recorder.</summary>
 	public class RecordedSoundMan : RecorderSubObject
 	{
+		public enumErrorCodes Play()
+		{
+			return (enumErrorCodes)m_recorder.DJ.RecordedSoundPlay(m_recorder.m_nRecorderIndex);
+		}
+
+		public enumErrorCodes Pause()
+		{
+			return (enumErrorCodes)m_recorder.DJ.RecordedSoundPause(m_recorder.m_nRecorderIndex);
+		}
+
+		public enumErrorCodes Resume()
+		{
+			return (enumErrorCodes)m_recorder.DJ.RecordedSoundResume(m_recorder.m_nRecorderIndex);
+		}
+
+		public enumErrorCodes Stop()
+		{
+			return (enumErrorCodes)m_recorder.DJ.RecordedSoundStop(m_recorder.m_nRecorderIndex);
+		}
+
+		public enumErrorCodes SaveToDisk(string strPathname)
+		{
+			return (enumErrorCodes)m_recorder.DJ.RecordedSoundSaveToDisk(m_recorder.m_nRecorderIndex, strPathname);
+		}
+
+		public enumErrorCodes FreeMemory()
+		{
+			return (enumErrorCodes)m_recorder.DJ.RecordedSoundFreeMemory(m_recorder.m_nRecorderIndex);
+		}
+
+		public IntPtr GetMemoryPtr()
+		{
+			return m_recorder.DJ.RecordedSoundGetMemoryPtr(m_recorder.m_nRecorderIndex);
+		}
+
+		public long GetMemorySize()
+		{
+			return m_recorder.DJ.RecordedSoundGetMemorySize(m_recorder.m_nRecorderIndex);
+		}
 	}
 
 	public class AudioComprMan : RecorderSubObject

@@ -30,6 +30,13 @@ namespace AudioSoundRecorder.Tests
 			return condition();
 		}
 
+		/// <summary>Posts an engine message to the control as the engine does, and pumps until handled.</summary>
+		public void Post(int nMsg, int wParam, int lParam, Func<bool> handled)
+		{
+			AudioSoundRecorder.PostMessage(Recorder.Handle, nMsg, wParam, lParam);
+			Assert.True(PumpUntil(handled), "message " + nMsg + " was not handled");
+		}
+
 		public void Dispose()
 		{
 			Form.Close();
