@@ -138,6 +138,8 @@ namespace AdjMmsEngWrapper
 		/// <summary>The track, drive and position in ms of the CD ripping in progress.</summary>
 		public short CdRippingInfoGet(short nPlayer, ref short nTrack, ref int nDrive, ref int nPosInMs)
 		{
+			if (Rec(nPlayer) == null)
+				return Result(ERR_INVALID_INDEX);
 			nTrack = m_nRipTrack;
 			nDrive = m_nRipDrive;
 			nPosInMs = m_nRipPosMs;
