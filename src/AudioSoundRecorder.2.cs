@@ -45,11 +45,6 @@ namespace AudioSoundRecorder {
         /// the DJ
         /// </summary>
         internal djWrapper DJ;
-        /// <summary>
-        /// Control handle passed to the native side by CddbRequestServersList and
-        /// CddbRequestAlbumInfo.
-        /// </summary>
-        internal IntPtr m_hCtrlHandle;
 
         #region Basic Functions
         /* Operations with recording */

@@ -7,7 +7,6 @@ using AdjMmsEngWrapper;
 
 namespace AudioSoundRecorder
 {
-	[ToolboxItem(true), ToolboxBitmap(typeof(AudioSoundRecorder)), Designer(typeof(DesignTime))]
 	public partial class AudioSoundRecorder : System.Windows.Forms.UserControl
 	{
 		/// <summary>
@@ -16,12 +15,11 @@ namespace AudioSoundRecorder
 		/// </summary>
 		private System.ComponentModel.Container		components = null;
 		private bool								m_bInitialized;
-		internal Int16								m_nPlayerIndex;
-		internal Int16								m_nRecorderIndex;
-		internal enumErrorCodes						m_errorLast;
 		/// <summary>
 		/// Starts as IntPtr.Zero. Dispose passes this handle to GraphicBarsDestroyFromCtrl to
 		/// remove the graphic bars tied to this control.
+		/// Control handle passed to the native side by CddbRequestServersList and
+		/// CddbRequestAlbumInfo.
 		/// </summary>
 		internal IntPtr								m_hCtrlHandle = IntPtr.Zero;
 
@@ -30,7 +28,6 @@ namespace AudioSoundRecorder
 		public		Spectrum						DisplaySpectrum				= null;
 		public		Oscilloscope					DisplayOscilloscope			= null;
 		public		Waveform						DisplayWaveform				= null;
-		public		RecordedSoundMan				RecordedSound				= null;
 		/// <summary>
 		/// Hidden from IntelliSense only. The field stays public and is still constructed and
 		/// reachable from code.
@@ -40,7 +37,6 @@ namespace AudioSoundRecorder
 		public		WaveformAnalyzer				DisplayWaveformAnalyzer		= null;
 		public		GraphicBarsMan					GraphicBarsManager			= null;
 		public		CustomDSPs						CustomDSP					= null;
-		public		EncodeFormatsMan				EncodeFormats				= null;			
 		public		ASIOMan							ASIO						= null;	
 		public		CoreAudioDevicesMan				CoreAudioDevices			= null;	
 		public		WASAPIMan						WASAPI						= null;	
@@ -49,7 +45,6 @@ namespace AudioSoundRecorder
 		public		ZipMan							ZIP							= null;
 		public		DownloaderRec					Downloader					= null;
 		// private subclasses ////////////////////////////////
-		internal	AdjMmsEngWrapper.djWrapper		DJ							= null;
 		// internals
 		internal	bool							m_bDiscardSilence;				// TRUE / FALSE
 		/// <summary>

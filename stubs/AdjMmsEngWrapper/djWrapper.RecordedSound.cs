@@ -1,6 +1,7 @@
 // Stand-in for the native engine: the sound just recorded to memory, its playback and saving.
 using System;
 using System.IO;
+using System.Threading;
 
 namespace AdjMmsEngWrapper
 {
@@ -12,6 +13,11 @@ namespace AdjMmsEngWrapper
 			public long						nMemorySize;
 			/// <summary>Playback of the recorded sound: 0 stopped, 1 playing, 2 paused.</summary>
 			public short					nPlayStatus;
+			/// <summary>The ms of the recorded sound played before the current stretch of playing, which began at dtPlayStarted.</summary>
+			public long						nPlayedMs;
+			public DateTime					dtPlayStarted;
+			/// <summary>While playing: posts UM_SOUNDDONE when the playback reaches the end of the recorded sound.</summary>
+			public Timer					playTimer;
 		}
 
 		/// <summary>The recorder of the index when it holds a sound recorded to memory, or null and why.</summary>
@@ -22,18 +28,51 @@ namespace AdjMmsEngWrapper
 			return nError == ERR_NOERROR ? rec : null;
 		}
 
-		/// <summary>Moves the playback of the recorded sound from one state to another and posts its message.</summary>
+		/// <summary>
+		/// Moves the playback of the recorded sound from one state to another and posts its message.
+		/// While it plays, a timer posts UM_SOUNDDONE when the rest of the sound (DurationMs) has played.
+		/// </summary>
 		private short RecordedPlayback(short nRecorder, short nFrom, short nTo, int nMsg)
 		{
 			short nError;
 			Recorder rec = Recorded(nRecorder, out nError);
 			if (rec == null)
 				return Result(nError);
-			if (nFrom >= 0 && rec.nPlayStatus != nFrom)
-				return Result(ERR_NOT_AVAILABLE);
-			rec.nPlayStatus = nTo;
+			lock (rec)
+			{
+				if (nFrom >= 0 && rec.nPlayStatus != nFrom)
+					return Result(ERR_NOT_AVAILABLE);
+				if (rec.playTimer != null)
+					rec.playTimer.Dispose();
+				rec.playTimer = null;
+				rec.nPlayedMs = nTo == 0 ? 0 : rec.nPlayedMs + (rec.nPlayStatus == 1 ? (long)(DateTime.Now - rec.dtPlayStarted).TotalMilliseconds : 0);
+				rec.dtPlayStarted = DateTime.Now;
+				rec.nPlayStatus = nTo;
+				if (nTo == 1)
+				{
+					Timer timer = null;
+					timer = new Timer(state => RecordedPlaybackDone(nRecorder, rec, timer));
+					rec.playTimer = timer;
+					timer.Change(Math.Max(0, rec.DurationMs - rec.nPlayedMs), Timeout.Infinite);
+				}
+			}
 			Post(rec, nMsg, nRecorder + 1000, 0);
 			return Result(ERR_NOERROR);
+		}
+
+		/// <summary>The playback reached the end (unless it was paused or stopped meanwhile): it stops and UM_SOUNDDONE is posted.</summary>
+		private void RecordedPlaybackDone(short nRecorder, Recorder rec, Timer timer)
+		{
+			lock (rec)
+			{
+				if (rec.playTimer != timer)
+					return;
+				timer.Dispose();
+				rec.playTimer = null;
+				rec.nPlayStatus = 0;
+				rec.nPlayedMs = 0;
+			}
+			Post(rec, UM_SOUNDDONE, nRecorder + 1000, 0);
 		}
 
 		public short RecordedSoundPlay(short nRecorder)

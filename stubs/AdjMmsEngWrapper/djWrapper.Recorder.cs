@@ -178,6 +178,9 @@ namespace AdjMmsEngWrapper
 		{
 			rec.nElapsedMs = rec.DurationMs;
 			rec.nStatus = 0;
+			// A recording with no output file is kept in memory.
+			if (rec.strOutputPath.Length == 0)
+				rec.nMemorySize = rec.SizeBytes;
 			ReportProgress(nRecorder, rec);
 			Post(rec, UM_REC_FINALIZATION_STARTED, nRecorder, 0);
 			Post(rec, UM_REC_FINALIZATION_DONE, nRecorder, ERR_NOERROR);
