@@ -27,10 +27,8 @@ namespace AudioSoundRecorder
 		FBK_SPECTRUM						= 1
 	}
 
-	/// <summary>The default of EncodeFormatsMan is WAV.</summary>
 	public enum enumEncodingFormats
 	{
-		ENCODING_FORMAT_WAV					= 0
 	}
 
 	/// <summary>

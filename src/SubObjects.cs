@@ -129,9 +129,9 @@ namespace AudioSoundRecorder
 	/// </summary>
 	public class EncodeFormatsMan : RecorderSubObject
 	{
-		public enumEncodingFormats			m_nForRecording			= enumEncodingFormats.ENCODING_FORMAT_WAV;
-		public enumEncodingFormats			m_nForCdRipping			= enumEncodingFormats.ENCODING_FORMAT_WAV;
-		public enumEncodingFormats			m_nForExporting			= enumEncodingFormats.ENCODING_FORMAT_WAV;
+		public enumEncodingFormats			m_nForRecording;
+		public enumEncodingFormats			m_nForCdRipping;
+		public enumEncodingFormats			m_nForExporting;
 		public enumResampleModes			m_nResampleMode			= enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT;
 		public short						m_nResampleNativeFormat	= 0;
 		public int							m_nResampleCustomFrequency	= 44100;
