@@ -236,6 +236,25 @@ namespace AudioSoundRecorder
 	public delegate void CallbackWaveAnalyzerSpectralViewDone(short nPlayerIndex, int nResult);
 	public delegate void CallbackDeviceChange(int nDeviceType);
 	public delegate void CallbackForDownloaderEvents(int nEvent, int nUniqueId, long nValue);
+	public delegate void CallbackSoundPlaybackDone(short nPlayerIndex);
+	public delegate void CallbackSoundPlaybackStatusChanged(short nPlayerIndex, int nStatus);
+	public delegate void CallbackVuMeterValueChange(short nPlayerIndex, short nPeakLeft, short nPeakRight);
+	public delegate void CallbackWaveformAnalyzerSelection(short nPlayerIndex, bool bSelectionAvailable, int nBeginPosInMs, int nEndPosInMs);
+	public delegate void CallbackWaveformAnalyzerRange(short nPlayerIndex, int nBeginPosInMs, int nEndPosInMs);
+	public delegate void CallbackWaveformAnalyzerWidth(short nPlayerIndex, int nWidthInMs, int nWidthInPixels);
+	public delegate void CallbackWaveformAnalyzerMouseNotif(short nPlayerIndex, int nAction, int xPos, int yPos);
+	public delegate void CallbackWaveformAnalyzerPaintDone(short nPlayerIndex, IntPtr hWnd);
+	public delegate void CallbackWaveformAnalyzerLineMoved(short nPlayerIndex, short nUniqueId, int nPosInMs, bool bMovedByCode);
+	public delegate void CallbackWaveformAnalyzerLineReached(short nPlayerIndex, short nUniqueId, int nPosInMs);
+	public delegate void CallbackWaveformAnalyzerHorzLineMoved(short nPlayerIndex, short nUniqueId, int nStartPosInMs, int nEndPosInMs, bool bMovedByCode);
+	public delegate void CallbackWaveformAnalyzerHorzLineReached(short nPlayerIndex, short nUniqueId, int nPosInMs);
+	public delegate void CallbackWaveformAnalyzerHorzLineLeaved(short nPlayerIndex, short nUniqueId, int nPosInMs);
+	public delegate void CallbackWaveformAnalyzerWaveRangeReached(short nPlayerIndex, short nUniqueId, int nPosInMs);
+	public delegate void CallbackWaveformAnalyzerWaveRangeLeaved(short nPlayerIndex, short nUniqueId, int nPosInMs);
+	public delegate void CallbackWaveformAnalyzerGraphicItemClick(short nPlayerIndex, short nUniqueId, int nButton, int xPos, int yPos);
+	public delegate void CallbackWaveformAnalyzerGraphicItemDblClick(short nPlayerIndex, short nUniqueId, int nButton, int xPos, int yPos);
+	public delegate void CallbackWaveformScrollerMouseNotif(short nPlayerIndex, int nAction, int xPos, int yPos);
+	public delegate void CallbackWaveformScrollerManualScroll(short nPlayerIndex, long nNewPosInMs);
 	#endregion
 
 	#region event arguments

@@ -254,6 +254,7 @@ namespace AdjMmsEngWrapper
 			if (nResult != ERR_NOERROR)
 				return nResult;
 			rec.nElapsedMs = nLengthMs;
+			rec.dtStarted = DateTime.Now;
 			FinishStart(nRecorder, rec);
 			return Result(ERR_NOERROR);
 		}

@@ -53,10 +53,11 @@ namespace AdjMmsEngWrapper
 					Timer timer = null;
 					timer = new Timer(state => RecordedPlaybackDone(nRecorder, rec, timer));
 					rec.playTimer = timer;
-					timer.Change(Math.Max(0, rec.DurationMs - rec.nPlayedMs), Timeout.Infinite);
+					timer.Change(Math.Max(0, PlaybackEndMs(rec) - rec.nPlayedMs), Timeout.Infinite);
 				}
 			}
 			Post(rec, nMsg, nRecorder + 1000, 0);
+			PlaybackChanged(nRecorder, rec);
 			return Result(ERR_NOERROR);
 		}
 
@@ -73,6 +74,8 @@ namespace AdjMmsEngWrapper
 				rec.nPlayedMs = 0;
 			}
 			Post(rec, UM_SOUNDDONE, nRecorder + 1000, 0);
+			PlaybackChanged(nRecorder, rec);
+			PlaybackDone(nRecorder, rec);
 		}
 
 		public short RecordedSoundPlay(short nRecorder)

@@ -667,6 +667,7 @@ namespace AdjMmsEngWrapper
 				return nResult;
 			rec.strSourceEntry = strEntryName ?? "";
 			rec.nElapsedMs = SoundLengthMs(strZipPathname);
+			rec.dtStarted = DateTime.Now;
 			Post(rec, UM_ZIP_OPERATION_START, nRecorder, 0);
 			foreach (short nPerc in new short[] { 50, 100 })
 			{
