@@ -156,10 +156,22 @@ namespace AdjMmsEngWrapper
 			return StartWithFormat(nRecorder, nFormat, (nFrequency, nChannels) => RecorderStartParamFromURLW(nRecorder, nFrequency, nChannels, -1, strOutputPath, strURL));
 		}
 
-		/// <summary>A video can never be fetched: ERR_NOT_AVAILABLE for a recorder that exists.</summary>
+		/// <summary>
+		/// Accepted as the engine accepts it (the recorder keeps its output and the video id as its
+		/// source), but the video can never be fetched: the recording stops at once, failed
+		/// (UM_RECORDING_STOP with 0), having recorded nothing.
+		/// </summary>
 		public short RecorderStartParamFromYoutubeW(short nRecorder, int nFrequency, int nChannels, int nFormat, string strOutputPath, string strVideoId)
 		{
-			return Result(Rec(nRecorder) == null ? ERR_INVALID_INDEX : ERR_NOT_AVAILABLE);
+			Recorder rec;
+			short nResult = BeginStart(nRecorder, strOutputPath, strVideoId, -1, nFrequency, nChannels, out rec);
+			if (nResult == ERR_NOERROR)
+			{
+				rec.nStatus = 0;
+				Post(rec, UM_RECORDING_STOP, nRecorder, 0);
+				InvokeCallback(rec.cbRecorderEvents, nRecorder, UM_RECORDING_STOP, 0);
+			}
+			return nResult;
 		}
 
 		public short RecorderStartFromYoutubeW(short nRecorder, short nFormat, string strOutputPath, string strVideoId)
