@@ -46,8 +46,10 @@ namespace AdjMmsEngWrapper
 		internal short						m_nCddbServer;
 		internal string						m_strCddbProxyHost	= "", m_strCddbProxyUser = "", m_strCddbProxyPassword = "";
 		internal int						m_nCddbProxyPort;
-		// The rip running (null when none) on the recorder m_nRipRecorder; drive, track and position are in m_nRip*.
+		// The rip running (null when none) on the recorder m_nRipRecorder; drive, track and position are in m_nRip*,
+		// the part of the track it reads (CdRippingSetRange) from m_nRipFromMs to m_nRipToMs.
 		internal Recorder					m_ripRec;
+		internal int						m_nRipFromMs, m_nRipToMs;
 		internal short						m_nRipRecorder;
 		internal string						m_strRipOutputPath	= "";
 		internal DateTime					m_dtRipStarted;
@@ -194,8 +196,8 @@ namespace AdjMmsEngWrapper
 
 		// Ripping ////////////////////////////////
 		/// <summary>
-		/// Rips a track on the recorder: it reads on the clock at CdReadSpeed, reports its progress
-		/// (each 100 ms) and its end; it writes no audio.
+		/// Rips a track (or the range set for this rip) on the recorder: it reads on the clock at
+		/// CdReadSpeed, reports its progress (each 100 ms) and its end; it writes no audio.
 		/// </summary>
 		public short CdRippingStart(short nRecorder, short nDrive, short nTrack, string strOutputPath)
 		{
@@ -205,11 +207,18 @@ namespace AdjMmsEngWrapper
 				nError = ERR_NOT_AVAILABLE;
 			if (nError != ERR_NOERROR)
 				return Result(nError);
+			int nLength = CdTrackLengthsMs[nTrack - 1];
+			int nFrom = (int)Math.Min(rec.nRipFromMs, nLength), nTo = rec.nRipToMs < 0 ? nLength : (int)Math.Min(rec.nRipToMs, nLength);
+			if (nFrom >= nTo)
+				return Result(ERR_GENERIC);
+			rec.nRipFromMs = 0;
+			rec.nRipToMs = -1;
 			m_ripRec = rec;
 			m_nRipRecorder = nRecorder;
 			m_nRipDrive = nDrive;
 			m_nRipTrack = nTrack;
-			m_nRipPosMs = 0;
+			m_nRipPosMs = m_nRipFromMs = nFrom;
+			m_nRipToMs = nTo;
 			m_strRipOutputPath = strOutputPath ?? "";
 			m_dtRipStarted = DateTime.Now;
 			Post(rec, UM_CD_RIPPING_START, nDrive, nTrack);
@@ -223,7 +232,7 @@ namespace AdjMmsEngWrapper
 			return Result(ERR_NOERROR);
 		}
 
-		/// <summary>Reports how far the rip has read (percentages and size); at the track's end it stops as completed.</summary>
+		/// <summary>Reports how far the rip has read (percentages, size at its resampling, the automation's share); at the end it stops as completed.</summary>
 		private void RipProgress()
 		{
 			if (m_ripRec == null || Rec(m_nRipRecorder) != m_ripRec)
@@ -232,13 +241,14 @@ namespace AdjMmsEngWrapper
 				m_ripTimer.Stop();
 				return;
 			}
-			int nLength = CdTrackLengthsMs[m_nRipTrack - 1];
-			m_nRipPosMs = (int)Math.Min(nLength, (DateTime.Now - m_dtRipStarted).TotalMilliseconds * CdReadSpeed);
-			int nPercTrack = (int)(m_nRipPosMs * 100L / nLength) << 16 | m_nRipTrack;
-			foreach (int nMsg in new[] { UM_CD_RIPPING_PERC, UM_CD_RIPPING_EXTRACTION_PERC, UM_CD_RIPPING_ENCODE_PERC })
-				Post(m_ripRec, nMsg, m_nRipDrive, nPercTrack);
-			Post(m_ripRec, UM_CD_RIPPING_SIZE, m_nRipDrive << 16 | m_nRipTrack, (int)(m_nRipPosMs * 44100L * 4 / 1000));
-			if (m_nRipPosMs == nLength)
+			m_nRipPosMs = (int)Math.Min(m_nRipToMs, m_nRipFromMs + (DateTime.Now - m_dtRipStarted).TotalMilliseconds * CdReadSpeed);
+			int nPerc = (int)((m_nRipPosMs - m_nRipFromMs) * 100L / (m_nRipToMs - m_nRipFromMs));
+			foreach (int nMsg in new[] { UM_CD_RIPPING_PERC, UM_CD_RIPPING_EXTRACTION_PERC, UM_CD_RIPPING_NORMALIZE_PERC, UM_CD_RIPPING_ENCODE_PERC })
+				if (nMsg != UM_CD_RIPPING_NORMALIZE_PERC || m_ripRec.bRipNormalize)
+					Post(m_ripRec, nMsg, m_nRipDrive, nPerc << 16 | m_nRipTrack);
+			Post(m_ripRec, UM_CD_RIPPING_SIZE, m_nRipDrive << 16 | m_nRipTrack, (int)((m_nRipPosMs - m_nRipFromMs) * m_ripRec.RipBytesPerSecond / 1000));
+			RipAutomationProgress(nPerc);
+			if (m_nRipPosMs == m_nRipToMs)
 				RipEnd(true);
 		}
 
@@ -250,6 +260,7 @@ namespace AdjMmsEngWrapper
 			m_ripTimer.Stop();
 			Post(rec, UM_CD_RIPPING_STOP, m_nRipDrive, nCompletedTrack);
 			InvokeCallback(rec.cbRecorderEvents, m_nRipRecorder, UM_CD_RIPPING_STOP, nCompletedTrack);
+			RipAutomationNext(rec, bCompleted, rec.nAutoTrack + 1);
 		}
 
 		/// <summary>Stops the recorder's rip where it has read to, as not completed.</summary>

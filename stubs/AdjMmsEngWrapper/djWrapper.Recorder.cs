@@ -165,6 +165,7 @@ namespace AdjMmsEngWrapper
 			rec.nElapsedMs = 0;
 			rec.dtStarted = DateTime.Now;
 			rec.nStatus = 1;
+			SessionBegins(rec);
 			Post(rec, UM_RECORDING_START, nRecorder, 0);
 			InvokeCallback(rec.cbRecorderEvents, nRecorder, UM_RECORDING_START, 0);
 			return Result(ERR_NOERROR);
@@ -182,6 +183,7 @@ namespace AdjMmsEngWrapper
 			if (rec.strOutputPath.Length == 0)
 				rec.nMemorySize = rec.SizeBytes;
 			ReportProgress(nRecorder, rec);
+			SessionEnds(nRecorder, rec);
 			Post(rec, UM_REC_FINALIZATION_STARTED, nRecorder, 0);
 			Post(rec, UM_REC_FINALIZATION_DONE, nRecorder, ERR_NOERROR);
 			Post(rec, UM_RECORDING_STOP, nRecorder, 1);
