@@ -56,7 +56,7 @@ namespace AudioSoundRecorder.Tests
 		/// <summary>What the analyzer state in the engine holds under a name (for calls that have no getter).</summary>
 		string Kept(string strKey)
 		{
-			return host.Recorder.DJ.Rec(host.Recorder.m_nRecorderIndex).analyzer.settings[strKey];
+			return host.Engine.analyzer.settings[strKey];
 		}
 
 		/// <summary>A settings struct with every field set to a value of its own (colours opaque, as the engine keeps them).</summary>
@@ -93,7 +93,7 @@ namespace AudioSoundRecorder.Tests
 		public void WindowIsCreatedMovedShownAndDestroyed()
 		{
 			int x = 0, y = 0, w = 0, h = 0;
-			djWrapper.Recorder rec = host.Recorder.DJ.Rec(host.Recorder.m_nRecorderIndex);
+			djWrapper.Recorder rec = host.Engine;
 			Assert.Equal(ColorTranslator.ToWin32(host.Form.BackColor), rec.analyzer.nBackColor);
 			Assert.Equal(OK, wa.Move(5, 6, 300, 150));
 			Assert.Equal(OK, wa.GetRectangle(0, 0, ref x, ref y, ref w, ref h));
@@ -202,7 +202,7 @@ namespace AudioSoundRecorder.Tests
 			Assert.Equal("Cue", wa.VerticalLineNameGet(8));
 			Assert.Equal(OK, wa.VerticalLineNameSet(8, "Chorus"));
 			Assert.Equal(OK, wa.VerticalLineShow(8, false));
-			var lines = host.Recorder.DJ.Rec(host.Recorder.m_nRecorderIndex).analyzer.vlines;
+			var lines = host.Engine.analyzer.vlines;
 			Assert.Equal(new[] { "3", "1", "591879" }, new[] { lines[0]["line.nWidth"], lines[0]["line.nDashStyle"], lines[0]["line.color"] });
 			Assert.Equal("0", lines[1]["shown"]);
 
@@ -317,7 +317,7 @@ namespace AudioSoundRecorder.Tests
 			if (fontBack != null)
 				Assert.Equal(new object[] { font.Name, font.Style, font.SizeInPoints }, new object[] { fontBack.Name, fontBack.Style, fontBack.SizeInPoints });
 			// The engine got the font's own LOGFONT and face name.
-			var item = host.Recorder.DJ.Rec(host.Recorder.m_nRecorderIndex).analyzer.items[0];
+			var item = host.Engine.analyzer.items[0];
 			Assert.Equal(new[] { font.Name, "700", "1" }, new[] { item["font.lfFaceName"], item["font.lfWeight"], item["font.lfItalic"] });
 		}
 
@@ -335,7 +335,7 @@ namespace AudioSoundRecorder.Tests
 			Assert.Equal(3, nCount);
 			Assert.Equal(OK, wa.GraphicItemUniqueIdGet(VLINE, 1, ref nId));
 			Assert.Equal(v2, nId);
-			var items = host.Recorder.DJ.Rec(host.Recorder.m_nRecorderIndex).analyzer.items;
+			var items = host.Engine.analyzer.items;
 			Assert.Equal(OK, wa.GraphicItemShow(v1, false));
 			Assert.Equal(new[] { "0", "1", "1" }, items.Select(d => d["shown"]));
 			Assert.Equal(OK, wa.GraphicItemsTypeShow(VLINE, true));

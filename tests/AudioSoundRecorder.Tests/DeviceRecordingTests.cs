@@ -15,8 +15,6 @@ namespace AudioSoundRecorder.Tests
 		const enumErrorCodes OK = enumErrorCodes.ERR_NOERROR;
 		static readonly string Output = Path.Combine(Path.GetTempPath(), "device-recording.wav");
 
-		/// <summary>The engine's state for the hosted control's recorder.</summary>
-		static djWrapper.Recorder Engine(Host host) => host.Recorder.DJ.Rec(host.Recorder.m_nRecorderIndex);
 
 		/// <summary>The recording and playback events the control raises, by name, in the order they arrive.</summary>
 		static List<string> Events(AudioSoundRecorder r)
@@ -140,7 +138,7 @@ namespace AudioSoundRecorder.Tests
 					events.Clear();
 					Assert.Equal(OK, starts[i].start());
 					Assert.Equal(1, (int)r.Status);
-					djWrapper.Recorder e = Engine(host);
+					djWrapper.Recorder e = host.Engine;
 					Assert.Equal(new object[] { Output, starts[i].nDevice, starts[i].nFrequency }, new object[] { e.strOutputPath, e.nSource, e.nFrequency });
 					// The short forms and the Recorder* forms in turn.
 					bool bShort = i % 2 == 0;
@@ -155,7 +153,7 @@ namespace AudioSoundRecorder.Tests
 				}
 				// The DirectSound start chose the channel; the codec start its codec and format.
 				Assert.Equal(1, r.GetInputDeviceChannelDefault(1));
-				Assert.Equal(new[] { 3, 4 }, new[] { Engine(host).nAcmCodec, Engine(host).nAcmCodecFormat });
+				Assert.Equal(new[] { 3, 4 }, new[] { host.Engine.nAcmCodec, host.Engine.nAcmCodecFormat });
 				// Nothing is recording now: pause, resume and stop are refused.
 				Assert.True(r.Pause() < 0);
 				Assert.True(r.Resume() < 0);
@@ -171,7 +169,7 @@ namespace AudioSoundRecorder.Tests
 			{
 				AudioSoundRecorder r = host.Recorder;
 				Assert.Equal(OK, r.SetRecordingMode((enumRecordingModes)1));
-				Assert.Equal(1, Engine(host).nRecordingMode);
+				Assert.Equal(1, host.Engine.nRecordingMode);
 				Assert.Equal(OK, r.RecorderSetMode((enumRecordingModes)2));
 				Assert.Equal(OK, r.SetInsertPos(1000));
 				Assert.Equal(OK, r.SetMixingPos(2000));
@@ -179,7 +177,7 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal(OK, r.SetRecordingRange(4000, 5000));
 				Assert.Equal(OK, r.SetMixingParams(100, 200, -1, true, false, 0.5f, 0.25f, (enumVolumeScales)1));
 				Assert.Equal(OK, r.RecorderSetSoundMixingParams(300, 400, true, 0.75f, (enumVolumeScales)2));
-				djWrapper.Recorder e = Engine(host);
+				djWrapper.Recorder e = host.Engine;
 				Assert.Equal(new object[] { (short)2, 1000, 2000, 3000, 4000, 5000 },
 					new object[] { e.nRecordingMode, e.nInsertionPos, e.nMixingPos, e.nOverwritePos, e.nRangeStart, e.nRangeEnd });
 				Assert.Equal(new object[] { 100, 200, -1, true, false, 0.5f, 0.25f, (short)1 },
@@ -225,7 +223,7 @@ namespace AudioSoundRecorder.Tests
 						Assert.Equal(new[] { "started", "stopped True" }, events);
 						Assert.Equal(start.nDuration, nDuration);
 						Assert.Equal(0, (int)r.Status);
-						Assert.Equal(new object[] { start.strSource, start.nFrequency }, new object[] { Engine(host).strSource, Engine(host).nFrequency });
+						Assert.Equal(new object[] { start.strSource, start.nFrequency }, new object[] { host.Engine.strSource, host.Engine.nFrequency });
 					}
 					// A file that is not there is not converted.
 					Assert.Equal((enumErrorCodes)(-4), r.StartFromFile(Output, strInput + ".missing"));

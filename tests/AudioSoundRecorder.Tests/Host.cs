@@ -13,6 +13,9 @@ namespace AudioSoundRecorder.Tests
 		public readonly Form Form = new Form();
 		public readonly AudioSoundRecorder Recorder = new AudioSoundRecorder();
 
+		/// <summary>The engine's state for the hosted control's recorder.</summary>
+		public AdjMmsEngWrapper.djWrapper.Recorder Engine => Recorder.DJ.Rec(Recorder.m_nRecorderIndex);
+
 		public Host(bool bInit = true)
 		{
 			Form.Controls.Add(Recorder);

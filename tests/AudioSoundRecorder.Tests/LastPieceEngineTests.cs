@@ -21,7 +21,7 @@ namespace AudioSoundRecorder.Tests
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
-				var rec = r.DJ.Rec(r.m_nRecorderIndex);
+				var rec = host.Engine;
 				CdRippingStoppedEventArgs stopped = null;
 				int nSize = 0;
 				short nNormalized = -1;
@@ -123,7 +123,7 @@ namespace AudioSoundRecorder.Tests
 			{
 				AudioSoundRecorder r = host.Recorder;
 				Assert.Equal(OK, r.EnableAutoGainController(true));
-				Assert.True(r.DJ.Rec(r.m_nRecorderIndex).bAgc);
+				Assert.True(host.Engine.bAgc);
 				Assert.Equal(OK, r.SetAutoGainControllerSettings(-6, -40, 3, 12));
 				short nTarget = 0, nQuiet = 0, nRate = 0, nGain = 0;
 				Assert.Equal(OK, r.GetAutoGainControllerSettings(ref nTarget, ref nQuiet, ref nRate, ref nGain));
@@ -143,7 +143,7 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal((enumInputChannelTypes)1, r.GetInputDeviceChannelType(1, 0));
 				Assert.Equal(OK, r.LastError);
 				Assert.Equal(OK, r.SetDownmixFilterQuality(3));
-				Assert.Equal(3, r.DJ.Rec(r.m_nRecorderIndex).nDownmixQuality);
+				Assert.Equal(3, host.Engine.nDownmixQuality);
 				// The stand-in grants no feature.
 				Assert.Equal((enumErrorCodes)djWrapper.ERR_INVALID_KEY, r.EnableFeature(1, 2));
 				Assert.True(r.EnableFloatingPointQuality(true));

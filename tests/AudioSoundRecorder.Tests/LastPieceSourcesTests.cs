@@ -15,7 +15,6 @@ namespace AudioSoundRecorder.Tests
 		static readonly string Temp = Path.GetTempPath(), Output = Path.Combine(Temp, "piece.wav");
 		static readonly string Left = Path.Combine(Temp, "left.wav"), Right = Path.Combine(Temp, "right.wav");
 
-		static djWrapper.Recorder Engine(Host host) => host.Recorder.DJ.Rec(host.Recorder.m_nRecorderIndex);
 
 		/// <summary>The recording events the control raises, in the order they arrive.</summary>
 		static List<string> Events(AudioSoundRecorder r)
@@ -91,7 +90,7 @@ namespace AudioSoundRecorder.Tests
 					foreach (var start in starts)
 					{
 						Assert.Equal(OK, start.start());
-						djWrapper.Recorder e = Engine(host);
+						djWrapper.Recorder e = host.Engine;
 						int[] format = start.format ?? (nMode == 0 ? new[] { 44100, 2 } : new[] { 22050, 1 });
 						Assert.Equal(new[] { start.strOutput, start.strSource }, new[] { e.strOutputPath, e.strSource });
 						if (format.Length > 0)
@@ -128,7 +127,7 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal(1, (int)r.Status);
 				Assert.Equal(OK, r.Stop());
 				Assert.Equal(OK, r.ResetControl(1, 1));
-				Assert.Equal(1, Engine(host).nInputDevice);
+				Assert.Equal(1, host.Engine.nInputDevice);
 				Assert.Equal(1, r.DJ.GetInputDeviceChannelDefault(1));
 				Assert.Equal(0, (int)r.Status);
 			}
@@ -142,7 +141,7 @@ namespace AudioSoundRecorder.Tests
 				AudioSoundRecorder r = host.Recorder;
 				List<string> events = Events(r);
 				Assert.Equal(OK, r.SplitWavRecordingEnable(true, 40, Temp, "chunk"));
-				Assert.Equal(new[] { Temp, "chunk" }, new[] { Engine(host).strChunkFolder, Engine(host).strChunkPrefix });
+				Assert.Equal(new[] { Temp, "chunk" }, new[] { host.Engine.strChunkFolder, host.Engine.strChunkPrefix });
 				// 100 ms make three chunks of 40 ms.
 				Assert.Equal(OK, r.StartFromMemory(Output, new byte[17640], 17640));
 				Expect(events, "started", "chunk 1", "chunk 2", "chunk 3", "stopped True");
@@ -169,7 +168,7 @@ namespace AudioSoundRecorder.Tests
 				// The encoder command line is reset with the parameters set now.
 				r.EncodeFormats.m_nForRecording = (enumEncodingFormats)3;
 				Assert.Equal(OK, r.SwitchOutputFileEx("c.wav", true));
-				Assert.Equal(3, Engine(host).recording.nEncodeFormatForRecording);
+				Assert.Equal(3, host.Engine.recording.nEncodeFormatForRecording);
 				Assert.Equal(OK, r.SwitchOutputFilesOnSplit(Left, Right));
 				Assert.Equal(OK, r.SendDataToQueueRaw(new byte[17640], 17640));
 				Assert.Equal(OK, r.SwitchOutputFile("d.wav"));
@@ -180,7 +179,7 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal(new[] { 100, 50, 0, 100, 100 }, Enumerable.Range(0, 5).Select(r.SwitchedOutputFileGetDuration));
 				Assert.Equal(OK, r.LastError);
 				Assert.Equal(OK, r.Stop());
-				Assert.Equal("d.wav", Engine(host).strOutputPath);
+				Assert.Equal("d.wav", host.Engine.strOutputPath);
 			}
 		}
 
@@ -191,9 +190,9 @@ namespace AudioSoundRecorder.Tests
 			{
 				AudioSoundRecorder r = host.Recorder;
 				r.TagInfoAddToRecSession("Author", "Title", "", "2024");
-				Assert.Empty(Engine(host).tagsSession);
+				Assert.Empty(host.Engine.tagsSession);
 				Assert.Equal(OK, r.StartFromDjStudioMixer(0, Output));
-				djWrapper.Recorder e = Engine(host);
+				djWrapper.Recorder e = host.Engine;
 				Assert.Equal(new[] { "Author=Author", "Title=Title", "Year=2024" }, e.tagsSession.Select(tag => tag.Key + "=" + tag.Value));
 				Assert.Equal(OK, r.EncryptCurrentSession("secret.wav", "key", true));
 				Assert.Equal(new object[] { "secret.wav", "key", true }, new object[] { e.strEncryptPath, e.strEncryptKey, e.bEncryptFreeContents });
@@ -211,7 +210,7 @@ namespace AudioSoundRecorder.Tests
 				List<string> events = Events(r);
 				Assert.Equal(OK, r.RequestUploadFileToFTP(strInput, "ftp.invalid", "user", "pw", 2121, true, "/dir/", "name.wav"));
 				Assert.Equal(new object[] { strInput, "ftp://user@ftp.invalid:2121/dir/name.wav", true },
-					new object[] { Engine(host).strUploadFile, Engine(host).strUploadTarget, Engine(host).bUploadPassive });
+					new object[] { host.Engine.strUploadFile, host.Engine.strUploadTarget, host.Engine.bUploadPassive });
 				Expect(events, "upload", "connect", "connected -3", "uploaded -3");
 			}
 			File.Delete(strInput);
@@ -246,7 +245,7 @@ namespace AudioSoundRecorder.Tests
 				Refused(r, -2, r.StartFromAsioDevice(1, 1, 2, Output));
 				// A channel outside stops the split start after the input was changed.
 				Refused(r, -2, r.StartSplitFromDirectSoundDevice(1, 2, Left, Right));
-				Assert.Equal(1, Engine(host).nInputDevice);
+				Assert.Equal(1, host.Engine.nInputDevice);
 				Refused(r, -2, r.StartSplitFromDirectSoundDevice(2, 0, Left, Right));
 				Assert.Equal(0, (int)r.Status);
 				Application.DoEvents();

@@ -113,7 +113,7 @@ namespace AudioSoundRecorder.Tests
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
-				djWrapper.Recorder engine = r.DJ.Rec(r.m_nRecorderIndex);
+				djWrapper.Recorder engine = host.Engine;
 				Assert.Equal(OK, r.UseThreadsInSyncMode(true));
 				Assert.Equal(OK, r.EnableSoundPreloadForPlayback(true));
 				Assert.True(engine.bNoSecondaryThreads && engine.bSoundPreload);

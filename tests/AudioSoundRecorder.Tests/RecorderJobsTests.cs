@@ -12,8 +12,6 @@ namespace AudioSoundRecorder.Tests
 		const enumErrorCodes OK = enumErrorCodes.ERR_NOERROR;
 		static readonly string Left = Path.Combine(Path.GetTempPath(), "left.wav"), Right = Path.Combine(Path.GetTempPath(), "right.wav");
 
-		/// <summary>The engine's state for the hosted control's recorder.</summary>
-		static djWrapper.Recorder Engine(Host host) => host.Recorder.DJ.Rec(host.Recorder.m_nRecorderIndex);
 
 		/// <summary>Runs test with a temp file of nBytes (a zip or a sound: the engine only checks that it exists), then deletes it.</summary>
 		static void WithFile(int nBytes, Action<string> test)
@@ -76,7 +74,7 @@ namespace AudioSoundRecorder.Tests
 							r.DiscardSilence, r.SilenceThreshold, r.SilenceMinLength, r.DiscardSilenceLogFile, r.CddbAddTagOnCdRipping });
 
 					Assert.Equal(OK, r.StartFromZipFile(Left, strZip, "", "a.wav"));
-					djWrapper.Recorder e = Engine(host);
+					djWrapper.Recorder e = host.Engine;
 					RECORDING_DESC d = e.recording;
 					Assert.Equal(new object[] { (short)3, (short)4, (short)1, 75, 96, (short)1, 0.5f, 160, 22050, 1, "ogg", (short)2, (short)3, 192, 256, 1, "mp3", 1 },
 						new object[] { d.nEncodeFormatForRecording, d.nEncodeFormatForCdRipping, d.nEncodeWmaMode, d.nEncodeWmaVBRQuality, d.nEncodeWmaCBR,
@@ -96,7 +94,7 @@ namespace AudioSoundRecorder.Tests
 			{
 				AudioSoundRecorder r = host.Recorder;
 				Assert.Equal(OK, r.FilterApply((enumFilterNames)1, (enumFilterTypes)2, 500, 2000, 50, 100));
-				Assert.Equal(0.5f, Engine(host).fFilterGain);
+				Assert.Equal(0.5f, host.Engine.fFilterGain);
 				Assert.Equal(OK, r.FilterParametersSet(300, 3000, 25, 200));
 				enumFilterNames name = 0;
 				enumFilterTypes type = 0;
@@ -151,7 +149,7 @@ namespace AudioSoundRecorder.Tests
 			using (Host host = new Host())
 			{
 				Assert.Equal(OK, start(host.Recorder));
-				djWrapper.Recorder e = Engine(host);
+				djWrapper.Recorder e = host.Engine;
 				Assert.Equal(new object[] { strOutput, nStatus, nSource, strEntry }, new object[] { e.strOutputPath, (int)e.nStatus, e.nSource, e.strSourceEntry });
 			}
 		}
@@ -236,7 +234,7 @@ namespace AudioSoundRecorder.Tests
 					Assert.Equal(new[] { OK, OK, OK, OK, OK, OK, OK, OK }, new[] { r.CallbackForRecorderEventsSet(onEvent), r.CallbackZipOperationPercSet(onPerc),
 						r.CallbackWaveformValueChangeSet(onWave), r.CallbackForCoreAudioEventsSet(onCore), r.CallbackWaveAnalyzerSpectralViewStartSet(onViewStart),
 						r.CallbackWaveAnalyzerSpectralViewDoneSet(onViewDone), r.CallbackDeviceChangeSet(onDevice), r.CallbackForDownloaderEventsSet(onDownload) });
-					djWrapper.Recorder e = Engine(host);
+					djWrapper.Recorder e = host.Engine;
 					Assert.Equal(new Delegate[] { onWave, onViewStart, onViewDone, onCore, onDevice, onDownload },
 						new[] { e.cbWaveformValueChange, e.cbSpectralViewStart, e.cbSpectralViewDone, r.DJ.m_cbCoreAudio, r.DJ.m_cbDeviceChange, r.DJ.m_cbDownloader });
 

@@ -18,7 +18,6 @@ namespace AudioSoundRecorder.Tests
 		const enumErrorCodes OK = enumErrorCodes.ERR_NOERROR;
 		static readonly string Output = Path.Combine(Path.GetTempPath(), "sources.wav");
 
-		static djWrapper.Recorder Engine(Host host) => host.Recorder.DJ.Rec(host.Recorder.m_nRecorderIndex);
 
 		/// <summary>The recording and extraction events the control raises, in the order they arrive.</summary>
 		static List<string> Events(AudioSoundRecorder r)
@@ -80,7 +79,7 @@ namespace AudioSoundRecorder.Tests
 					foreach (var start in starts)
 					{
 						Assert.Equal(OK, start.start());
-						djWrapper.Recorder e = Engine(host);
+						djWrapper.Recorder e = host.Engine;
 						Assert.Equal(new object[] { strLeft + "|@#|" + strRight, start.strSource, nMode == 1 || start.bLive ? 22050 : 44100 },
 							new object[] { e.strOutputPath, e.strSource, e.nFrequency });
 						if (start.bLive)
@@ -111,7 +110,7 @@ namespace AudioSoundRecorder.Tests
 				{
 					Assert.Equal(OK, start.start());
 					Assert.Equal(1, (int)r.Status);
-					djWrapper.Recorder e = Engine(host);
+					djWrapper.Recorder e = host.Engine;
 					Assert.Equal(new object[] { Output, start.strSource, start.strEntry, 22050 }, new object[] { e.strOutputPath, e.strSource, e.strSourceEntry, e.nFrequency });
 					Assert.Equal(OK, r.Stop());
 					Expect(events, "started", "stopped True");
@@ -181,7 +180,7 @@ namespace AudioSoundRecorder.Tests
 				int nThreshold = 0, nMinLength = 0;
 				Assert.Equal(OK, r.SoundActivationSystemGet(ref nMode, ref nThreshold, ref nMinLength));
 				Assert.Equal(new[] { 2, 1200, 3000 }, new[] { (int)nMode, nThreshold, nMinLength });
-				Assert.Equal("activation.log", Engine(host).strSoundActivationLogFile);
+				Assert.Equal("activation.log", host.Engine.strSoundActivationLogFile);
 			}
 		}
 
@@ -227,7 +226,7 @@ namespace AudioSoundRecorder.Tests
 					Assert.Equal(OK, setter.Invoke(r, new object[] { callback }));
 					set.Add(callback);
 				}
-				djWrapper.Recorder e = Engine(host);
+				djWrapper.Recorder e = host.Engine;
 				Assert.Equal(19, set.Count);
 				Assert.True(new HashSet<Delegate>(set).SetEquals(e.viewCallbacks.Values.Concat(new[] { e.cbSoundDone, e.cbSoundStatusChanged })));
 

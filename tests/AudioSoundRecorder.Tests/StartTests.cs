@@ -27,7 +27,7 @@ namespace AudioSoundRecorder.Tests
 			using (Host host = new Host(false))
 			{
 				Assert.Equal(enumErrorCodes.ERR_NOERROR, host.Recorder.InitRecorder(1, 1));
-				Assert.Equal(1, host.Recorder.DJ.Rec(host.Recorder.m_nRecorderIndex).nInputDevice);
+				Assert.Equal(1, host.Engine.nInputDevice);
 				Assert.Equal(1, host.Recorder.DJ.GetInputDeviceChannelDefault(1));
 			}
 		}
