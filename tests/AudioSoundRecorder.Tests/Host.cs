@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Diagnostics;
 using System.Windows.Forms;
 using Xunit;
@@ -31,6 +33,22 @@ namespace AudioSoundRecorder.Tests
 			while (!condition() && watch.ElapsedMilliseconds < 2000)
 				Application.DoEvents();
 			return condition();
+		}
+
+		/// <summary>Waits for the events expected (a bounded pump), then clears them.</summary>
+		public static void Expect(List<string> events, params string[] expected)
+		{
+			Assert.True(PumpUntil(() => events.Count >= expected.Length), string.Join(", ", events));
+			Assert.Equal(expected, events);
+			events.Clear();
+		}
+
+		/// <summary>A temp sound or zip file of nMs of 16-bit 44.1 kHz stereo, the length the engine reads from its size.</summary>
+		public static string TempSound(int nMs)
+		{
+			string strPath = Path.GetTempFileName();
+			File.WriteAllBytes(strPath, new byte[(int)(nMs * 176.4)]);
+			return strPath;
 		}
 
 		/// <summary>Posts an engine message to the control as the engine does, and pumps until handled.</summary>

@@ -15,7 +15,6 @@ namespace AudioSoundRecorder.Tests
 		static readonly string Temp = Path.GetTempPath(), Output = Path.Combine(Temp, "piece.wav");
 		static readonly string Left = Path.Combine(Temp, "left.wav"), Right = Path.Combine(Temp, "right.wav");
 
-
 		/// <summary>The recording events the control raises, in the order they arrive.</summary>
 		static List<string> Events(AudioSoundRecorder r)
 		{
@@ -31,26 +30,10 @@ namespace AudioSoundRecorder.Tests
 			return events;
 		}
 
-		/// <summary>Waits for the events expected (a bounded pump), then clears them.</summary>
-		static void Expect(List<string> events, params string[] expected)
-		{
-			Assert.True(Host.PumpUntil(() => events.Count >= expected.Length), string.Join(", ", events));
-			Assert.Equal(expected, events);
-			events.Clear();
-		}
-
-		/// <summary>A temporary file of 100 ms of 16-bit 44.1 kHz stereo.</summary>
-		static string Input()
-		{
-			string strPath = Path.GetTempFileName();
-			File.WriteAllBytes(strPath, new byte[17640]);
-			return strPath;
-		}
-
 		[Fact]
 		public void OtherSourcesReachTheRecorderWithTheirArgumentsAndRecord()
 		{
-			string strInput = Input(), strEncrypted = strInput + ".enc";
+			string strInput = Host.TempSound(100), strEncrypted = strInput + ".enc";
 			byte[] memory = new byte[17640];
 			using (Host host = new Host())
 			{
@@ -100,7 +83,7 @@ namespace AudioSoundRecorder.Tests
 						else
 							Assert.Equal(start.nMs, e.nElapsedMs);
 						// The engine cannot fetch the video: that recording stops, failed.
-						Expect(events, "started", "stopped " + (start.strSource != "video-id"));
+						Host.Expect(events, "started", "stopped " + (start.strSource != "video-id"));
 					}
 				}
 				Assert.Equal(1, r.DJ.GetInputDeviceChannelDefault(1));
@@ -144,10 +127,10 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal(new[] { Temp, "chunk" }, new[] { host.Engine.strChunkFolder, host.Engine.strChunkPrefix });
 				// 100 ms make three chunks of 40 ms.
 				Assert.Equal(OK, r.StartFromMemory(Output, new byte[17640], 17640));
-				Expect(events, "started", "chunk 1", "chunk 2", "chunk 3", "stopped True");
+				Host.Expect(events, "started", "chunk 1", "chunk 2", "chunk 3", "stopped True");
 				Assert.Equal(OK, r.SplitWavRecordingEnable(false, 0, "", ""));
 				Assert.Equal(OK, r.StartFromMemory(Output, new byte[17640], 17640));
-				Expect(events, "started", "stopped True");
+				Host.Expect(events, "started", "stopped True");
 			}
 		}
 
@@ -172,7 +155,7 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal(OK, r.SwitchOutputFilesOnSplit(Left, Right));
 				Assert.Equal(OK, r.SendDataToQueueRaw(new byte[17640], 17640));
 				Assert.Equal(OK, r.SwitchOutputFile("d.wav"));
-				Expect(events, "started", "switch 0", "switch 1", "switch 2", "switch 3", "switch 4");
+				Host.Expect(events, "started", "switch 0", "switch 1", "switch 2", "switch 3", "switch 4");
 				Assert.Equal(5, r.SwitchedOutputFileGetCount());
 				Assert.Equal(new[] { Output, "b.wav", "c.wav", Left, Right }, Enumerable.Range(0, 5).Select(r.SwitchedOutputFileGetPathname));
 				Assert.Equal(new[] { 17640, 8820, 0, 8820, 8820 }, Enumerable.Range(0, 5).Select(r.SwitchedOutputFileGetSize));
@@ -203,7 +186,7 @@ namespace AudioSoundRecorder.Tests
 		[Fact]
 		public void UploadIsRequestedAndReportsTheUnreachableServer()
 		{
-			string strInput = Input();
+			string strInput = Host.TempSound(100);
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
@@ -211,7 +194,7 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal(OK, r.RequestUploadFileToFTP(strInput, "ftp.invalid", "user", "pw", 2121, true, "/dir/", "name.wav"));
 				Assert.Equal(new object[] { strInput, "ftp://user@ftp.invalid:2121/dir/name.wav", true },
 					new object[] { host.Engine.strUploadFile, host.Engine.strUploadTarget, host.Engine.bUploadPassive });
-				Expect(events, "upload", "connect", "connected -3", "uploaded -3");
+				Host.Expect(events, "upload", "connect", "connected -3", "uploaded -3");
 			}
 			File.Delete(strInput);
 		}

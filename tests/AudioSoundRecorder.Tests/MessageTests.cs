@@ -9,14 +9,6 @@ namespace AudioSoundRecorder.Tests
 {
 	public class MessageTests
 	{
-		/// <summary>A temp sound or zip file of nMs of 16-bit 44.1 kHz stereo, the length the engine reads from its size.</summary>
-		static string TempSound(int nMs)
-		{
-			string strPath = Path.GetTempFileName();
-			File.WriteAllBytes(strPath, new byte[(int)(nMs * 176.4)]);
-			return strPath;
-		}
-
 		[Fact]
 		public void InputFormatsAreEnumeratedAfterTheRecordingSystemStarts()
 		{
@@ -32,7 +24,7 @@ namespace AudioSoundRecorder.Tests
 		[Fact]
 		public void AZipStartRaisesTheSessionEventsWithTheEnginesValues()
 		{
-			string strZip = TempSound(1000);
+			string strZip = Host.TempSound(1000);
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
@@ -90,7 +82,7 @@ namespace AudioSoundRecorder.Tests
 		[Fact]
 		public void AnAnalysisRaisesItsStartPercentageAndDoneWithThePeaks()
 		{
-			string strSound = TempSound(2000);
+			string strSound = Host.TempSound(2000);
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;

@@ -18,7 +18,6 @@ namespace AudioSoundRecorder.Tests
 		const enumErrorCodes OK = enumErrorCodes.ERR_NOERROR;
 		static readonly string Output = Path.Combine(Path.GetTempPath(), "sources.wav");
 
-
 		/// <summary>The recording and extraction events the control raises, in the order they arrive.</summary>
 		static List<string> Events(AudioSoundRecorder r)
 		{
@@ -31,26 +30,10 @@ namespace AudioSoundRecorder.Tests
 			return events;
 		}
 
-		/// <summary>Waits for the events expected (a bounded pump), then clears them.</summary>
-		static void Expect(List<string> events, params string[] expected)
-		{
-			Assert.True(Host.PumpUntil(() => events.Count >= expected.Length), string.Join(", ", events));
-			Assert.Equal(expected, events);
-			events.Clear();
-		}
-
-		/// <summary>A temporary file of 100 ms of 16-bit 44.1 kHz stereo.</summary>
-		static string Input()
-		{
-			string strPath = Path.GetTempFileName();
-			File.WriteAllBytes(strPath, new byte[17640]);
-			return strPath;
-		}
-
 		[Fact]
 		public void SplitRecordingsSendBothOutputPathsToTheEngine()
 		{
-			string strInput = Input();
+			string strInput = Host.TempSound(100);
 			byte[] memory = new byte[17640];
 			string strLeft = Path.Combine(Path.GetTempPath(), "left.wav"), strRight = Path.Combine(Path.GetTempPath(), "right.wav");
 			using (Host host = new Host())
@@ -85,7 +68,7 @@ namespace AudioSoundRecorder.Tests
 						if (start.bLive)
 							Assert.Equal(OK, r.Stop());
 						// The engine cannot fetch the video: that recording stops, failed.
-						Expect(events, "started", "stopped " + (start.strSource != "video-id"));
+						Host.Expect(events, "started", "stopped " + (start.strSource != "video-id"));
 					}
 				}
 			}
@@ -113,7 +96,7 @@ namespace AudioSoundRecorder.Tests
 					djWrapper.Recorder e = host.Engine;
 					Assert.Equal(new object[] { Output, start.strSource, start.strEntry, 22050 }, new object[] { e.strOutputPath, e.strSource, e.strSourceEntry, e.nFrequency });
 					Assert.Equal(OK, r.Stop());
-					Expect(events, "started", "stopped True");
+					Host.Expect(events, "started", "stopped True");
 				}
 
 				// The queue records what is sent, as 16-bit 44.1 kHz stereo: 17640 bytes are 100 ms.
@@ -125,7 +108,7 @@ namespace AudioSoundRecorder.Tests
 				Assert.True(Host.PumpUntil(() => nDuration == 100));
 				Assert.Equal(OK, r.SendDataToQueueRaw(new byte[17640], 8820));
 				Assert.Equal(OK, r.Stop());
-				Expect(events, "started", "stopped True");
+				Host.Expect(events, "started", "stopped True");
 				Assert.Equal(150, nDuration);
 			}
 		}
@@ -148,11 +131,11 @@ namespace AudioSoundRecorder.Tests
 
 				List<string> events = Events(r);
 				Assert.Equal(OK, r.ExtractAudioFromVideoFile(Output, strInput));
-				Expect(events, "extract", "25%", "50%", "75%", "100%", "done 0");
+				Host.Expect(events, "extract", "25%", "50%", "75%", "100%", "done 0");
 				// An abort ends the extraction with the engine's failure.
 				Assert.Equal(OK, r.ExtractAudioFromVideoFile(Output, strInput));
 				Assert.Equal(OK, r.ExtractAudioAbort());
-				Expect(events, "extract", "done -1");
+				Host.Expect(events, "extract", "done -1");
 			}
 			File.Delete(strInput);
 			File.Delete(strDecrypted);
