@@ -246,17 +246,14 @@ namespace AdjMmsEngWrapper
 		}
 
 		// Finite sources: the recording runs through the source and stops on its own. ////////////////////////////////
-		/// <summary>Records a source of the length given in ms: it starts, reaches that length and finishes.</summary>
+		/// <summary>Records a source of the length given in ms: it starts, runs through that length on the clock and finishes.</summary>
 		private short StartFinite(short nRecorder, string strOutputPath, string strSource, long nLengthMs, int nFrequency, int nChannels)
 		{
 			Recorder rec;
 			short nResult = BeginStart(nRecorder, strOutputPath, strSource, -1, nFrequency, nChannels, out rec);
-			if (nResult != ERR_NOERROR)
-				return nResult;
-			rec.nElapsedMs = nLengthMs;
-			rec.dtStarted = DateTime.Now;
-			FinishStart(nRecorder, rec);
-			return Result(ERR_NOERROR);
+			if (nResult == ERR_NOERROR)
+				RunFinite(rec, nLengthMs);
+			return nResult;
 		}
 
 		public short RecorderStartParamFromFile(short nRecorder, int nFrequency, int nChannels, int nBits, string strOutputPath, string strInputPath)

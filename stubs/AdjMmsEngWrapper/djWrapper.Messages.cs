@@ -45,12 +45,20 @@ namespace AdjMmsEngWrapper
 		internal bool						m_bSessionMute;
 		internal readonly HashSet<int>		m_stoppedDownloads	= new HashSet<int>();
 
-		/// <summary>Reports the size, duration and position that the recorder has reached.</summary>
+		/// <summary>Reports the size, duration and position that the recorder has reached (and the two sizes of a split recording).</summary>
 		internal void ReportProgress(short nRecorder, Recorder rec)
 		{
 			Post(rec, UM_RECORDING_SIZE, nRecorder, (int)rec.SizeBytes);
 			Post(rec, UM_RECORDING_DURATION, nRecorder, (int)rec.DurationMs);
 			Post(rec, UM_RECORDING_POSITION, nRecorder, (int)rec.DurationMs);
+			PostSplitSize(nRecorder, rec);
+		}
+
+		/// <summary>A split recording (two output paths) reports that its sizes changed; GetRecordingSplitSize gives them.</summary>
+		internal void PostSplitSize(short nRecorder, Recorder rec)
+		{
+			if (rec.strOutputPath.Contains("|@#|"))
+				Post(rec, UM_RECORDING_SIZE_SPLIT, nRecorder, 0);
 		}
 
 		public void EnumInputFormats()

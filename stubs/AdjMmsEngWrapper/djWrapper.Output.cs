@@ -229,7 +229,7 @@ namespace AdjMmsEngWrapper
 		/// <summary>Where the playback of the recorded sound ends: PositionMarkerPlayFromTo's end marker, else the sound's end.</summary>
 		internal long PlaybackEndMs(Recorder rec)
 		{
-			return rec.nPlayEndMs > 0 ? Math.Min(rec.nPlayEndMs, rec.DurationMs) : rec.DurationMs;
+			return rec.nPlayEndMs > 0 ? Math.Min(rec.nPlayEndMs, rec.nMemoryDurationMs) : rec.nMemoryDurationMs;
 		}
 
 		/// <summary>Moves the player's position; a playback playing or paused goes on from there, and ends at PlaybackEndMs.</summary>

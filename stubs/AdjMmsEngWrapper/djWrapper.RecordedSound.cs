@@ -9,8 +9,8 @@ namespace AdjMmsEngWrapper
 	{
 		internal partial class Recorder
 		{
-			/// <summary>The bytes recorded to memory (a recording with no output file); 0 when freed.</summary>
-			public long						nMemorySize;
+			/// <summary>The bytes recorded to memory (a recording with no output file), 0 when freed, and their duration in ms.</summary>
+			public long						nMemorySize, nMemoryDurationMs;
 			/// <summary>Playback of the recorded sound: 0 stopped, 1 playing, 2 paused.</summary>
 			public short					nPlayStatus;
 			/// <summary>The ms of the recorded sound played before the current stretch of playing, which began at dtPlayStarted.</summary>
@@ -30,7 +30,7 @@ namespace AdjMmsEngWrapper
 
 		/// <summary>
 		/// Moves the playback of the recorded sound from one state to another and posts its message.
-		/// While it plays, a timer posts UM_SOUNDDONE when the rest of the sound (DurationMs) has played.
+		/// While it plays, a timer posts UM_SOUNDDONE when the rest of the sound (nMemoryDurationMs) has played.
 		/// </summary>
 		private short RecordedPlayback(short nRecorder, short nFrom, short nTo, int nMsg)
 		{
@@ -107,7 +107,7 @@ namespace AdjMmsEngWrapper
 				return Result(nError);
 			try
 			{
-				File.WriteAllText(strPathname, "recorded " + rec.nMemorySize + " bytes, " + rec.DurationMs + " ms\n");
+				File.WriteAllText(strPathname, "recorded " + rec.nMemorySize + " bytes, " + rec.nMemoryDurationMs + " ms\n");
 			}
 			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException)
 			{

@@ -18,6 +18,11 @@ namespace AdjMmsEngWrapper
 		// The bands LoadPresets sets; their gains follow from the preset number.
 		internal static readonly float[]	PresetFrequencies	= { 31, 62, 125, 250, 500, 1000, 2000, 4000, 8000, 16000 };
 		internal const int					UM_RECORDER_SOUNDCLOSED	= 1311;
+		internal const int					UM_RECORDING_PERC	= 1210;
+		// The session clock ticks every ClockIntervalMs while a recording runs; a finite source
+		// advances FinitePercStep percent of its length a tick.
+		internal const int					ClockIntervalMs		= 100;
+		internal const int					FinitePercStep		= 25;
 
 		internal partial class Recorder
 		{
@@ -50,6 +55,11 @@ namespace AdjMmsEngWrapper
 			public string					strSourceEntry	= "";
 			public int						nSource			= -1;
 			public int						nFrequency, nChannels;
+			// The session clock while recording, and a finite source's length and percentage reached.
+			public System.Windows.Forms.Timer	clock;
+			public bool						bFinite;
+			public long						nFiniteMs;
+			public int						nPerc;
 		}
 
 		internal class FeedbackWindow
@@ -162,13 +172,62 @@ namespace AdjMmsEngWrapper
 			rec.nSource = nSource;
 			rec.nFrequency = nFrequency;
 			rec.nChannels = nChannels;
-			rec.nElapsedMs = 0;
+			rec.nElapsedMs = rec.nMemorySize = 0;
+			rec.bFinite = false;
 			rec.dtStarted = DateTime.Now;
 			rec.nStatus = 1;
 			SessionBegins(rec);
+			Recorder recRunning = rec;
+			StopClock(rec);
+			rec.clock = new System.Windows.Forms.Timer { Interval = ClockIntervalMs };
+			rec.clock.Tick += (sender, e) => ClockTick(nRecorder, recRunning);
+			rec.clock.Start();
 			Post(rec, UM_RECORDING_START, nRecorder, 0);
 			InvokeCallback(rec.cbRecorderEvents, nRecorder, UM_RECORDING_START, 0);
 			return Result(ERR_NOERROR);
+		}
+
+		/// <summary>
+		/// A finite source: the recording runs through nLengthMs on the clock, FinitePercStep percent
+		/// a tick, and finishes on its own at 100.
+		/// </summary>
+		internal static void RunFinite(Recorder rec, long nLengthMs)
+		{
+			rec.bFinite = true;
+			rec.nFiniteMs = nLengthMs;
+			rec.nPerc = 0;
+		}
+
+		/// <summary>
+		/// A tick of the session clock while recording: a live session reports its size, duration and
+		/// position, a finite source its percentage; a split session its two sizes; the WAV chunks
+		/// whose length has passed are reported saved.
+		/// </summary>
+		private void ClockTick(short nRecorder, Recorder rec)
+		{
+			if (rec.nStatus == 0)
+				StopClock(rec);
+			if (rec.nStatus != 1)
+				return;
+			if (rec.bFinite)
+			{
+				rec.nPerc = Math.Min(100, rec.nPerc + FinitePercStep);
+				rec.nElapsedMs = rec.nFiniteMs * rec.nPerc / 100;
+				Post(rec, UM_RECORDING_PERC, nRecorder, rec.nPerc);
+				PostSplitSize(nRecorder, rec);
+			}
+			else
+				ReportProgress(nRecorder, rec);
+			ReportChunks(nRecorder, rec, false);
+			if (rec.bFinite && rec.nPerc >= 100)
+				FinishStart(nRecorder, rec);
+		}
+
+		internal static void StopClock(Recorder rec)
+		{
+			if (rec.clock != null)
+				rec.clock.Dispose();
+			rec.clock = null;
 		}
 
 		/// <summary>
@@ -179,11 +238,15 @@ namespace AdjMmsEngWrapper
 		{
 			rec.nElapsedMs = rec.DurationMs;
 			rec.nStatus = 0;
+			StopClock(rec);
 			// A recording with no output file is kept in memory.
 			if (rec.strOutputPath.Length == 0)
+			{
 				rec.nMemorySize = rec.SizeBytes;
+				rec.nMemoryDurationMs = rec.DurationMs;
+			}
 			ReportProgress(nRecorder, rec);
-			SessionEnds(nRecorder, rec);
+			ReportChunks(nRecorder, rec, true);
 			Post(rec, UM_REC_FINALIZATION_STARTED, nRecorder, 0);
 			Post(rec, UM_REC_FINALIZATION_DONE, nRecorder, ERR_NOERROR);
 			Post(rec, UM_RECORDING_STOP, nRecorder, 1);
@@ -658,7 +721,7 @@ namespace AdjMmsEngWrapper
 		}
 
 		// Starts ////////////////////////////////
-		/// <summary>A zip entry is a finite source: the recording runs through the extraction and stops on its own.</summary>
+		/// <summary>A zip entry is extracted at once, then recorded as a finite source.</summary>
 		public short RecorderStartParamFromZipW(short nRecorder, int nFrequency, int nChannels, int nFormat, string strOutputPath, string strZipPathname, string strPassword, string strEntryName)
 		{
 			if (Rec(nRecorder) != null && !File.Exists(strZipPathname))
@@ -668,8 +731,7 @@ namespace AdjMmsEngWrapper
 			if (nResult != ERR_NOERROR)
 				return nResult;
 			rec.strSourceEntry = strEntryName ?? "";
-			rec.nElapsedMs = SoundLengthMs(strZipPathname);
-			rec.dtStarted = DateTime.Now;
+			RunFinite(rec, SoundLengthMs(strZipPathname));
 			Post(rec, UM_ZIP_OPERATION_START, nRecorder, 0);
 			foreach (short nPerc in new short[] { 50, 100 })
 			{
@@ -677,7 +739,6 @@ namespace AdjMmsEngWrapper
 				Post(rec, UM_ZIP_OPERATION_PERC, nRecorder, nPerc);
 			}
 			Post(rec, UM_ZIP_OPERATION_STOP, nRecorder, ERR_NOERROR);
-			FinishStart(nRecorder, rec);
 			return Result(ERR_NOERROR);
 		}
 
@@ -694,9 +755,11 @@ namespace AdjMmsEngWrapper
 			return nResult;
 		}
 
+		/// <summary>The native format is a record format index, whose frequency and channels the recorder keeps (as the file starts).</summary>
 		public short RecorderStartFromAsioDeviceW(short nRecorder, int nNativeFormat, short nDevice, short nFirstChannel, short nDeviceChannels, string strOutputPath)
 		{
-			return StartAsio(nRecorder, 0, 0, nDevice, nFirstChannel, nDeviceChannels, strOutputPath);
+			return StartWithFormat(nRecorder, (short)nNativeFormat, (nFrequency, nChannels) =>
+				StartAsio(nRecorder, nFrequency, nChannels, nDevice, nFirstChannel, nDeviceChannels, strOutputPath));
 		}
 
 		public short RecorderStartParamFromAsioDeviceW(short nRecorder, int nFrequency, int nChannels, int nFormat, short nDevice, short nFirstChannel, short nDeviceChannels, string strOutputPath)
@@ -706,7 +769,8 @@ namespace AdjMmsEngWrapper
 
 		public short RecorderStartFromPlayerW(short nRecorder, int nPlayerHandle, bool bApplyBeforeEffects, int nNativeFormat, string strOutputPath)
 		{
-			return RecorderStartParamFromPlayerW(nRecorder, nPlayerHandle, bApplyBeforeEffects, 0, 0, -1, strOutputPath);
+			return StartWithFormat(nRecorder, (short)nNativeFormat, (nFrequency, nChannels) =>
+				RecorderStartParamFromPlayerW(nRecorder, nPlayerHandle, bApplyBeforeEffects, nFrequency, nChannels, -1, strOutputPath));
 		}
 
 		public short RecorderStartParamFromPlayerW(short nRecorder, int nPlayerHandle, bool bApplyBeforeEffects, int nFrequency, int nChannels, int nFormat, string strOutputPath)

@@ -22,7 +22,7 @@ namespace AdjMmsEngWrapper
 		{
 			// WAV chunks: while on, a recording is saved in chunks of nChunkMs into strChunkFolder, named from strChunkPrefix.
 			public bool						bWavChunks;
-			public int						nChunkMs;
+			public int						nChunkMs, nChunksSaved;
 			public string					strChunkFolder	= "", strChunkPrefix	= "";
 			// The files this recording was switched away from (the file id is the position), and its size at the last switch.
 			public readonly List<SwitchedFile>	switchedFiles	= new List<SwitchedFile>();
@@ -48,19 +48,23 @@ namespace AdjMmsEngWrapper
 		internal static void SessionBegins(Recorder rec)
 		{
 			rec.switchedFiles.Clear();
+			rec.nChunksSaved = 0;
 			rec.nSwitchedAtMs = rec.nSwitchedAtBytes = 0;
 			rec.tagsSession = rec.tagsNext;
 			rec.tagsNext = new List<KeyValuePair<string, string>>();
 		}
 
-		/// <summary>A recording ends (called by FinishStart): while WAV chunks are on, each chunk of its duration is reported saved, numbered from 1.</summary>
-		internal void SessionEnds(short nRecorder, Recorder rec)
+		/// <summary>
+		/// While WAV chunks are on, each chunk whose length has passed on the clock is reported saved,
+		/// numbered from 1; at the end of the recording (bEnd) the last, shorter chunk too.
+		/// </summary>
+		internal void ReportChunks(short nRecorder, Recorder rec, bool bEnd)
 		{
 			if (!rec.bWavChunks)
 				return;
-			long nChunks = (rec.DurationMs + rec.nChunkMs - 1) / rec.nChunkMs;
-			for (int i = 1; i <= nChunks; i++)
-				PostAndCall(rec, nRecorder, UM_WAV_CHUNK_SAVED, nRecorder, i);
+			long nChunks = (rec.DurationMs + (bEnd ? rec.nChunkMs - 1 : 0)) / rec.nChunkMs;
+			while (rec.nChunksSaved < nChunks)
+				PostAndCall(rec, nRecorder, UM_WAV_CHUNK_SAVED, nRecorder, ++rec.nChunksSaved);
 		}
 
 		public short SplitWavRecordingEnable(short nRecorder, bool bEnable, int nChunkDurationInMs, string strChunkOutputPath, string strChunkFilenamePrefix)

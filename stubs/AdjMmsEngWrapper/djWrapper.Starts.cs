@@ -6,15 +6,13 @@ namespace AdjMmsEngWrapper
 {
 	public partial class djWrapper
 	{
-		// The older forms: each is its W twin (the ASIO native start keeps its format's frequency and channels) ////////////////////////////////
+		// The older forms: each is its W twin ////////////////////////////////
 		public short RecorderStartW(short nRecorder, short nFormat, string strOutputPath) { return RecorderStart(nRecorder, nFormat, strOutputPath); }
 		public short RecorderStartParamW(short nRecorder, int nFrequency, int nChannels, int nBits, string strOutputPath) { return RecorderStartParam(nRecorder, nFrequency, nChannels, nBits, strOutputPath); }
 
-		/// <summary>The native format is a record format index, whose frequency and channels the recorder keeps (as the other native starts).</summary>
 		public short RecorderStartFromAsioDevice(short nRecorder, int nNativeFormat, short nDevice, short nFirstChannel, short nDeviceChannels, string strOutputPath)
 		{
-			return StartWithFormat(nRecorder, (short)nNativeFormat, (nFrequency, nChannels) =>
-				RecorderStartParamFromAsioDeviceW(nRecorder, nFrequency, nChannels, -1, nDevice, nFirstChannel, nDeviceChannels, strOutputPath));
+			return RecorderStartFromAsioDeviceW(nRecorder, nNativeFormat, nDevice, nFirstChannel, nDeviceChannels, strOutputPath);
 		}
 
 		public short RecorderStartParamFromAsioDevice(short nRecorder, int nFrequency, int nChannels, int nFormat, short nDevice, short nFirstChannel, short nDeviceChannels, string strOutputPath)

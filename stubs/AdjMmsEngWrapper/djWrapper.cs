@@ -71,10 +71,10 @@ namespace AdjMmsEngWrapper
 			public string					strLoadedSound	= "";
 			public long						nLoadedDurationMs;
 
-			/// <summary>Duration of the session in ms, from the clock while recording (from the bytes sent, for a queue).</summary>
+			/// <summary>Duration of the session in ms, from the clock while recording (from the bytes sent, for a queue; the part run through, for a finite source).</summary>
 			public long DurationMs
 			{
-				get { return nElapsedMs + (nStatus == 1 && !FromQueue ? (long)(DateTime.Now - dtStarted).TotalMilliseconds : 0); }
+				get { return nElapsedMs + (nStatus == 1 && !FromQueue && !bFinite ? (long)(DateTime.Now - dtStarted).TotalMilliseconds : 0); }
 			}
 		}
 

@@ -24,6 +24,7 @@ namespace AudioSoundRecorder.Tests
 			r.RecordingPaused += (sender, e) => events.Add("paused");
 			r.RecordingResumed += (sender, e) => events.Add("resumed");
 			r.RecordingStopped += (sender, e) => events.Add("stopped " + e.bResult);
+			r.RecordingPerc += (sender, e) => events.Add("perc " + e.nPercentage);
 			r.SoundPlaybackPlaying += (sender, e) => events.Add("playing");
 			r.SoundPlaybackPaused += (sender, e) => events.Add("play paused");
 			r.SoundPlaybackStopped += (sender, e) => events.Add("play stopped");
@@ -123,6 +124,8 @@ namespace AudioSoundRecorder.Tests
 			{
 				AudioSoundRecorder r = host.Recorder;
 				List<string> events = Events(r);
+				long nSize = 0;
+				r.RecordingSize64 += (sender, e) => nSize = e.nDataSize;
 				// Each start, the input it records from and the frequency it asks for (0: the codec's).
 				var starts = new (Func<enumErrorCodes> start, int nDevice, int nFrequency)[]
 				{
@@ -136,7 +139,10 @@ namespace AudioSoundRecorder.Tests
 				for (int i = 0; i < starts.Length; i++)
 				{
 					events.Clear();
+					nSize = 0;
 					Assert.Equal(OK, starts[i].start());
+					// The size grows while recording.
+					Assert.True(Host.PumpUntil(() => nSize > 0));
 					Assert.Equal(1, (int)r.Status);
 					djWrapper.Recorder e = host.Engine;
 					Assert.Equal(new object[] { Output, starts[i].nDevice, starts[i].nFrequency }, new object[] { e.strOutputPath, e.nSource, e.nFrequency });
@@ -219,8 +225,8 @@ namespace AudioSoundRecorder.Tests
 						events.Clear();
 						nDuration = -1;
 						Assert.Equal(OK, start.start());
-						Assert.True(Host.PumpUntil(() => events.Count == 2 && nDuration >= 0), string.Join(", ", events));
-						Assert.Equal(new[] { "started", "stopped True" }, events);
+						Assert.True(Host.PumpUntil(() => events.Count == 6 && nDuration >= 0), string.Join(", ", events));
+						Assert.Equal(new[] { "started", "perc 25", "perc 50", "perc 75", "perc 100", "stopped True" }, events);
 						Assert.Equal(start.nDuration, nDuration);
 						Assert.Equal(0, (int)r.Status);
 						Assert.Equal(new object[] { start.strSource, start.nFrequency }, new object[] { host.Engine.strSource, host.Engine.nFrequency });
@@ -271,6 +277,13 @@ namespace AudioSoundRecorder.Tests
 				Assert.True(r.RecordedSoundPlay() < 0);
 				Assert.Equal(r.RecordedSoundSaveToDisk(strSaved), r.LastError);
 				Assert.True(r.LastError < 0);
+				// A new session replaces the sound in memory.
+				Assert.Equal(OK, r.StartFromInputDevice(""));
+				Thread.Sleep(20);
+				Assert.Equal(OK, r.Stop());
+				Assert.True(r.RecordedSoundGetMemorySize() > 0);
+				Assert.Equal(OK, r.StartFromInputDevice(Output));
+				Assert.Equal(0, r.RecordedSoundGetMemorySize());
 			}
 			File.Delete(strSaved);
 		}

@@ -80,10 +80,10 @@ namespace AudioSoundRecorder.Tests
 							Assert.Equal(format, new[] { e.nFrequency, e.nChannels });
 						if (start.nMs < 0)
 							Assert.Equal(OK, r.Stop());
-						else
-							Assert.Equal(start.nMs, e.nElapsedMs);
 						// The engine cannot fetch the video: that recording stops, failed.
 						Host.Expect(events, "started", "stopped " + (start.strSource != "video-id"));
+						if (start.nMs >= 0)
+							Assert.Equal(start.nMs, e.nElapsedMs);
 					}
 				}
 				Assert.Equal(1, r.DJ.GetInputDeviceChannelDefault(1));
@@ -125,9 +125,13 @@ namespace AudioSoundRecorder.Tests
 				List<string> events = Events(r);
 				Assert.Equal(OK, r.SplitWavRecordingEnable(true, 40, Temp, "chunk"));
 				Assert.Equal(new[] { Temp, "chunk" }, new[] { host.Engine.strChunkFolder, host.Engine.strChunkPrefix });
-				// 100 ms make three chunks of 40 ms.
-				Assert.Equal(OK, r.StartFromMemory(Output, new byte[17640], 17640));
-				Host.Expect(events, "started", "chunk 1", "chunk 2", "chunk 3", "stopped True");
+				// Each chunk of 40 ms is saved as the recording passes it.
+				Assert.Equal(OK, r.StartFromInputDevice(Output));
+				Assert.True(Host.PumpUntil(() => events.Contains("chunk 2")));
+				Assert.Equal(new[] { "started", "chunk 1", "chunk 2" }, events);
+				Assert.Equal(OK, r.Stop());
+				Assert.True(Host.PumpUntil(() => events.Contains("stopped True")));
+				events.Clear();
 				Assert.Equal(OK, r.SplitWavRecordingEnable(false, 0, "", ""));
 				Assert.Equal(OK, r.StartFromMemory(Output, new byte[17640], 17640));
 				Host.Expect(events, "started", "stopped True");

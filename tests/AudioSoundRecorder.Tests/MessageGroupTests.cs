@@ -82,6 +82,7 @@ namespace AudioSoundRecorder.Tests
 			File.WriteAllBytes(strFile, new byte[176400]);
 			string strOut = Path.Combine(Path.GetTempPath(), "split.wav");
 			Assert.Equal(OK, bSplit ? host.Recorder.StartSplitFromZipFile(strOut, strOut, strFile, "", "a.wav") : host.Recorder.StartFromZipFile(strOut, strFile, "", "a.wav"));
+			Assert.True(Host.PumpUntil(() => got.ContainsKey("RecordingStopped")));
 		}
 
 		/// <summary>An analyzer or scroller mouse action, kept by the engine where the message's lParam points.</summary>
@@ -336,7 +337,7 @@ namespace AudioSoundRecorder.Tests
 		public void SplitSizeGivesTheEnginesSizesOfBothFiles()
 		{
 			RecordFromZip(true);
-			var e = Raise<RecordingSizeSplitEventArgs>(M.UM_RECORDING_SIZE_SPLIT, host.Recorder.m_nRecorderIndex, 0, "RecordingSizeSplit");
+			var e = (RecordingSizeSplitEventArgs)got["RecordingSizeSplit"];
 			Assert.Equal(L(Rec.SizeBytes / 2, Rec.SizeBytes / 2), L(e.nDataSizeLeft, e.nDataSizeRight));
 			Assert.True(e.nDataSizeLeft > 0);
 		}

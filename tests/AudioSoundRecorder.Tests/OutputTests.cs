@@ -17,7 +17,7 @@ namespace AudioSoundRecorder.Tests
 		{
 			byte[] memory = new byte[nMs * 1764 / 10];
 			Assert.Equal(OK, r.RecorderStartFromMemory(44100, 2, 16, "", memory, memory.Length));
-			Assert.True(r.RecordedSoundGetMemorySize() > 0);
+			Assert.True(Host.PumpUntil(() => r.RecordedSoundGetMemorySize() > 0));
 		}
 
 		/// <summary>The markers as the control lists them: "id description position", in order.</summary>

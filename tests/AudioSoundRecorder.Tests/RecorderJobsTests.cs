@@ -160,12 +160,17 @@ namespace AudioSoundRecorder.Tests
 			WithFile(10, strZip =>
 			{
 				string strSplit = Left + "|@#|" + Right;
-				// A zip entry is a finite source: the recording has ended when the start returns.
-				Start(r => r.StartFromZipFile(Left, strZip, "", "a.wav"), Left, 0, -1, "a.wav");
-				Start(r => r.StartSplitFromZipFile(Left, Right, strZip, "", "b.wav"), strSplit, 0, -1, "b.wav");
+				Start(r => r.StartFromZipFile(Left, strZip, "", "a.wav"), Left, 1, -1, "a.wav");
+				Start(r => r.StartSplitFromZipFile(Left, Right, strZip, "", "b.wav"), strSplit, 1, -1, "b.wav");
 				Start(r => r.StartSplitFromAsioDevice(1, 0, Left, Right), strSplit, 1, 1, "0+2");
 				Start(r => r.StartFromDjStudioPlayer(7, true, Left), Left, 1, 7, "before effects");
 				Start(r => r.StartSplitFromDjStudioPlayer(8, false, Left, Right), strSplit, 1, 8, "after effects");
+				// A native format outside the engine's is refused.
+				using (Host host = new Host())
+				{
+					host.Recorder.EncodeFormats.m_nResampleNativeFormat = 6;
+					Assert.Equal((enumErrorCodes)(-2), host.Recorder.StartFromDjStudioPlayer(7, true, Left));
+				}
 			});
 		}
 
@@ -239,6 +244,7 @@ namespace AudioSoundRecorder.Tests
 						new[] { e.cbWaveformValueChange, e.cbSpectralViewStart, e.cbSpectralViewDone, r.DJ.m_cbCoreAudio, r.DJ.m_cbDeviceChange, r.DJ.m_cbDownloader });
 
 					Assert.Equal(OK, r.StartFromZipFile(Left, strZip, "", "a.wav"));
+					Assert.True(Host.PumpUntil(() => events.Count == 2));
 					Assert.Equal(new[] { djWrapper.UM_RECORDING_START, djWrapper.UM_RECORDING_STOP }, events);
 					Assert.Equal(new short[] { 50, 100 }, percs);
 				}

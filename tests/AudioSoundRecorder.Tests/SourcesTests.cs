@@ -219,6 +219,7 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal(OK, r.CallbackSoundPlaybackDoneSet(nPlayer => { lock (calls) calls.Add(nPlayer + " done"); }));
 				byte[] memory = new byte[17640];
 				Assert.Equal(OK, r.RecorderStartFromMemory(0, "", memory, memory.Length));
+				Assert.True(Host.PumpUntil(() => r.RecordedSoundGetMemorySize() > 0));
 				Assert.Equal(OK, r.RecordedSoundPlay());
 				Assert.True(Host.PumpUntil(() => { lock (calls) return calls.Count == 3; }));
 				int nPlayerIndex = r.m_nRecorderIndex + 1000;
