@@ -1,5 +1,8 @@
 // Stand-in for the native engine: the CD drive (its disc, status and ripping), its CDDB and covers.
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 
 namespace AdjMmsEngWrapper
@@ -18,6 +21,8 @@ namespace AdjMmsEngWrapper
 		internal const short				CD_ACTION_CLOSE		= 4;	// closes the tray on the drive's disc
 		// GetCdIdentificationDotNet: 0 the disc id, 1 the table of contents, 2, 3, 4 the cover URLs (small, medium, large).
 		internal static readonly string[]	CdCoverSizeNames	= { "small", "medium", "large" };
+		// The cover files are blank square bitmaps with sides of these pixels (small, medium, large).
+		internal static readonly int[]		CdCoverSizePixels	= { 75, 150, 300 };
 		// The stand-in drive reads 200 times faster than the audio plays: the 185 s track rips in 0.925 s.
 		internal const int					CdReadSpeed			= 200;
 
@@ -35,6 +40,8 @@ namespace AdjMmsEngWrapper
 		internal const int					UM_CD_RIPPING_STOP	= 1161;
 		internal const int					UM_CDDB_SERVERS_AVAIL	= 1167;
 		internal const int					UM_CDDB_ALBUM_INFO_AVAIL	= 1168;
+		internal const int					UM_CD_COVER_URLS_AVAIL	= 1174;
+		internal const int					UM_CD_COVER_SMALL_FILE_AVAIL	= 1175;	// then medium and large
 		internal const int					UM_CD_RIPPING_SIZE	= 1178;
 		internal const int					UM_CD_RIPPING_EXTRACTION_PERC	= 1262;
 		internal const int					UM_CD_RIPPING_ENCODE_PERC	= 1264;
@@ -158,7 +165,8 @@ namespace AdjMmsEngWrapper
 
 		/// <summary>
 		/// Plays, stops, pauses, ejects or closes: the status changes and every recorder's window is
-		/// told. Closing the tray puts the disc back; with the monitor on, its album info is then looked up.
+		/// told. Closing the tray puts the disc back; with the monitor on, its album info is then looked
+		/// up, and once found its cover URLs are available.
 		/// </summary>
 		public short PerformActionOnCd(short nDrive, short nAction)
 		{
@@ -183,7 +191,11 @@ namespace AdjMmsEngWrapper
 				{
 					m_bCddbAlbumFound = CdDiscId() == CddbDiscId;
 					foreach (Recorder rec in m_recorders)
+					{
 						Post(rec, UM_CDDB_ALBUM_INFO_AVAIL, nDrive, m_bCddbAlbumFound ? 1 : 0);
+						if (m_bCddbAlbumFound)
+							Post(rec, UM_CD_COVER_URLS_AVAIL, nDrive, ERR_NOERROR);
+					}
 				}
 			}
 			return Result(ERR_NOERROR);
@@ -291,7 +303,10 @@ namespace AdjMmsEngWrapper
 			return CdText(nError, buffer, () => CddbServers[nServer]);
 		}
 
-		/// <summary>Looks the drive's disc up by its id in the stand-in's CDDB; the window is told whether it was found.</summary>
+		/// <summary>
+		/// Looks the drive's disc up by its id in the stand-in's CDDB; the window is told whether it was
+		/// found, and when it was, that its cover URLs are available.
+		/// </summary>
 		public short CDDBRequestAlbumInfo(short nDrive, IntPtr hWnd, short nServer)
 		{
 			short nError = nServer < 0 || nServer >= CddbServers.Length ? ERR_INVALID_INDEX : CdCheck(nDrive);
@@ -300,6 +315,8 @@ namespace AdjMmsEngWrapper
 			m_nCddbServer = nServer;
 			m_bCddbAlbumFound = CdDiscId() == CddbDiscId;
 			PostTo(hWnd, UM_CDDB_ALBUM_INFO_AVAIL, nDrive, m_bCddbAlbumFound ? 1 : 0);
+			if (m_bCddbAlbumFound)
+				PostTo(hWnd, UM_CD_COVER_URLS_AVAIL, nDrive, ERR_NOERROR);
 			return Result(ERR_NOERROR);
 		}
 
@@ -345,13 +362,36 @@ namespace AdjMmsEngWrapper
 			return CdText(nError, buffer, () => CdCoverUrl(nSize));
 		}
 
-		/// <summary>The stand-in reaches no network, so it never has a downloaded cover file: ERR_NOT_AVAILABLE.</summary>
+		/// <summary>
+		/// The stand-in downloads no cover: it writes a blank bitmap of the size into the folder for
+		/// temporary files (SetFolderForTempFiles, else the system's), named from the disc id and the
+		/// size, gives its path, and tells every recorder's window that the cover file of that size is
+		/// available. ERR_GENERIC when the file cannot be written.
+		/// </summary>
 		public uint GetCdCoverPictureFileDotNet(short nDrive, short nSize, char[] buffer, uint nBufferLength)
 		{
 			short nError = CdCheck(nDrive);
-			if (nError == ERR_NOERROR)
-				nError = nSize < 0 || nSize >= CdCoverSizeNames.Length ? ERR_INVALID_INDEX : ERR_NOT_AVAILABLE;
-			return CdText(nError, buffer, () => "");
+			if (nError == ERR_NOERROR && (nSize < 0 || nSize >= CdCoverSizeNames.Length))
+				nError = ERR_INVALID_INDEX;
+			if (nError != ERR_NOERROR)
+				return CdText(nError, buffer, () => "");
+			string strPath = Path.Combine(m_strTempFolder.Length > 0 ? m_strTempFolder : Path.GetTempPath(), CdDiscId() + "-" + CdCoverSizeNames[nSize] + ".bmp");
+			try
+			{
+				using (Bitmap cover = new Bitmap(CdCoverSizePixels[nSize], CdCoverSizePixels[nSize]))
+				{
+					using (Graphics g = Graphics.FromImage(cover))
+						g.Clear(Color.White);
+					cover.Save(strPath, ImageFormat.Bmp);
+				}
+			}
+			catch (Exception e) when (e is System.Runtime.InteropServices.ExternalException || e is IOException || e is UnauthorizedAccessException)
+			{
+				return CdText(ERR_GENERIC, buffer, () => "");
+			}
+			foreach (Recorder rec in m_recorders)
+				Post(rec, UM_CD_COVER_SMALL_FILE_AVAIL + nSize, nDrive, ERR_NOERROR);
+			return CdText(ERR_NOERROR, buffer, () => strPath);
 		}
 	}
 }

@@ -10,10 +10,13 @@ namespace AdjMmsEngWrapper
 		// The tag types TagInfoAddToRecSession adds, in the order of its parameters.
 		internal static readonly string[]	RecSessionTagTypes	= { "Author", "Title", "Album", "Year" };
 
+		// The upload sends the file in blocks of this size, reporting its percentage after each.
+		internal const int					UploadBlockBytes	= 4096;
 		internal const int					UM_SET_LAST_ERROR	= 1141;
 		internal const int					UM_CONNECTION_STARTED	= 1197;
 		internal const int					UM_CONNECTION_DONE	= 1198;
 		internal const int					UM_SOUND_UPLOAD_STARTED	= 1199;
+		internal const int					UM_SOUND_UPLOAD_PERC	= 1200;
 		internal const int					UM_SOUND_UPLOAD_DONE	= 1201;
 		internal const int					UM_WAV_CHUNK_SAVED	= 1229;
 		internal const int					UM_REC_OUTPUT_FILE_SWITCH	= 1257;
@@ -33,7 +36,7 @@ namespace AdjMmsEngWrapper
 			// Tags (type, value) added for the next recording, and those of the recording started last.
 			public List<KeyValuePair<string, string>>	tagsNext	= new List<KeyValuePair<string, string>>();
 			public List<KeyValuePair<string, string>>	tagsSession	= new List<KeyValuePair<string, string>>();
-			// The last upload asked for: the local file and where it was to go (ftp://user@host:port/directory/filename, passive or not).
+			// The last upload asked for: the local file and where it goes (ftp://host:port/directory/filename, passive or not).
 			public string					strUploadFile	= "", strUploadTarget	= "";
 			public bool						bUploadPassive;
 		}
@@ -198,10 +201,15 @@ namespace AdjMmsEngWrapper
 
 		// Upload ////////////////////////////////
 		/// <summary>
-		/// The stand-in reaches no network: the upload of an existing local file is accepted and
-		/// reported started, its connection fails (ERR_NOT_AVAILABLE, set as the control's last error
-		/// first, as ConnectionToUrlDone reads it), and the upload is done with that error; no
-		/// percentage is reported, since nothing is sent.
+		/// Uploads an existing local file with .NET's FTP client to ftp://host:port/directory/filename
+		/// (passive or not, with the credentials given), on a thread of its own (which posts the
+		/// messages and calls the callbacks after the first): the call returns at once, the upload is
+		/// reported started, its connection started and done (connected once the
+		/// server has taken the login and the transfer), its percentage after each block sent, and its
+		/// end with its result. No connection (nothing listens, the host is not found, a time-out)
+		/// gives ERR_NOT_AVAILABLE; a refusal by the server (the login, the directory, the transfer) or
+		/// a failure once connected gives ERR_GENERIC. A connection that fails sets its error as the
+		/// control's last error first (UM_SET_LAST_ERROR), as ConnectionToUrlDone reads it.
 		/// </summary>
 		public short RequestUploadFileToFTP(short nRecorder, string strInputPathname, string strHost, string strUsername, string strPassword, int nPort, bool bPassiveMode, string strDirectory, string strFilename)
 		{
@@ -209,14 +217,49 @@ namespace AdjMmsEngWrapper
 			{
 				if (!File.Exists(strInputPathname))
 					return ERR_FILE_NOT_FOUND;
+				string strDir = (strDirectory ?? "").Trim('/');
+				string strTarget = string.Format("ftp://{0}:{1}/{2}{3}", strHost, nPort, strDir.Length > 0 ? strDir + "/" : "", strFilename);
 				rec.strUploadFile = strInputPathname;
-				rec.strUploadTarget = string.Format("ftp://{0}@{1}:{2}/{3}/{4}", strUsername, strHost, nPort, (strDirectory ?? "").Trim('/'), strFilename);
+				rec.strUploadTarget = strTarget;
 				rec.bUploadPassive = bPassiveMode;
 				PostAndCall(rec, nRecorder, UM_SOUND_UPLOAD_STARTED, nRecorder, 0);
-				PostAndCall(rec, nRecorder, UM_CONNECTION_STARTED, nRecorder, 0);
-				Post(rec, UM_SET_LAST_ERROR, nRecorder, ERR_NOT_AVAILABLE);
-				PostAndCall(rec, nRecorder, UM_CONNECTION_DONE, nRecorder, 0);
-				PostAndCall(rec, nRecorder, UM_SOUND_UPLOAD_DONE, nRecorder, ERR_NOT_AVAILABLE);
+				new System.Threading.Thread(() =>
+				{
+					short nResult = ERR_NOERROR;
+					bool bConnected = false;
+					PostAndCall(rec, nRecorder, UM_CONNECTION_STARTED, nRecorder, 0);
+					try
+					{
+						System.Net.FtpWebRequest request = (System.Net.FtpWebRequest)System.Net.WebRequest.Create(strTarget);
+						request.Method = System.Net.WebRequestMethods.Ftp.UploadFile;
+						request.UsePassive = bPassiveMode;
+						request.Credentials = new System.Net.NetworkCredential(strUsername, strPassword);
+						using (Stream upload = request.GetRequestStream())
+						using (FileStream file = File.OpenRead(strInputPathname))
+						{
+							bConnected = true;
+							PostAndCall(rec, nRecorder, UM_CONNECTION_DONE, nRecorder, 1);
+							byte[] block = new byte[UploadBlockBytes];
+							for (int nRead; (nRead = file.Read(block, 0, block.Length)) > 0; )
+							{
+								upload.Write(block, 0, nRead);
+								PostAndCall(rec, nRecorder, UM_SOUND_UPLOAD_PERC, nRecorder, (int)(file.Position * 100 / file.Length));
+							}
+						}
+						request.GetResponse().Close();
+					}
+					catch (Exception e) when (e is System.Net.WebException || e is IOException || e is UnauthorizedAccessException || e is UriFormatException)
+					{
+						System.Net.WebException web = e as System.Net.WebException;
+						nResult = bConnected || (web != null && web.Status == System.Net.WebExceptionStatus.ProtocolError) ? ERR_GENERIC : ERR_NOT_AVAILABLE;
+						if (!bConnected)
+						{
+							Post(rec, UM_SET_LAST_ERROR, nRecorder, nResult);
+							PostAndCall(rec, nRecorder, UM_CONNECTION_DONE, nRecorder, 0);
+						}
+					}
+					PostAndCall(rec, nRecorder, UM_SOUND_UPLOAD_DONE, nRecorder, nResult);
+				}) { IsBackground = true }.Start();
 				return ERR_NOERROR;
 			});
 		}

@@ -139,16 +139,38 @@ namespace AdjMmsEngWrapper
 			return StartWithFormat(nRecorder, nFormat, (nFrequency, nChannels) => RecorderStartParamFromClipboardW(nRecorder, nFrequency, nChannels, -1, strOutputPath));
 		}
 
-		// URLs and YouTube: the stand-in reaches no network ////////////////////////////////
-		/// <summary>A file:// URL is recorded as that local file; any other URL cannot be fetched (ERR_NOT_AVAILABLE).</summary>
+		// URLs and YouTube ////////////////////////////////
+		/// <summary>
+		/// A file:// URL is recorded as that local file. An http or https URL is first fetched with
+		/// .NET's WebClient (synchronously) into a file in the folder for temporary files
+		/// (SetFolderForTempFiles, else the system's), which is recorded as a local file and then
+		/// deleted. Any other URL, or one that cannot be fetched, gives ERR_NOT_AVAILABLE.
+		/// </summary>
 		public short RecorderStartParamFromURLW(short nRecorder, int nFrequency, int nChannels, int nFormat, string strOutputPath, string strURL)
 		{
 			Uri uri;
 			if (Rec(nRecorder) == null)
 				return Result(ERR_INVALID_INDEX);
-			if (!Uri.TryCreate(strURL, UriKind.Absolute, out uri) || !uri.IsFile)
+			if (!Uri.TryCreate(strURL, UriKind.Absolute, out uri) || !(uri.IsFile || uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
 				return Result(ERR_NOT_AVAILABLE);
-			return RecorderStartParamFromFile(nRecorder, nFrequency, nChannels, nFormat, strOutputPath, uri.LocalPath);
+			if (uri.IsFile)
+				return RecorderStartParamFromFile(nRecorder, nFrequency, nChannels, nFormat, strOutputPath, uri.LocalPath);
+			string strFetched = Path.Combine(m_strTempFolder.Length > 0 ? m_strTempFolder : Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			try
+			{
+				using (System.Net.WebClient client = new System.Net.WebClient())
+					client.DownloadFile(uri, strFetched);
+				return RecorderStartParamFromFile(nRecorder, nFrequency, nChannels, nFormat, strOutputPath, strFetched);
+			}
+			catch (Exception e) when (e is System.Net.WebException || e is IOException || e is UnauthorizedAccessException)
+			{
+				return Result(ERR_NOT_AVAILABLE);
+			}
+			finally
+			{
+				if (File.Exists(strFetched))
+					File.Delete(strFetched);
+			}
 		}
 
 		public short RecorderStartFromURLW(short nRecorder, short nFormat, string strOutputPath, string strURL)

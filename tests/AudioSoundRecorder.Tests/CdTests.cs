@@ -86,14 +86,19 @@ namespace AudioSoundRecorder.Tests
 				AudioSoundRecorder r = host.Recorder;
 				short nServers = 0;
 				CddbInfoEventArgs info = null;
+				var covers = new List<string>();
 				r.CddbServersListAvailable += (s, e) => nServers = e.nServersCount;
 				r.CddbAlbumInfoAvailable += (s, e) => info = e;
+				r.CdCoverURLsAvailable += (s, e) => covers.Add("urls " + e.nCdDriveIndex);
+				r.CdCoverPictureFileAvailable += (s, e) => covers.Add("file " + e.nSize);
+				r.CdCoverPictureFileAvailableEx += (s, e) => covers.Add("file ex " + e.nSize + " " + e.nResult);
 				Assert.Equal(OK, r.CddbRequestServersList());
 				Assert.True(Host.PumpUntil(() => nServers == 2));
 				Is(r, djWrapper.CddbServers[1], r.CddbGetServerName(1));
 
 				Assert.Equal(OK, r.CddbRequestAlbumInfo(0, 1));
 				Assert.True(Host.PumpUntil(() => info != null));
+				Host.Expect(covers, "urls 0");
 				Assert.True(info.bSuccess);
 				Assert.Equal(0, info.nCdDriveIndex);
 				Assert.Equal(1, host.Recorder.DJ.m_nCddbServer);
@@ -105,8 +110,12 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal(("proxy.local", 3128, "user", "secret"), (dj.m_strCddbProxyHost, dj.m_nCddbProxyPort, dj.m_strCddbProxyUser, dj.m_strCddbProxyPassword));
 
 				Is(r, djWrapper.CdCoverUrl(1), r.GetCdCoverPictureURL(0, enumCdCoverSizes.CD_COVER_SIZE_MEDIUM));
-				// The stand-in reaches no network, so no cover file is ever downloaded.
-				Is(r, "", r.GetCdCoverPictureFile(0, enumCdCoverSizes.CD_COVER_SIZE_LARGE), NotAvailable);
+				// The cover file is a blank picture in the folder for temporary files, named from the disc id and the size.
+				string strCover = r.GetCdCoverPictureFile(0, enumCdCoverSizes.CD_COVER_SIZE_LARGE);
+				Is(r, Path.Combine(Path.GetTempPath(), djWrapper.CddbDiscId + "-large.bmp"), strCover);
+				Assert.True(File.Exists(strCover));
+				File.Delete(strCover);
+				Host.Expect(covers, "file CD_COVER_SIZE_LARGE", "file ex CD_COVER_SIZE_LARGE ERR_NOERROR");
 			}
 		}
 
@@ -133,6 +142,8 @@ namespace AudioSoundRecorder.Tests
 				Is(r, "", r.CddbGetAlbumInfo(0, 0), NotAvailable);
 				Is(r, "", r.CddbGetTrackTitle(0, 1), NotAvailable);
 				Is(r, "", r.GetCdCoverPictureURL(0, (enumCdCoverSizes)3), BadIndex);
+				Is(r, "", r.GetCdCoverPictureFile(0, (enumCdCoverSizes)3), BadIndex);
+				Is(r, "", r.GetCdCoverPictureFile(1, 0), BadIndex);
 
 				// With the tray open the disc is not there.
 				Assert.Equal(OK, r.PerformActionOnCd(0, (enumCdActions)djWrapper.CD_ACTION_EJECT));
@@ -141,6 +152,7 @@ namespace AudioSoundRecorder.Tests
 				Is(r, NotAvailable, r.CdRippingStart(0, 1, RipPath), NotAvailable);
 				Is(r, NotAvailable, r.CddbRequestAlbumInfo(0, 0), NotAvailable);
 				Is(r, "", r.GetCdCoverPictureURL(0, 0), NotAvailable);
+				Is(r, "", r.GetCdCoverPictureFile(0, 0), NotAvailable);
 			}
 		}
 	}

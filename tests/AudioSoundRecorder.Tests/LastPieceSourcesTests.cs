@@ -3,6 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using AdjMmsEngWrapper;
 using Xunit;
@@ -87,6 +91,25 @@ namespace AudioSoundRecorder.Tests
 					}
 				}
 				Assert.Equal(1, r.DJ.GetInputDeviceChannelDefault(1));
+
+				// An http URL is fetched (from a server here answering once with 100 ms of sound), then recorded.
+				TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+				server.Start();
+				Task.Run(() =>
+				{
+					using (TcpClient client = server.AcceptTcpClient())
+					using (NetworkStream stream = client.GetStream())
+					{
+						StreamReader request = new StreamReader(stream);
+						while (request.ReadLine().Length > 0) { }
+						byte[] response = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 17640\r\n\r\n").Concat(memory).ToArray();
+						stream.Write(response, 0, response.Length);
+					}
+				});
+				Assert.Equal(OK, r.StartFromURL(Output, "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/sound.wav"));
+				Host.Expect(events, "started", "stopped True");
+				Assert.Equal(100, host.Engine.nElapsedMs);
+				server.Stop();
 			}
 			File.Delete(strInput);
 			File.Delete(strEncrypted);
@@ -187,14 +210,20 @@ namespace AudioSoundRecorder.Tests
 		public void UploadIsRequestedAndReportsTheUnreachableServer()
 		{
 			string strInput = Host.TempSound(100);
+			// A port on this machine where nothing listens: the connection is refused.
+			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+			closed.Start();
+			int nPort = ((IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
 				List<string> events = Events(r);
-				Assert.Equal(OK, r.RequestUploadFileToFTP(strInput, "ftp.invalid", "user", "pw", 2121, true, "/dir/", "name.wav"));
-				Assert.Equal(new object[] { strInput, "ftp://user@ftp.invalid:2121/dir/name.wav", true },
+				Assert.Equal(OK, r.RequestUploadFileToFTP(strInput, "127.0.0.1", "user", "pw", nPort, true, "/dir/", "name.wav"));
+				Assert.Equal(new object[] { strInput, "ftp://127.0.0.1:" + nPort + "/dir/name.wav", true },
 					new object[] { host.Engine.strUploadFile, host.Engine.strUploadTarget, host.Engine.bUploadPassive });
 				Host.Expect(events, "upload", "connect", "connected -3", "uploaded -3");
+				Assert.Equal((enumErrorCodes)djWrapper.ERR_NOT_AVAILABLE, r.LastError);
 			}
 			File.Delete(strInput);
 		}
