@@ -394,6 +394,7 @@ namespace AudioSoundRecorder
     public class RecordingStoppedEventArgs : EventArgs
     {
         public bool bResult;
+        public enumStoppedReason Reason;
     }
 
     public class RecordingSizeEventArgs : EventArgs

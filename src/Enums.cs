@@ -106,7 +106,6 @@ namespace AudioSoundRecorder
 	public enum enumWaveAnalyzerRectangles {}
 	public enum enumWaveAnalyzerVertLines {}
 	public enum enumWaveAnalyzerViewModes {}
-	public enum enumWaveAnalyzerZoomDirection {}
 	public enum enumWaveScrollbarType {}
 	public enum enumWaveSnapshotViewMode {}
 	public enum enumWaveformChannels {}
