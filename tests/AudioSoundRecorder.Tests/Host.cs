@@ -35,6 +35,54 @@ namespace AudioSoundRecorder.Tests
 			return condition();
 		}
 
+		/// <summary>
+		/// The recording, playback, upload and extraction events the control raises, in the order they
+		/// arrive (the percentages of finite recordings, which tests that want them add, are not among them).
+		/// </summary>
+		public static List<string> Events(AudioSoundRecorder r)
+		{
+			List<string> events = new List<string>();
+			r.RecordingStarted += (sender, e) => events.Add("started");
+			r.RecordingPaused += (sender, e) => events.Add("paused");
+			r.RecordingResumed += (sender, e) => events.Add("resumed");
+			r.RecordingStopped += (sender, e) => events.Add("stopped " + e.bResult);
+			r.WavChunkSaved += (sender, e) => events.Add("chunk " + e.nChunkNumber);
+			r.RecordingOutputFileSwitch += (sender, e) => events.Add("switch " + e.nFileId);
+			r.SoundPlaybackPlaying += (sender, e) => events.Add("playing");
+			r.SoundPlaybackPaused += (sender, e) => events.Add("play paused");
+			r.SoundPlaybackStopped += (sender, e) => events.Add("play stopped");
+			r.SoundPlaybackDone += (sender, e) => events.Add("done");
+			r.SoundUploadStarted += (sender, e) => events.Add("upload");
+			r.ConnectionToUrlStarted += (sender, e) => events.Add("connect");
+			r.ConnectionToUrlDone += (sender, e) => events.Add("connected " + (int)e.nResult);
+			r.SoundUploadDone += (sender, e) => events.Add("uploaded " + (int)e.nResult);
+			r.AudioExtractFromVideoStart += (sender, e) => events.Add("extract");
+			r.AudioExtractFromVideoPerc += (sender, e) => events.Add(e.nPercentage + "%");
+			r.AudioExtractFromVideoDone += (sender, e) => events.Add("extracted " + (int)e.nResult);
+			return events;
+		}
+
+		/// <summary>Checks what a call gave and the control's LastError after it.</summary>
+		public static void Is<T>(AudioSoundRecorder r, T expected, T actual, enumErrorCodes error = enumErrorCodes.ERR_NOERROR)
+		{
+			Assert.Equal(expected, actual);
+			Assert.Equal(error, r.LastError);
+		}
+
+		/// <summary>A call the engine refuses: it gives the error code (no text, for a text), and LastError says so.</summary>
+		public static void Refused(AudioSoundRecorder r, int nError, object result)
+		{
+			Is(r, result is string ? "" : result is enumErrorCodes ? (enumErrorCodes)nError : Convert.ChangeType(nError, result.GetType()), result, (enumErrorCodes)nError);
+		}
+
+		/// <summary>Loads a sound of nMs for playback and analyses it with the control's waveform analyzer, which the caller has created.</summary>
+		public WaveformAnalyzer LoadAndAnalyze(int nMs)
+		{
+			Assert.Equal(enumErrorCodes.ERR_NOERROR, Recorder.LoadSoundForPlayback(TempSound(nMs)));
+			Assert.Equal(enumErrorCodes.ERR_NOERROR, Recorder.DisplayWaveformAnalyzer.AnalyzeFullSound());
+			return Recorder.DisplayWaveformAnalyzer;
+		}
+
 		/// <summary>Waits for the events expected (a bounded pump), then clears them.</summary>
 		public static void Expect(List<string> events, params string[] expected)
 		{
