@@ -1,4 +1,6 @@
 // Stand-in for the native engine: the waveform analyzer's settings classes the control fills and hands over (colours as 0x00BBGGRR, -1 for none; flags 1 or 0).
+using System.Runtime.InteropServices;
+
 namespace AdjMmsEngWrapper
 {
 	public class WAVEFORM_ANALYZER_SETTINGS_DLL
@@ -212,5 +214,29 @@ namespace AdjMmsEngWrapper
 		public byte		lfClipPrecision;
 		public byte		lfQuality;
 		public byte		lfPitchAndFamily;
+	}
+
+	/// <summary>
+	/// The stand-in's own LOGFONT with its face name, which Font.ToLogFont fills from the rulers font; kept
+	/// under the ADJ_LOGFONT_DLL field names, with lfFaceName, as the rulers settings getter gives them back.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+	internal class LOGFONT_FACE
+	{
+		public int		lfHeight;
+		public int		lfWidth;
+		public int		lfEscapement;
+		public int		lfOrientation;
+		public int		lfWeight;
+		public byte		lfItalic;
+		public byte		lfUnderline;
+		public byte		lfStrikeOut;
+		public byte		lfCharSet;
+		public byte		lfOutPrecision;
+		public byte		lfClipPrecision;
+		public byte		lfQuality;
+		public byte		lfPitchAndFamily;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+		public string	lfFaceName;
 	}
 }

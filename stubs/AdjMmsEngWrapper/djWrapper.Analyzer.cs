@@ -1,10 +1,12 @@
 // Stand-in for the native engine: the waveform analyzer of each recorder's player (window, range, selection, zoom, settings, lines, graphic items, peaks of the loaded silence).
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 
 namespace AdjMmsEngWrapper
@@ -19,10 +21,38 @@ namespace AdjMmsEngWrapper
 		private const short					WA_VLINES		= -1;
 		// Analysis finds one peak for each 10 ms of the loaded sound.
 		internal const int					WA_PEAK_MS		= 10;
+		// The loaded sound's frequency, which turns the positions in samples that the bitmap, snapshot and
+		// width members take into ms: the stand-in takes a sound as 16-bit 44.1 kHz stereo (SoundLengthMs).
+		internal const int					WA_FREQUENCY	= 44100;
+		// While the recorded sound plays, its position is compared with the lines and ranges this often.
+		internal const int					WA_TICK_MS		= 20;
+		// The analyzer's notifications (wParam the player; lParam as each says).
+		internal const int					UM_WAVEANALYZER_SELECTION		= 1191;
+		internal const int					UM_WAVEANALYZER_RANGE			= 1192;
+		internal const int					UM_WAVEANALYZER_WIDTH			= 1193;
+		/// <summary>lParam: low word the line, high word 1 when code moved it.</summary>
+		internal const int					UM_WAVEANALYZER_LINE_MOVED		= 1245;
+		/// <summary>lParam: the window painted.</summary>
+		internal const int					UM_WAVEANALYZER_PAINT_DONE		= 1253;
+		/// <summary>lParam: the line (also for the horizontal lines and wave ranges below).</summary>
+		internal const int					UM_WAVEANALYZER_LINE_REACHED	= 1280;
+		internal const int					UM_WAVEANALYZER_HORZLINE_REACHED	= 1301;
+		internal const int					UM_WAVEANALYZER_HORZLINE_LEAVED	= 1302;
+		internal const int					UM_WAVEANALYZER_WAVERANGE_REACHED	= 1303;
+		internal const int					UM_WAVEANALYZER_WAVERANGE_LEAVED	= 1304;
+		internal const int					UM_WAVEANALYZER_HORZLINE_MOVED	= 1306;
 
 		internal partial class Recorder
 		{
 			public WaveAnalyzer				analyzer;
+			/// <summary>
+			/// While the recorded sound plays: the timer comparing its position with the analyzer's lines and
+			/// ranges, the position compared last (-1 when no playing is watched), and when the playing as
+			/// last seen would have been at 0 ms (its clock).
+			/// </summary>
+			public System.Windows.Forms.Timer	waTimer;
+			public long						nWaPosMs	= -1;
+			public DateTime					dtWaOrigin;
 		}
 
 		/// <summary>
@@ -33,6 +63,8 @@ namespace AdjMmsEngWrapper
 		internal class WaveAnalyzer
 		{
 			public int						nLeft, nTop, nWidth, nHeight, nBackColor;
+			/// <summary>The window it was created in; the stand-in has no window of its own.</summary>
+			public IntPtr					hWndParent;
 			public bool						bShown		= true;
 			/// <summary>The sound shown (analysed, peaks loaded or empty settings): 0 when none.</summary>
 			public int						nDurationMs, nPeaks;
@@ -56,12 +88,53 @@ namespace AdjMmsEngWrapper
 			return rec == null ? null : rec.analyzer;
 		}
 
-		/// <summary>Runs action on the analyzer of the index; its result, or why there is no analyzer, is the last error.</summary>
+		/// <summary>
+		/// Runs action on the analyzer of the index; its result, or why there is no analyzer, is the last
+		/// error. When it succeeds and has changed the selection, the displayed range or the display's
+		/// width (in ms or pixels), the control is told so.
+		/// </summary>
 		private short WaDo(short nIndex, Func<WaveAnalyzer, short> action)
 		{
 			short nError;
 			WaveAnalyzer an = Wa(nIndex, out nError);
-			return Result(an == null ? nError : action(an));
+			if (an == null)
+				return Result(nError);
+			int[] before = WaView(an);
+			nError = action(an);
+			int[] after = WaView(an);
+			if (nError == ERR_NOERROR && !before.Take(3).SequenceEqual(after.Take(3)))
+				WaNotify(nIndex, UM_WAVEANALYZER_SELECTION, 0, "Selection", after[0] == 1, after[1], after[2]);
+			if (nError == ERR_NOERROR && (before[3] != after[3] || before[4] != after[4]))
+				WaNotify(nIndex, UM_WAVEANALYZER_RANGE, 0, "Range", after[3], after[4]);
+			if (nError == ERR_NOERROR && (before[4] - before[3] != after[4] - after[3] || before[5] != after[5]))
+				WaNotify(nIndex, UM_WAVEANALYZER_WIDTH, 0, "Width", after[4] - after[3], after[5]);
+			return Result(nError);
+		}
+
+		/// <summary>What the selection, range and width notifications report: selection (1 or 0, begin, end), range (begin, end), wave width in pixels.</summary>
+		private static int[] WaView(WaveAnalyzer an)
+		{
+			return new[] { WaB(an.bSelection), an.nSelBegin, an.nSelEnd, an.nRangeBegin, an.nRangeEnd, WaLayout(an)[1][2] };
+		}
+
+		/// <summary>
+		/// Tells the control of a change of the analyzer of the player: posts the message to the recorder's
+		/// window (wParam the player) and calls the callback registered with CallbackWaveformAnalyzer{strName}Set
+		/// with the player and args.
+		/// </summary>
+		private void WaNotify(short nIndex, int nMsg, int lParam, string strName, params object[] args)
+		{
+			Recorder rec = Rec(nIndex);
+			Delegate callback;
+			Post(rec, nMsg, PlayerIndex(nIndex), lParam);
+			rec.viewCallbacks.TryGetValue("CallbackWaveformAnalyzer" + strName + "Set", out callback);
+			InvokeCallback(callback, new object[] { PlayerIndex(nIndex) }.Concat(args).ToArray());
+		}
+
+		/// <summary>A position in samples of the loaded sound in ms (0, the whole sound, stays 0).</summary>
+		private static int WaMs(int nSamples)
+		{
+			return (int)((long)nSamples * 1000 / WA_FREQUENCY);
 		}
 
 		/// <summary>A graphic item (of the type, when nType > 0) or an older vertical line (WA_VLINES), or null and why.</summary>
@@ -377,7 +450,7 @@ namespace AdjMmsEngWrapper
 			Recorder rec = Rec(nIndex);
 			if (rec == null)
 				return Result(ERR_INVALID_INDEX);
-			rec.analyzer = new WaveAnalyzer { nBackColor = nParentBackColor };
+			rec.analyzer = new WaveAnalyzer { nBackColor = nParentBackColor, hWndParent = hWndParent };
 			if (WaveformAnalyzerMove(nIndex, nLeft, nTop, nWidth, nHeight) != ERR_NOERROR)
 				rec.analyzer = null;
 			return m_nLastError;
@@ -415,9 +488,15 @@ namespace AdjMmsEngWrapper
 			});
 		}
 
+		/// <summary>Repaints the analyzer (nothing is drawn): when it is shown, the paint is reported done, for the window it was created in.</summary>
 		public short WaveformAnalyzerRefresh(short nIndex)
 		{
-			return WaDo(nIndex, an => ERR_NOERROR);
+			return WaDo(nIndex, an =>
+			{
+				if (an.bShown)
+					WaNotify(nIndex, UM_WAVEANALYZER_PAINT_DONE, (int)an.hWndParent.ToInt64(), "PaintDone", an.hWndParent);
+				return ERR_NOERROR;
+			});
 		}
 
 		public short WaveformAnalyzerGetRectangle(short nIndex, short nIdRectangle, short nIdSecondary, ref int nLeft, ref int nTop, ref int nWidth, ref int nHeight)
@@ -450,6 +529,75 @@ namespace AdjMmsEngWrapper
 				return Result(ERR_GENERIC);
 			nRectangle = (short)Enumerable.Range(1, 7).FirstOrDefault(holds);
 			return Result(ERR_NOERROR);
+		}
+
+		// Lines and ranges the playback passes ////////////////////////////////
+
+		/// <summary>
+		/// Called after each change of the recorded sound's playback (PlaybackChanged). While it plays, a
+		/// timer on the control's thread compares its position at each tick with the analyzer's lines and
+		/// ranges; when it pauses or stops, the stretch since the last tick is compared up to where it ended.
+		/// </summary>
+		internal void WaPlayback(short nRecorder, Recorder rec)
+		{
+			lock (rec)
+			{
+				if (rec.nPlayStatus != 1 && rec.nWaPosMs >= 0)
+					WaPassed(nRecorder, rec, DateTime.Now);
+				rec.nWaPosMs = rec.nPlayStatus == 1 ? rec.nPlayedMs : -1;
+				rec.dtWaOrigin = rec.dtPlayStarted.AddMilliseconds(-rec.nPlayedMs);
+			}
+			if (rec.nPlayStatus != 1 || rec.waTimer != null)
+				return;
+			rec.waTimer = new System.Windows.Forms.Timer { Interval = WA_TICK_MS };
+			rec.waTimer.Tick += (sender, e) =>
+			{
+				lock (rec)
+				{
+					if (rec.nPlayStatus == 1 && rec.nWaPosMs >= 0)
+					{
+						// Moved since the last tick (a seek): compared up to where it was moved from, then from where it was moved to.
+						if (rec.dtPlayStarted.AddMilliseconds(-rec.nPlayedMs) != rec.dtWaOrigin)
+						{
+							WaPassed(nRecorder, rec, rec.dtPlayStarted);
+							rec.nWaPosMs = rec.nPlayedMs;
+							rec.dtWaOrigin = rec.dtPlayStarted.AddMilliseconds(-rec.nPlayedMs);
+						}
+						WaPassed(nRecorder, rec, DateTime.Now);
+						return;
+					}
+				}
+				((System.Windows.Forms.Timer)sender).Dispose();
+				if (rec.waTimer == sender)
+					rec.waTimer = null;
+			};
+			rec.waTimer.Start();
+		}
+
+		/// <summary>
+		/// Reports what the playback passed from the position compared last to where its clock was at dtAt
+		/// (up to where it ends): the vertical lines it reached, the horizontal lines and wave ranges whose
+		/// start it reached and whose end it left; nothing once the recorder is no longer the engine's.
+		/// </summary>
+		private void WaPassed(short nRecorder, Recorder rec, DateTime dtAt)
+		{
+			long nFrom = rec.nWaPosMs, nTo = Math.Min((long)(dtAt - rec.dtWaOrigin).TotalMilliseconds, PlaybackEndMs(rec));
+			Func<Dictionary<string, string>, string, bool> passed = (d, strKey) => nFrom < WaNum(d, strKey) && WaNum(d, strKey) <= nTo;
+			rec.nWaPosMs = nTo;
+			if (rec.analyzer == null || Rec(nRecorder) != rec)
+				return;
+			foreach (Dictionary<string, string> line in rec.analyzer.vlines.ToArray().Where(d => passed(d, "start")))
+				WaNotify(nRecorder, UM_WAVEANALYZER_LINE_REACHED, (ushort)WaNum(line, "id"), "LineReached", (short)WaNum(line, "id"), WaNum(line, "start"));
+			foreach (Dictionary<string, string> item in rec.analyzer.items.ToArray())
+			{
+				bool bRange = WaNum(item, "type") == GRAPHIC_ITEM_WAVE_RANGE;
+				if (!bRange && WaNum(item, "type") != GRAPHIC_ITEM_HORIZONTAL_LINE)
+					continue;
+				if (passed(item, "start"))
+					WaNotify(nRecorder, bRange ? UM_WAVEANALYZER_WAVERANGE_REACHED : UM_WAVEANALYZER_HORZLINE_REACHED, (ushort)WaNum(item, "id"), bRange ? "WaveRangeReached" : "HorzLineReached", (short)WaNum(item, "id"), WaNum(item, "start"));
+				if (passed(item, "end"))
+					WaNotify(nRecorder, bRange ? UM_WAVEANALYZER_WAVERANGE_LEAVED : UM_WAVEANALYZER_HORZLINE_LEAVED, (ushort)WaNum(item, "id"), bRange ? "WaveRangeLeaved" : "HorzLineLeaved", (short)WaNum(item, "id"), WaNum(item, "end"));
+			}
 		}
 
 		// Sound and peaks ////////////////////////////////
@@ -497,9 +645,10 @@ namespace AdjMmsEngWrapper
 			});
 		}
 
+		/// <summary>The width in pixels (one a peak) of a range in samples.</summary>
 		public int GetSoundWaveformPeaksNumForRange(short nIndex, int nStartPos, int nEndPos)
 		{
-			return WaPeaks(nIndex, nStartPos, nEndPos);
+			return WaPeaks(nIndex, WaMs(nStartPos), WaMs(nEndPos));
 		}
 
 		public short GetSoundWaveformPeakLevelsForRangeSize(short nIndex, int nStartPos, int nEndPos, ref int nBufferLength)
@@ -544,21 +693,21 @@ namespace AdjMmsEngWrapper
 			return WaLoad(nIndex, null, pBuffer, nBufferLength, "peaks", WaApplyPeaks);
 		}
 
-		// Pictures: accepted for valid arguments, nothing drawn ////////////////////////////////
+		// Pictures: accepted for valid arguments, nothing drawn; ranges in samples, except DrawWaveformOnHDC's in ms ////////////////////////////////
 
 		public short CreateSoundWaveformOnSizedBitmap(short nIndex, int nStartPos, int nEndPos, int nBitmapWidth, int nBitmapHeight, short nWaveformType, string strPathname)
 		{
-			return WaRender(nIndex, nStartPos, nEndPos, nBitmapWidth, nBitmapHeight, strPathname != null);
+			return WaRender(nIndex, WaMs(nStartPos), WaMs(nEndPos), nBitmapWidth, nBitmapHeight, strPathname != null);
 		}
 
 		public short CreateSoundWaveformOnSizedBitmap2(short nIndex, int nStartPos, int nEndPos, int nBitmapWidth, int nBitmapHeight, short nWaveformType, string strPathname, short nFormat, int nFormatParameter)
 		{
-			return WaRender(nIndex, nStartPos, nEndPos, nBitmapWidth, nBitmapHeight, !string.IsNullOrEmpty(strPathname));
+			return WaRender(nIndex, WaMs(nStartPos), WaMs(nEndPos), nBitmapWidth, nBitmapHeight, !string.IsNullOrEmpty(strPathname));
 		}
 
 		public short CreateWaveSnapshotViewOnSizedBitmap(short nIndex, short nMode, int nStartPos, int nEndPos, int nBitmapWidth, int nBitmapHeight, short nChannel, string strPathname, short nFormat, int nFormatParameter)
 		{
-			return WaRender(nIndex, nStartPos, nEndPos, nBitmapWidth, nBitmapHeight, strPathname != null);
+			return WaRender(nIndex, WaMs(nStartPos), WaMs(nEndPos), nBitmapWidth, nBitmapHeight, strPathname != null);
 		}
 
 		public short DrawWaveformOnHDC(short nIndex, int hDC, int nPosLeft, int nPosTop, int nWidth, int nHeight, short nStereoMode, bool bUseHalfColorsForPeaks, bool bShowMaskedGraphicItems, int nStartPos, int nEndPos)
@@ -568,7 +717,7 @@ namespace AdjMmsEngWrapper
 
 		public short DrawWaveSnapshotViewOnHDC(short nIndex, short nMode, int hDC, int nPosLeft, int nPosTop, int nWidth, int nHeight, short nChannel, bool bShowMaskedGraphicItems, int nStartPos, int nEndPos)
 		{
-			return WaRender(nIndex, nStartPos, nEndPos, nWidth, nHeight, hDC != 0);
+			return WaRender(nIndex, WaMs(nStartPos), WaMs(nEndPos), nWidth, nHeight, hDC != 0);
 		}
 
 		/// <summary>The bitmap the last memory picture made: none, as the stand-in draws nothing.</summary>
@@ -733,7 +882,7 @@ namespace AdjMmsEngWrapper
 			return WaPutSettings(nIndex, "scroll.", settings);
 		}
 
-		/// <summary>The rulers settings and their font (the font handle given to Set can't be read back here: the font kept is the default or a loaded one).</summary>
+		/// <summary>The rulers settings and their font, as set or loaded (the default font until then).</summary>
 		public short WaveformAnalyzerGetRulersSettings(short nIndex, ref WANALYZER_RULERS_SETTINGS_DLL settings, ref ADJ_LOGFONT_DLL logFont, char[] buffFaceName, ref int nFaceNameBufferLen)
 		{
 			short nError;
@@ -747,9 +896,58 @@ namespace AdjMmsEngWrapper
 			return Result(nError);
 		}
 
+		/// <summary>Keeps the rulers settings, and the font of the handle (see WaFont) as its LOGFONT and face name.</summary>
 		public short WaveformAnalyzerSetRulersSettings(short nIndex, ref WANALYZER_RULERS_SETTINGS_DLL settings, int hFont)
 		{
-			return WaPutSettings(nIndex, "rulers.", settings) == ERR_NOERROR ? WaKeep(nIndex, "misc.hRulersFont", hFont) : m_nLastError;
+			object kept = settings;
+			return WaDo(nIndex, an =>
+			{
+				LOGFONT_FACE logFont = new LOGFONT_FACE();
+				using (Font font = WaFont(hFont))
+				{
+					if (font == null || WaPut(an.settings, "rulers.", kept) != ERR_NOERROR)
+						return ERR_GENERIC;
+					font.ToLogFont(logFont);
+				}
+				return WaPut(an.settings, "font.", logFont);
+			});
+		}
+
+		[DllImport("gdiplus.dll")]
+		private static extern int GdipGetFamily(IntPtr hFont, out IntPtr hFamily);
+		[DllImport("gdiplus.dll", CharSet = CharSet.Unicode)]
+		private static extern int GdipGetFamilyName(IntPtr hFamily, StringBuilder name, short nLanguage);
+		[DllImport("gdiplus.dll")]
+		private static extern int GdipDeleteFontFamily(IntPtr hFamily);
+		[DllImport("gdiplus.dll")]
+		private static extern int GdipGetFontSize(IntPtr hFont, out float fSize);
+		[DllImport("gdiplus.dll")]
+		private static extern int GdipGetFontStyle(IntPtr hFont, out int nStyle);
+		[DllImport("gdiplus.dll")]
+		private static extern int GdipGetFontUnit(IntPtr hFont, out int nUnit);
+
+		/// <summary>
+		/// The font of a handle from Font.ToHfont, which the control cuts to 32 bits; null when it can't be
+		/// read. On .NET it is a GDI font handle, which Font.FromHfont reads. Under Mono it is the address of
+		/// the native GDI+ font, which Font.FromHfont can't read back (it fails with OutOfMemory): the address
+		/// nearest to a font made here that ends in those 32 bits is taken, and the font's family, size,
+		/// style and unit are read from it through the GDI+ flat API.
+		/// </summary>
+		private static Font WaFont(int hFont)
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+				return Font.FromHfont((IntPtr)hFont);
+			long nOwn;
+			using (Font own = new Font(FontFamily.GenericSansSerif, 8))
+				nOwn = own.ToHfont().ToInt64();
+			IntPtr h = (IntPtr)(nOwn + (hFont - (int)nOwn)), hFamily;
+			StringBuilder name = new StringBuilder(32);
+			float fSize;
+			int nStyle, nUnit;
+			if (GdipGetFamily(h, out hFamily) != 0)
+				return null;
+			int nError = GdipGetFamilyName(hFamily, name, 0) | GdipDeleteFontFamily(hFamily) | GdipGetFontSize(h, out fSize) | GdipGetFontStyle(h, out nStyle) | GdipGetFontUnit(h, out nUnit);
+			return nError != 0 ? null : new Font(name.ToString(), fSize, (FontStyle)nStyle, (GraphicsUnit)nUnit);
 		}
 
 		public short WaveformAnalyzerSaveSettings(short nIndex, string strPathname)
@@ -882,9 +1080,19 @@ namespace AdjMmsEngWrapper
 			return line == null ? nError : WaNum(line, "start");
 		}
 
+		/// <summary>Moves the line; a new position is reported as moved by code.</summary>
 		public short WaveformAnalyzerVerticalLineSetPosition(short nIndex, short nUniqueId, int nPosition)
 		{
-			return WaDoItem(nIndex, nUniqueId, WA_VLINES, line => nPosition < 0 ? ERR_GENERIC : WaSet(line, "start", nPosition));
+			return WaDoItem(nIndex, nUniqueId, WA_VLINES, line =>
+			{
+				if (nPosition < 0)
+					return ERR_GENERIC;
+				int nOld = WaNum(line, "start");
+				WaSet(line, "start", nPosition);
+				if (nPosition != nOld)
+					WaNotify(nIndex, UM_WAVEANALYZER_LINE_MOVED, 1 << 16 | (ushort)nUniqueId, "LineMoved", nUniqueId, nPosition, true);
+				return ERR_NOERROR;
+			});
 		}
 
 		public short WaveformAnalyzerVerticalLineShow(short nIndex, short nUniqueId, bool bShow)
@@ -1007,13 +1215,20 @@ namespace AdjMmsEngWrapper
 			return WaDoItem(nIndex, nUniqueID, 0, item => Rec(nIndex).analyzer.items.Remove(item) ? ERR_NOERROR : ERR_GENERIC);
 		}
 
+		/// <summary>Moves the item; a horizontal line moved is reported as moved by code.</summary>
 		public short WaveformAnalyzerGraphicItemPositionSet(short nIndex, short nUniqueID, int nStartPosInMs, int nEndPosInMs)
 		{
 			return WaDoItem(nIndex, nUniqueID, 0, item =>
 			{
+				bool bHorzLine = WaNum(item, "type") == GRAPHIC_ITEM_HORIZONTAL_LINE, bMoved = WaNum(item, "start") != nStartPosInMs || WaNum(item, "end") != nEndPosInMs;
 				if (WaNum(item, "type") == GRAPHIC_ITEM_VERTICAL_LINE)
 					nEndPosInMs = nStartPosInMs;
-				return nStartPosInMs < 0 || nEndPosInMs < nStartPosInMs ? ERR_GENERIC : WaSet(item, "start", nStartPosInMs, "end", nEndPosInMs);
+				if (nStartPosInMs < 0 || nEndPosInMs < nStartPosInMs)
+					return ERR_GENERIC;
+				WaSet(item, "start", nStartPosInMs, "end", nEndPosInMs);
+				if (bHorzLine && bMoved)
+					WaNotify(nIndex, UM_WAVEANALYZER_HORZLINE_MOVED, 1 << 16 | (ushort)nUniqueID, "HorzLineMoved", nUniqueID, nStartPosInMs, nEndPosInMs, true);
+				return ERR_NOERROR;
 			});
 		}
 

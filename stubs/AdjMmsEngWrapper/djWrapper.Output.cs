@@ -274,9 +274,10 @@ namespace AdjMmsEngWrapper
 			return (short)(nIndex < 1000 ? nIndex + 1000 : nIndex);
 		}
 
-		/// <summary>After each change of the recorded sound's playback state: calls the status-changed callback with the new status.</summary>
+		/// <summary>After each change of the recorded sound's playback state: tells the analyzer (WaPlayback), and calls the status-changed callback with the new status.</summary>
 		internal void PlaybackChanged(short nRecorder, Recorder rec)
 		{
+			WaPlayback(nRecorder, rec);
 			if (rec.nPlayStatus == 0)
 				rec.nPlayEndMs = 0;
 			InvokeCallback(rec.cbSoundStatusChanged, PlayerIndex(nRecorder), (int)rec.nPlayStatus);

@@ -152,7 +152,14 @@ namespace AudioSoundRecorder.Tests
 			Assert.Equal(new[] { 2000, 3000 }, range());
 			Assert.Equal(OK, wa.ZoomOut());
 			Assert.Equal(new[] { 1500, 3500 }, range());
+			// A new selection is reported to its callback and raises the control's event.
+			object[] selection = null;
+			WaveAnalyzerSelectionChangeEventArgs selected = null;
+			Assert.Equal(OK, host.Recorder.CallbackWaveformAnalyzerSelectionSet((nPlayer, bAvailable, nSelBegin, nSelEnd) => selection = new object[] { nPlayer, bAvailable, nSelBegin, nSelEnd }));
+			host.Recorder.WaveAnalyzerSelectionChange += (sender, e) => selected = e;
 			Assert.Equal(OK, wa.SetSelection(true, 200, 700));
+			Assert.Equal(new object[] { (short)(host.Recorder.m_nRecorderIndex + 1000), true, 200, 700 }, selection);
+			Assert.True(Host.PumpUntil(() => selected != null) && selected.nBeginPosInMs == 200);
 			Assert.Equal(OK, wa.GetSelection(ref bSel, ref nBegin, ref nEnd));
 			Assert.Equal(new[] { 1, 200, 700 }, new[] { bSel ? 1 : 0, nBegin, nEnd });
 			Assert.Equal(OK, wa.ZoomToSelection(true));
@@ -214,6 +221,17 @@ namespace AudioSoundRecorder.Tests
 			Assert.Equal(OK, wa.VerticalLinesLoad(PathOf("lines.txt")));
 			Assert.Equal(1500, wa.VerticalLineGetPosition(7));
 			Assert.Equal("Chorus", wa.VerticalLineNameGet(8));
+
+			// A line moved by code is reported so; one the playback of a recorded sound (300 ms) passes is reported reached.
+			bool bMovedByCode = false;
+			short nReached = 0;
+			host.Recorder.WaveAnalyzerLineMoved += (sender, e) => bMovedByCode |= e.nUniqueID == 8 && e.bMovedByCode;
+			host.Recorder.WaveAnalyzerLineReached += (sender, e) => nReached = e.nUniqueID;
+			Assert.Equal(OK, wa.VerticalLineSetPosition(8, 100));
+			byte[] memory = new byte[52920];
+			Assert.Equal(OK, host.Recorder.RecorderStartFromMemory(44100, 2, 16, "", memory, memory.Length));
+			Assert.Equal(OK, host.Recorder.RecordedSound.Play());
+			Assert.True(Host.PumpUntil(() => nReached == 8 && bMovedByCode));
 		}
 
 		[Fact]
@@ -384,10 +402,12 @@ namespace AudioSoundRecorder.Tests
 			Assert.Equal(OK, wa.SettingsWaveGet(ref wvBack));
 			Assert.Equal(wv, wvBack);
 			WANALYZER_RULERS_SETTINGS ru = Filled<WANALYZER_RULERS_SETTINGS>(6), ruBack = default(WANALYZER_RULERS_SETTINGS);
-			Font font = null;
-			Assert.Equal(OK, wa.SettingsRulersSet(ru, new Font(FontFamily.GenericMonospace, 9)));
+			Font font = null, rulersFont = new Font(FontFamily.GenericMonospace, 9);
+			Assert.Equal(OK, wa.SettingsRulersSet(ru, rulersFont));
 			GetWithFont(() => wa.SettingsRulersGet(ref ruBack, ref font));
 			Assert.Equal(ru, ruBack);
+			// The font set comes back; under Mono, where FromLogFont throws, as the face name the getter was given.
+			Assert.Equal(rulersFont.Name, font != null ? font.Name : Kept("font.lfFaceName"));
 			Assert.Equal(OK, wa.SettingsRulersTimeFormatSet(true, 2, "h", ",", false));
 			Assert.Equal(new[] { "1", "2", "h", ",", "0" }, new[] { Kept("misc.bShowHour"), Kept("misc.nMsDigits"), Kept("misc.strHourSeparator"), Kept("misc.strMsSeparator"), Kept("misc.bRemoveZeroes") });
 		}
@@ -429,7 +449,8 @@ namespace AudioSoundRecorder.Tests
 		public void BitmapAndSnapshotViewsReachTheEngineAndGiveItsResult()
 		{
 			LoadAndAnalyze();
-			Assert.Equal(OK, wa.CreateFileBitmapView(0, 5000, 300, 100, 0, PathOf("view.bmp")));
+			// Bitmap ranges are in samples: 200000 samples lie inside the 5 s sound, 200000 ms would not.
+			Assert.Equal(OK, wa.CreateFileBitmapView(0, 200000, 300, 100, 0, PathOf("view.bmp")));
 			Assert.Equal(OK, wa.BitmapViewSaveToFile(0, 5000, 300, 100, 0, PathOf("view.png"), 0, 0));
 			Assert.True(wa.BitmapViewSaveToFile(0, 5000, 0, 100, 0, PathOf("view.png"), 0, 0) < 0);
 			// Nothing is rendered, so the engine gives no bitmap.
@@ -438,8 +459,8 @@ namespace AudioSoundRecorder.Tests
 			Assert.Equal(IntPtr.Zero, wa.BitmapViewSaveToMemory(0, 5000, 300, 100, 0));
 			Assert.Equal(OK, wa.BitmapViewDrawToHdc((IntPtr)77, 0, 0, 300, 100, 0, false, false, 0, 5000));
 			Assert.True(wa.BitmapViewDrawToHdc(IntPtr.Zero, 0, 0, 300, 100, 0, false, false, 0, 5000) < 0);
-			Assert.Equal(500, wa.GetBitmapViewWidth(0, 5000));
-			Assert.Equal(100, wa.BitmapViewGetWidth(1000, 2000));
+			Assert.Equal(500, wa.GetBitmapViewWidth(0, 5 * 44100));
+			Assert.Equal(100, wa.BitmapViewGetWidth(44100, 2 * 44100));
 			Assert.Equal(OK, wa.BitmapViewGraphicItemsMaskSet((enumGraphicItemMaskValues)5));
 			Assert.Equal("5", Kept("misc.nGraphicItemsMask"));
 			Assert.Equal(OK, wa.BitmapViewVerticalLineAdd(3, 700, Color.FromArgb(1, 2, 3), 0, 1));
@@ -454,7 +475,7 @@ namespace AudioSoundRecorder.Tests
 			Assert.Equal(OK, wa.SnapshotViewDrawToHdc(0, 77, 0, 0, 300, 100, 0, false, 0, 5000));
 			Assert.Equal(OK, wa.SnapshotViewGraphicItemsMaskSet((enumGraphicItemMaskValues)2));
 			Assert.Equal("2", Kept("misc.nGraphicItemsMask"));
-			Assert.Equal(OK, wa.SnapshotViewGetWidthForWaveform(0, 2500, ref nWidth));
+			Assert.Equal(OK, wa.SnapshotViewGetWidthForWaveform(0, 110250, ref nWidth));
 			Assert.Equal(250, nWidth);
 			Assert.Equal(OK, wa.SnapshotWindowSaveToFile(PathOf("window.png"), 0, 0));
 			Assert.True(wa.SnapshotWindowSaveToFile("", 0, 0) < 0);
