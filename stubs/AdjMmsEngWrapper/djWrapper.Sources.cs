@@ -48,8 +48,8 @@ namespace AdjMmsEngWrapper
 			public int						nSoundActivationMinLength;
 			public string					strSoundActivationLogFile	= "";
 			// The editor's callbacks (Callback*Set of the waveform analyzer, scroller and VU meter),
-			// kept by the name of the member that set them; the stand-in has no mouse or window, so
-			// it never calls them.
+			// kept by the name of the member that set them. The analyzer calls its own when what they
+			// report changes; those of the mouse and the VU meter are never called (no mouse, no audio).
 			public readonly Dictionary<string, Delegate>	viewCallbacks	= new Dictionary<string, Delegate>();
 
 			/// <summary>A recording fed through RecorderSendDataToQueue: its duration follows from the bytes sent, not the clock.</summary>

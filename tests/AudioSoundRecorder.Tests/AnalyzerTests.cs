@@ -230,6 +230,7 @@ namespace AudioSoundRecorder.Tests
 			Assert.Equal(OK, wa.VerticalLineSetPosition(8, 100));
 			byte[] memory = new byte[52920];
 			Assert.Equal(OK, host.Recorder.RecorderStartFromMemory(44100, 2, 16, "", memory, memory.Length));
+			Assert.True(Host.PumpUntil(() => host.Recorder.RecordedSoundGetMemorySize() > 0));
 			Assert.Equal(OK, host.Recorder.RecordedSound.Play());
 			Assert.True(Host.PumpUntil(() => nReached == 8 && bMovedByCode));
 		}
