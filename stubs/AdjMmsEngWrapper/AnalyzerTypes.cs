@@ -199,6 +199,7 @@ namespace AdjMmsEngWrapper
 	}
 
 	/// <summary>The LOGFONT fields without the face name, which travels as a separate string.</summary>
+	[StructLayout(LayoutKind.Sequential)]
 	public class ADJ_LOGFONT_DLL
 	{
 		public int		lfHeight;
@@ -221,21 +222,8 @@ namespace AdjMmsEngWrapper
 	/// under the ADJ_LOGFONT_DLL field names, with lfFaceName, as the rulers settings getter gives them back.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
-	internal class LOGFONT_FACE
+	internal class LOGFONT_FACE : ADJ_LOGFONT_DLL
 	{
-		public int		lfHeight;
-		public int		lfWidth;
-		public int		lfEscapement;
-		public int		lfOrientation;
-		public int		lfWeight;
-		public byte		lfItalic;
-		public byte		lfUnderline;
-		public byte		lfStrikeOut;
-		public byte		lfCharSet;
-		public byte		lfOutPrecision;
-		public byte		lfClipPrecision;
-		public byte		lfQuality;
-		public byte		lfPitchAndFamily;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
 		public string	lfFaceName;
 	}
