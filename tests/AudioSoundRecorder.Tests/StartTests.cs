@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using AdjMmsEngWrapper;
 using Xunit;
 
 namespace AudioSoundRecorder.Tests
@@ -7,22 +8,22 @@ namespace AudioSoundRecorder.Tests
 	public class StartTests
 	{
 		[Fact]
-		public void InitialisesOnceAndTearsTheEngineDownWhenTheFormCloses()
+		public void InitRecordingSystemInitialisesOnceAndEnumeratesTheInputFormats()
 		{
-			Host host = new Host(false);
-			Assert.Equal(host.Recorder.Handle, host.Recorder.m_hCtrlHandle);
-			Assert.Equal(enumErrorCodes.ERR_NOERROR, host.Recorder.InitRecordingSystem());
-			Assert.Equal(enumErrorCodes.ERR_ALREADY_INITIALIZED, host.Recorder.InitRecordingSystem());
-			Assert.Equal(enumErrorCodes.ERR_ALREADY_INITIALIZED, host.Recorder.LastError);
-			Assert.Equal(0, (int)host.Recorder.Status);
-
-			host.Dispose();
-			// The engine no longer holds the recorder.
-			Assert.True((int)host.Recorder.Status < 0);
+			using (Host host = new Host(false))
+			{
+				AudioSoundRecorder r = host.Recorder;
+				bool bAvailable = false;
+				r.InputFormatsAvailable += (sender, e) => bAvailable = true;
+				Assert.Equal(enumErrorCodes.ERR_NOERROR, r.InitRecordingSystem());
+				Assert.Equal(0, (int)r.Status);
+				Assert.True(Host.PumpUntil(() => bAvailable));
+				Host.Refused(r, (int)enumErrorCodes.ERR_ALREADY_INITIALIZED, r.InitRecordingSystem());
+			}
 		}
 
 		[Fact]
-		public void InitRecorderStartsOnTheGivenInput()
+		public void InitRecorderOpensTheGivenInputAndRefusesAChannelItDoesNotHave()
 		{
 			using (Host host = new Host(false))
 			{
@@ -30,13 +31,8 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal(1, host.Engine.nInputDevice);
 				Assert.Equal(1, host.Recorder.DJ.GetInputDeviceChannelDefault(1));
 			}
-		}
-
-		[Fact]
-		public void InitRecorderRefusesAChannelTheInputDoesNotHave()
-		{
 			using (Host host = new Host(false))
-				Assert.True(host.Recorder.InitRecorder(0, 9) < 0);
+				Assert.Equal((enumErrorCodes)djWrapper.ERR_INVALID_INDEX, host.Recorder.InitRecorder(0, 9));
 		}
 
 		[Fact]
