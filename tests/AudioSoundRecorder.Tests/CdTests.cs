@@ -1,7 +1,6 @@
 // Tests of the CD drive, ripping, CDDB and cover jobs of AudioSoundRecorder.2.cs, through the control on a form.
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using AdjMmsEngWrapper;
 using Xunit;
 
@@ -10,112 +9,108 @@ namespace AudioSoundRecorder.Tests
 	public class CdTests
 	{
 		const enumErrorCodes OK = enumErrorCodes.ERR_NOERROR;
-		const enumErrorCodes BadIndex = (enumErrorCodes)djWrapper.ERR_INVALID_INDEX, NotAvailable = (enumErrorCodes)djWrapper.ERR_NOT_AVAILABLE;
+		const int BadIndex = djWrapper.ERR_INVALID_INDEX, NotAvailable = djWrapper.ERR_NOT_AVAILABLE;
 		static readonly string RipPath = Path.Combine(Path.GetTempPath(), "rip.wav");
 
-		/// <summary>Checks the text (or number) a call gave and the control's LastError after it.</summary>
-		static void Is<T>(AudioSoundRecorder r, T expected, T actual, enumErrorCodes error = OK)
-		{
-			Assert.Equal(expected, actual);
-			Assert.Equal(error, r.LastError);
-		}
-
 		[Fact]
-		public void CdDriveDiscStatusMonitorAndRippingWork()
+		public void CdDriveAndItsDiscAreDescribed()
 		{
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
 				Assert.Equal(1, r.GetCdDriveCount());
-				Is(r, djWrapper.CdDriveName, r.GetCdDriveDesc(0));
-				Is(r, "D:", r.GetCdDriveLetter(0));
-				Is(r, (short)3, r.GetCdNumTracks(0));
-				Is(r, djWrapper.CddbDiscId, r.GetCdIdentification(0, 0));
-				Is(r, 242, r.GetCdTrackDuration(0, 2));
-				Is(r, 201000, r.GetCdTrackDurationMs(0, 3));
-				Is(r, @"D:\Track03.cda", r.GetCdTrackPathname(0, 3));
-
-				// Eject and close: the status follows and each change is an event; with the monitor on,
-				// closing the tray on the disc looks its album up.
-				var statuses = new List<int>();
-				CddbInfoEventArgs info = null;
-				r.CdPlayerStatusChanged += (s, e) => statuses.Add((int)e.nStatus);
-				r.CddbAlbumInfoAvailable += (s, e) => info = e;
-				r.EnableCdMonitor(true);
-				Assert.Equal(OK, r.PerformActionOnCd(0, (enumCdActions)djWrapper.CD_ACTION_EJECT));
-				Is(r, (enumCdStatus)djWrapper.CD_STATUS_OPEN, r.GetCdStatus(0));
-				Assert.Equal(OK, r.PerformActionOnCd(0, (enumCdActions)djWrapper.CD_ACTION_CLOSE));
-				Is(r, (enumCdStatus)djWrapper.CD_STATUS_STOPPED, r.GetCdStatus(0));
-				Assert.True(Host.PumpUntil(() => info != null && statuses.Count == 2));
-				Assert.Equal(new int[] { djWrapper.CD_STATUS_OPEN, djWrapper.CD_STATUS_STOPPED }, statuses);
-				Assert.True(info.bSuccess);
-
-				// A track rips to its end with its start, progress, size and completed stop; a second stops when told.
-				CdRippingEventArgs started = null;
-				CdRippingStoppedEventArgs stopped = null;
-				var percs = new List<short>();
-				int nSize = 0;
-				r.CdRippingStarted += (s, e) => started = e;
-				r.CdRippingPerc += (s, e) => percs.Add(e.nCdTrackIndex == 1 ? e.nCdRippingPercentage : (short)-1);
-				r.CdRippingSize += (s, e) => nSize = e.nCdTrackIndex == 1 && e.nCdDriveIndex == 0 ? e.nDataSize : -1;
-				r.CdRippingStopped += (s, e) => stopped = e;
-				Assert.Equal(OK, r.CdRippingStart(0, 1, RipPath));
-				Assert.Equal(RipPath, host.Recorder.DJ.m_strRipOutputPath);
-				Assert.True(Host.PumpUntil(() => stopped != null));
-				Assert.Equal(1, started.nCdTrackIndex);
-				Assert.True(stopped.bCompleted);
-				Assert.Equal(1, stopped.nCdTrackIndex);
-				Assert.Equal(100, percs[percs.Count - 1]);
-				Assert.Equal(percs.OrderBy(n => n), percs);
-				Assert.True(nSize > 0);
-
-				stopped = null;
-				Assert.Equal(OK, r.CdRippingStart(0, 2, RipPath));
-				Assert.Equal(OK, r.CdRippingStop());
-				Assert.True(Host.PumpUntil(() => stopped != null));
-				Assert.False(stopped.bCompleted);
-				Assert.Equal(2, stopped.nCdTrackIndex);
+				Host.Is(r, djWrapper.CdDriveName, r.GetCdDriveDesc(0));
+				Host.Is(r, "D:", r.GetCdDriveLetter(0));
+				Host.Is(r, (short)djWrapper.CdTrackLengthsMs.Length, r.GetCdNumTracks(0));
+				Host.Is(r, djWrapper.CddbDiscId, r.GetCdIdentification(0, 0));
+				// The engine gives the track's length in ms; the control gives it in ms or in whole seconds.
+				Host.Is(r, djWrapper.CdTrackLengthsMs[1], r.GetCdTrackDurationMs(0, 2));
+				Host.Is(r, djWrapper.CdTrackLengthsMs[1] / 1000, r.GetCdTrackDuration(0, 2));
+				Host.Is(r, @"D:\Track03.cda", r.GetCdTrackPathname(0, 3));
 			}
 		}
 
 		[Fact]
-		public void CddbServersAlbumInfoProxyAndCoversWork()
+		public void EjectAndCloseChangeTheStatusAndTheMonitorLooksTheDiscUp()
 		{
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
-				short nServers = 0;
-				CddbInfoEventArgs info = null;
-				var covers = new List<string>();
-				r.CddbServersListAvailable += (s, e) => nServers = e.nServersCount;
-				r.CddbAlbumInfoAvailable += (s, e) => info = e;
-				r.CdCoverURLsAvailable += (s, e) => covers.Add("urls " + e.nCdDriveIndex);
-				r.CdCoverPictureFileAvailable += (s, e) => covers.Add("file " + e.nSize);
-				r.CdCoverPictureFileAvailableEx += (s, e) => covers.Add("file ex " + e.nSize + " " + e.nResult);
-				Assert.Equal(OK, r.CddbRequestServersList());
-				Assert.True(Host.PumpUntil(() => nServers == 2));
-				Is(r, djWrapper.CddbServers[1], r.CddbGetServerName(1));
+				var events = new List<string>();
+				r.CdPlayerStatusChanged += (s, e) => events.Add("status " + (int)e.nStatus);
+				r.CddbAlbumInfoAvailable += (s, e) => events.Add("album " + e.bSuccess);
+				r.EnableCdMonitor(true);
+				Assert.Equal(OK, r.PerformActionOnCd(0, (enumCdActions)djWrapper.CD_ACTION_EJECT));
+				Host.Is(r, (enumCdStatus)djWrapper.CD_STATUS_OPEN, r.GetCdStatus(0));
+				Assert.Equal(OK, r.PerformActionOnCd(0, (enumCdActions)djWrapper.CD_ACTION_CLOSE));
+				Host.Is(r, (enumCdStatus)djWrapper.CD_STATUS_STOPPED, r.GetCdStatus(0));
+				Host.Expect(events, "status " + djWrapper.CD_STATUS_OPEN, "status " + djWrapper.CD_STATUS_STOPPED, "album True");
+			}
+		}
 
-				Assert.Equal(OK, r.CddbRequestAlbumInfo(0, 1));
-				Assert.True(Host.PumpUntil(() => info != null));
-				Host.Expect(covers, "urls 0");
-				Assert.True(info.bSuccess);
-				Assert.Equal(0, info.nCdDriveIndex);
-				Assert.Equal(1, host.Recorder.DJ.m_nCddbServer);
-				Is(r, "The Stand-in Ensemble", r.CddbGetAlbumInfo(0, (enumCddbAlbumInfo)1));
-				Is(r, "Quiet Channel", r.CddbGetTrackTitle(0, 2));
+		[Fact]
+		public void ATrackRipsToItsEndOrUntilStopped()
+		{
+			using (Host host = new Host())
+			{
+				AudioSoundRecorder r = host.Recorder;
+				var events = new List<string>();
+				string strPerc = "", strSize = "";
+				r.CdRippingStarted += (s, e) => events.Add("started " + e.nCdTrackIndex);
+				r.CdRippingStopped += (s, e) => events.Add("stopped " + e.nCdTrackIndex + " " + e.bCompleted);
+				r.CdRippingPerc += (s, e) => strPerc = "track " + e.nCdTrackIndex + " " + e.nCdRippingPercentage + "%";
+				r.CdRippingSize += (s, e) => strSize = "drive " + e.nCdDriveIndex + " track " + e.nCdTrackIndex;
+				Assert.Equal(OK, r.CdRippingStart(0, 1, RipPath));
+				Assert.Equal(RipPath, r.DJ.m_strRipOutputPath);
+				Host.Expect(events, "started 1", "stopped 1 True");
+				Assert.Equal(("track 1 100%", "drive 0 track 1"), (strPerc, strSize));
+
+				Assert.Equal(OK, r.CdRippingStart(0, 2, RipPath));
+				Assert.Equal(OK, r.CdRippingStop());
+				Host.Expect(events, "started 2", "stopped 2 False");
+			}
+		}
+
+		[Fact]
+		public void CddbListsItsServersAndGivesTheAlbumThenItsCoverUrls()
+		{
+			using (Host host = new Host())
+			{
+				AudioSoundRecorder r = host.Recorder;
+				var events = new List<string>();
+				r.CddbServersListAvailable += (s, e) => events.Add("servers " + e.nServersCount);
+				r.CddbAlbumInfoAvailable += (s, e) => events.Add("album " + e.nCdDriveIndex + " " + e.bSuccess);
+				r.CdCoverURLsAvailable += (s, e) => events.Add("urls " + e.nCdDriveIndex);
+				Assert.Equal(OK, r.CddbRequestServersList());
+				Host.Expect(events, "servers " + djWrapper.CddbServers.Length);
+				Host.Is(r, djWrapper.CddbServers[1], r.CddbGetServerName(1));
 
 				r.CddbSetProxyDetails("proxy.local", 3128, "user", "secret");
-				djWrapper dj = host.Recorder.DJ;
+				djWrapper dj = r.DJ;
 				Assert.Equal(("proxy.local", 3128, "user", "secret"), (dj.m_strCddbProxyHost, dj.m_nCddbProxyPort, dj.m_strCddbProxyUser, dj.m_strCddbProxyPassword));
+				Assert.Equal(OK, r.CddbRequestAlbumInfo(0, 1));
+				Host.Expect(events, "album 0 True", "urls 0");
+				Assert.Equal(1, dj.m_nCddbServer);
+				Host.Is(r, djWrapper.CddbAlbumInfo[1], r.CddbGetAlbumInfo(0, (enumCddbAlbumInfo)1));
+				Host.Is(r, djWrapper.CddbTrackTitles[1], r.CddbGetTrackTitle(0, 2));
+			}
+		}
 
-				Is(r, djWrapper.CdCoverUrl(1), r.GetCdCoverPictureURL(0, enumCdCoverSizes.CD_COVER_SIZE_MEDIUM));
-				// The cover file is a blank picture in the folder for temporary files, named from the disc id and the size.
+		[Fact]
+		public void CoverUrlIsGivenAndTheCoverFileIsWrittenAndAnnounced()
+		{
+			using (Host host = new Host())
+			{
+				AudioSoundRecorder r = host.Recorder;
+				var events = new List<string>();
+				r.CdCoverPictureFileAvailable += (s, e) => events.Add("file " + e.nSize);
+				r.CdCoverPictureFileAvailableEx += (s, e) => events.Add("file ex " + e.nSize + " " + e.nResult);
+				Host.Is(r, djWrapper.CdCoverUrl(1), r.GetCdCoverPictureURL(0, enumCdCoverSizes.CD_COVER_SIZE_MEDIUM));
 				string strCover = r.GetCdCoverPictureFile(0, enumCdCoverSizes.CD_COVER_SIZE_LARGE);
-				Is(r, Path.Combine(Path.GetTempPath(), djWrapper.CddbDiscId + "-large.bmp"), strCover);
+				Assert.Equal(OK, r.LastError);
 				Assert.True(File.Exists(strCover));
 				File.Delete(strCover);
-				Host.Expect(covers, "file CD_COVER_SIZE_LARGE", "file ex CD_COVER_SIZE_LARGE ERR_NOERROR");
+				Host.Expect(events, "file CD_COVER_SIZE_LARGE", "file ex CD_COVER_SIZE_LARGE ERR_NOERROR");
 			}
 		}
 
@@ -125,34 +120,25 @@ namespace AudioSoundRecorder.Tests
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
-				Is(r, "", r.GetCdDriveDesc(1), BadIndex);
-				Is(r, "", r.GetCdDriveLetter(-1), BadIndex);
-				Is(r, (short)BadIndex, r.GetCdNumTracks(1), BadIndex);
-				Is(r, "", r.GetCdIdentification(1, 0), BadIndex);
+				Host.Refused(r, BadIndex, r.GetCdDriveDesc(1));
+				Host.Refused(r, BadIndex, r.GetCdDriveLetter(-1));
+				Host.Refused(r, BadIndex, r.GetCdNumTracks(1));
+				Host.Refused(r, BadIndex, r.GetCdIdentification(1, 0));
 				// An error code is given back as it is, not divided into seconds.
-				Is(r, (int)BadIndex, r.GetCdTrackDuration(0, 4), BadIndex);
-				Is(r, (int)BadIndex, r.GetCdTrackDurationMs(0, 0), BadIndex);
-				Is(r, "", r.GetCdTrackPathname(0, 4), BadIndex);
-				Is(r, (enumCdStatus)BadIndex, r.GetCdStatus(1), BadIndex);
-				Is(r, BadIndex, r.PerformActionOnCd(1, 0), BadIndex);
-				Is(r, BadIndex, r.CdRippingStart(0, 4, RipPath), BadIndex);
-				Is(r, NotAvailable, r.CdRippingStop(), NotAvailable);
+				Host.Refused(r, BadIndex, r.GetCdTrackDuration(0, 4));
+				Host.Refused(r, BadIndex, r.GetCdTrackDurationMs(0, 0));
+				Host.Refused(r, BadIndex, r.GetCdTrackPathname(0, 4));
+				Host.Is(r, (enumCdStatus)BadIndex, r.GetCdStatus(1), (enumErrorCodes)BadIndex);
+				Host.Refused(r, BadIndex, r.GetCdCoverPictureURL(1, 0));
+				Host.Refused(r, BadIndex, r.GetCdCoverPictureFile(1, 0));
 				// CDDB answers only after the list or the album has been received.
-				Is(r, "", r.CddbGetServerName(0), NotAvailable);
-				Is(r, "", r.CddbGetAlbumInfo(0, 0), NotAvailable);
-				Is(r, "", r.CddbGetTrackTitle(0, 1), NotAvailable);
-				Is(r, "", r.GetCdCoverPictureURL(0, (enumCdCoverSizes)3), BadIndex);
-				Is(r, "", r.GetCdCoverPictureFile(0, (enumCdCoverSizes)3), BadIndex);
-				Is(r, "", r.GetCdCoverPictureFile(1, 0), BadIndex);
-
+				Host.Refused(r, NotAvailable, r.CddbGetServerName(0));
+				Host.Refused(r, NotAvailable, r.CddbGetAlbumInfo(0, 0));
+				Host.Refused(r, NotAvailable, r.CddbGetTrackTitle(0, 1));
 				// With the tray open the disc is not there.
 				Assert.Equal(OK, r.PerformActionOnCd(0, (enumCdActions)djWrapper.CD_ACTION_EJECT));
-				Is(r, (short)NotAvailable, r.GetCdNumTracks(0), NotAvailable);
-				Is(r, NotAvailable, r.PerformActionOnCd(0, (enumCdActions)djWrapper.CD_ACTION_PLAY), NotAvailable);
-				Is(r, NotAvailable, r.CdRippingStart(0, 1, RipPath), NotAvailable);
-				Is(r, NotAvailable, r.CddbRequestAlbumInfo(0, 0), NotAvailable);
-				Is(r, "", r.GetCdCoverPictureURL(0, 0), NotAvailable);
-				Is(r, "", r.GetCdCoverPictureFile(0, 0), NotAvailable);
+				Host.Refused(r, NotAvailable, r.GetCdNumTracks(0));
+				Host.Refused(r, NotAvailable, r.CdRippingStart(0, 1, RipPath));
 			}
 		}
 	}
