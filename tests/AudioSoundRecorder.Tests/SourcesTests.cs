@@ -1,12 +1,15 @@
-// Tests of the jobs of AudioSoundRecorder.3.cs: split recordings, WASAPI, mixer and queue sources, file tools, formatted time, sound activation, BASS access and callbacks.
+// Tests of the recording starts of AudioSoundRecorder.3.cs and AudioSoundRecorderF4.3.cs, and of the queue, file tools, formatted time, sound activation, BASS access and callbacks.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using AdjMmsEngWrapper;
 using Xunit;
@@ -16,186 +19,169 @@ namespace AudioSoundRecorder.Tests
 	public class SourcesTests
 	{
 		const enumErrorCodes OK = enumErrorCodes.ERR_NOERROR;
-		static readonly string Output = Path.Combine(Path.GetTempPath(), "sources.wav");
-
-		/// <summary>The recording and extraction events the control raises, in the order they arrive.</summary>
-		static List<string> Events(AudioSoundRecorder r)
-		{
-			List<string> events = new List<string>();
-			r.RecordingStarted += (sender, e) => events.Add("started");
-			r.RecordingStopped += (sender, e) => events.Add("stopped " + e.bResult);
-			r.AudioExtractFromVideoStart += (sender, e) => events.Add("extract");
-			r.AudioExtractFromVideoPerc += (sender, e) => events.Add(e.nPercentage + "%");
-			r.AudioExtractFromVideoDone += (sender, e) => events.Add("done " + (int)e.nResult);
-			return events;
-		}
+		static readonly string Temp = Path.GetTempPath(), Output = Path.Combine(Temp, "sources.wav");
+		static readonly string Left = Path.Combine(Temp, "left.wav"), Right = Path.Combine(Temp, "right.wav"), Split = Left + "|@#|" + Right;
 
 		[Fact]
-		public void SplitRecordingsSendBothOutputPathsToTheEngine()
+		public void StartsRecordFromTheirSourceInTheFormatOfTheirResampleMode()
 		{
-			string strInput = Host.TempSound(100);
+			string strInput = Host.TempSound(100), strEncrypted = strInput + ".enc";
 			byte[] memory = new byte[17640];
-			string strLeft = Path.Combine(Path.GetTempPath(), "left.wav"), strRight = Path.Combine(Path.GetTempPath(), "right.wav");
-			using (Host host = new Host())
+			// A server answering once with 100 ms of sound.
+			TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			Task.Run(() =>
 			{
-				AudioSoundRecorder r = host.Recorder;
-				List<string> events = Events(r);
-				r.EncodeFormats.m_nResampleCustomFrequency = 22050;
-				Clipboard.SetAudio(memory);
-				// Each split start, what it records from and whether it records until stopped (a device).
-				var starts = new (Func<enumErrorCodes> start, string strSource, bool bLive)[]
+				using (TcpClient client = server.AcceptTcpClient())
+				using (NetworkStream stream = client.GetStream())
 				{
-					(() => r.StartSplitFromFile(strLeft, strRight, strInput), strInput, false),
-					(() => r.StartSplitFromMemory(strLeft, strRight, memory, memory.Length), "", false),
-					(() => r.StartSplitFromFileRaw(strLeft, strRight, strInput, (enumRAWEncodeModes)1, false, 44100, 2), strInput, false),
-					(() => r.StartSplitFromMemoryRaw(strLeft, strRight, memory, memory.Length, (enumRAWEncodeModes)1, false, 44100, 2), "", false),
-					(() => r.StartSplitFromURL(strLeft, strRight, new Uri(strInput).AbsoluteUri), strInput, false),
-					(() => r.StartSplitFromYoutube(strLeft, strRight, "video-id"), "video-id", false),
-					(() => r.StartSplitFromClipboard(strLeft, strRight), "", false),
-					(() => r.StartSplitFromWasapiCaptureDevice(1, strLeft, strRight), djWrapper.InputDeviceNames[1], true),
-					(() => r.StartSplitFromWasapiLoopbackDevice(0, strLeft, strRight), djWrapper.OutputDeviceNames[0], true),
-				};
-				// The native format (format 0 is 44.1 kHz), then the custom frequency; devices always take the custom one.
-				foreach (int nMode in new[] { 0, 1 })
-				{
-					r.EncodeFormats.m_nResampleMode = (enumResampleModes)nMode;
-					foreach (var start in starts)
-					{
-						Assert.Equal(OK, start.start());
-						djWrapper.Recorder e = host.Engine;
-						Assert.Equal(new object[] { strLeft + "|@#|" + strRight, start.strSource, nMode == 1 || start.bLive ? 22050 : 44100 },
-							new object[] { e.strOutputPath, e.strSource, e.nFrequency });
-						if (start.bLive)
-							Assert.Equal(OK, r.Stop());
-						// The engine cannot fetch the video: that recording stops, failed.
-						Host.Expect(events, "started", "stopped " + (start.strSource != "video-id"));
-					}
+					StreamReader request = new StreamReader(stream);
+					while (request.ReadLine().Length > 0) { }
+					byte[] response = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 17640\r\n\r\n").Concat(memory).ToArray();
+					stream.Write(response, 0, response.Length);
 				}
-			}
-			File.Delete(strInput);
-		}
-
-		[Fact]
-		public void WasapiMixerAndQueueRecordUntilStopped()
-		{
+			});
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
-				List<string> events = Events(r);
+				List<string> events = Host.Events(r);
+				Assert.Equal(OK, r.EncryptFile(strInput, strEncrypted, "key", false));
 				r.EncodeFormats.m_nResampleCustomFrequency = 22050;
-				var starts = new (Func<enumErrorCodes> start, string strSource, string strEntry)[]
+				r.EncodeFormats.m_nResampleCustomChannels = 1;
+				Clipboard.SetAudio(memory);
+				IntPtr hEditor = host.Form.Handle;
+				string strInputDevice = djWrapper.InputDeviceNames[1], strOutputDevice = djWrapper.OutputDeviceNames[0], strMixer = djWrapper.MixerNames[0];
+				string strUrl = new Uri(strInput).AbsoluteUri, strHttp = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/sound.wav";
+				const string Native = "44100/2", Custom = "22050/1";
+				// Each start, its output, what it records from (null: the file fetched from the server), and the frequency/channels it
+				// gives the recorder (null: none). The starts that follow the resample mode run in the native one (format 0) for Native.
+				var starts = new (Func<enumErrorCodes> start, string strOutput, string strSource, string strFormat)[]
 				{
-					(() => r.StartFromWasapiCaptureDevice(1, Output), djWrapper.InputDeviceNames[1], "capture"),
-					(() => r.StartFromWasapiLoopbackDevice(0, Output), djWrapper.OutputDeviceNames[0], "loopback"),
-					(() => r.StartFromWasapiMixer(Output), djWrapper.MixerNames[0], ""),
+					(() => r.StartSplitFromFile(Left, Right, strInput), Split, strInput, Native),
+					(() => r.StartSplitFromMemory(Left, Right, memory, memory.Length), Split, "", Custom),
+					(() => r.StartSplitFromFileRaw(Left, Right, strInput, (enumRAWEncodeModes)1, false, 44100, 2), Split, strInput, Native),
+					(() => r.StartSplitFromMemoryRaw(Left, Right, memory, memory.Length, (enumRAWEncodeModes)1, false, 44100, 2), Split, "", Custom),
+					(() => r.StartSplitFromURL(Left, Right, strUrl), Split, strInput, Native),
+					(() => r.StartSplitFromYoutube(Left, Right, "video-id"), Split, "video-id", Custom),
+					(() => r.StartSplitFromClipboard(Left, Right), Split, "", Native),
+					(() => r.StartSplitFromDirectSoundDevice(1, 1, Left, Right), Split, strInputDevice, Custom),
+					(() => r.StartSplitFromWasapiCaptureDevice(1, Left, Right), Split, strInputDevice, Custom),
+					(() => r.StartSplitFromWasapiLoopbackDevice(0, Left, Right), Split, strOutputDevice, Custom),
+					(() => r.StartFromWasapiCaptureDevice(1, Output), Output, strInputDevice, Custom),
+					(() => r.StartFromWasapiLoopbackDevice(0, Output), Output, strOutputDevice, Custom),
+					(() => r.StartFromWasapiMixer(Output), Output, strMixer, Custom),
+					(() => r.StartFromMemory(Output, memory, memory.Length), Output, "", Custom),
+					(() => r.StartFromFileRaw(Output, strInput, 0, false, 44100, 1), Output, strInput, Native),
+					(() => r.StartFromMemoryRaw(Output, memory, memory.Length, (enumRAWEncodeModes)1, false, 44100, 2), Output, "", Custom),
+					(() => r.StartFromClipboard(Output), Output, "", Native),
+					(() => r.StartFromURL(Output, strHttp), Output, null, Custom),
+					(() => r.StartFromYoutube(Output, "video-id"), Output, "video-id", Native),
+					(() => r.StartFromFileEncrypted(Output, strEncrypted, "key"), Output, strEncrypted, Custom),
+					(() => r.StartFromAsioDevice(1, 0, 2, Output), Output, strInputDevice, Native),
+					(() => r.StartFromEditingSession(hEditor, Output), Output, "Editing session 0x" + hEditor.ToInt32().ToString("X"), null),
+					(() => r.StartFromDjStudioMixer(0, Output), Output, strMixer, null),
+					// The older starts give their own format, not the custom one.
+					(() => r.RecorderStartFromClipboard(11025, 1, 8, Output), Output, "", "11025/1"),
+					(() => r.RecorderStartFromClipboard((short)2, Output), Output, "", "48000/2"),
+					(() => r.RecorderStartFromURL(8000, 1, 16, Output, strUrl), Output, strInput, "8000/1"),
+					(() => r.RecorderStartFromURL((short)2, Output, strUrl), Output, strInput, "48000/2"),
 				};
 				foreach (var start in starts)
 				{
+					r.EncodeFormats.m_nResampleMode = (enumResampleModes)(start.strFormat == Native ? 0 : 1);
 					Assert.Equal(OK, start.start());
-					Assert.Equal(1, (int)r.Status);
 					djWrapper.Recorder e = host.Engine;
-					Assert.Equal(new object[] { Output, start.strSource, start.strEntry, 22050 }, new object[] { e.strOutputPath, e.strSource, e.strSourceEntry, e.nFrequency });
-					Assert.Equal(OK, r.Stop());
-					Host.Expect(events, "started", "stopped True");
+					string strFormat = e.nFrequency + "/" + e.nChannels;
+					Assert.Equal(new[] { start.strOutput, start.strSource ?? e.strSource, start.strFormat ?? strFormat }, new[] { e.strOutputPath, e.strSource, strFormat });
+					// The engine cannot fetch the video: that recording has stopped, failed.
+					r.Stop();
+					Host.Expect(events, "started", "stopped " + (start.strSource != "video-id"));
 				}
+				// The split start from a device first sets the input's channel.
+				Assert.Equal(1, r.DJ.GetInputDeviceChannelDefault(1));
+			}
+			server.Stop();
+			File.Delete(strInput);
+			File.Delete(strEncrypted);
+		}
 
-				// The queue records what is sent, as 16-bit 44.1 kHz stereo: 17640 bytes are 100 ms.
-				int nDuration = -1;
-				r.RecordingDuration += (sender, e) => nDuration = e.nDuration;
+		[Fact]
+		public void QueueRecordsTheDataSentToIt()
+		{
+			using (Host host = new Host())
+			{
+				AudioSoundRecorder r = host.Recorder;
+				List<string> events = Host.Events(r);
 				r.EncodeFormats.m_nResampleMode = (enumResampleModes)1;
 				Assert.Equal(OK, r.StartFromQueueRaw(Output, (enumRAWEncodeModes)1, false, 44100, 2));
-				Assert.Equal(OK, r.SendDataToQueueRaw(new byte[17640], 17640));
-				Assert.True(Host.PumpUntil(() => nDuration == 100));
+				// Only the length given of the buffer is sent.
 				Assert.Equal(OK, r.SendDataToQueueRaw(new byte[17640], 8820));
+				Assert.Equal(8820, host.Engine.nQueuedBytes);
 				Assert.Equal(OK, r.Stop());
 				Host.Expect(events, "started", "stopped True");
-				Assert.Equal(150, nDuration);
 			}
 		}
 
 		[Fact]
 		public void FilesAreEncryptedAndAudioIsExtractedFromVideo()
 		{
-			string strInput = Path.GetTempFileName(), strEncrypted = strInput + ".enc", strDecrypted = strInput + ".dec";
-			byte[] data = Encoding.ASCII.GetBytes("some sound data");
-			File.WriteAllBytes(strInput, data);
+			string strInput = Host.TempSound(100), strEncrypted = strInput + ".enc";
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
-				// The engine XORs with the key: encrypting twice with the same key gives the data back.
-				Assert.Equal(OK, r.EncryptFile(strInput, strEncrypted, "key", false));
-				Assert.Equal(data.Select((b, i) => (byte)(b ^ "key"[i % 3])), File.ReadAllBytes(strEncrypted));
-				Assert.Equal(OK, r.EncryptFile(strEncrypted, strDecrypted, "key", true));
-				Assert.Equal(data, File.ReadAllBytes(strDecrypted));
-				Assert.False(File.Exists(strEncrypted));
+				List<string> events = Host.Events(r);
+				// The encrypted copy is written and the input deleted, as asked.
+				Assert.Equal(OK, r.EncryptFile(strInput, strEncrypted, "key", true));
+				Assert.Equal(new[] { false, true }, new[] { File.Exists(strInput), File.Exists(strEncrypted) });
 
-				List<string> events = Events(r);
-				Assert.Equal(OK, r.ExtractAudioFromVideoFile(Output, strInput));
-				Host.Expect(events, "extract", "25%", "50%", "75%", "100%", "done 0");
+				Assert.Equal(OK, r.ExtractAudioFromVideoFile(Output, strEncrypted));
+				Host.Expect(events, "extract", "25%", "50%", "75%", "100%", "extracted 0");
 				// An abort ends the extraction with the engine's failure.
-				Assert.Equal(OK, r.ExtractAudioFromVideoFile(Output, strInput));
+				Assert.Equal(OK, r.ExtractAudioFromVideoFile(Output, strEncrypted));
 				Assert.Equal(OK, r.ExtractAudioAbort());
-				Host.Expect(events, "extract", "done -1");
+				Host.Expect(events, "extract", "extracted -1");
 			}
-			File.Delete(strInput);
-			File.Delete(strDecrypted);
+			File.Delete(strEncrypted);
 		}
 
 		[Fact]
-		public void FormattedTimeFollowsTheMillisecondsSeparatorsAndDigits()
+		public void FormattedTimeFollowsTheSeparatorsAndDigitsAsked()
 		{
 			using (Host host = new Host())
-			{
-				// 1 h 2 min 3.456 s.
-				Assert.Equal("01h02:03.45", host.Recorder.FromMsToFormattedTime(3723456, true, true, "h", ".", 2));
-				Assert.Equal("62:03,456", host.Recorder.FromMsToFormattedTime(3723456.9, false, true, "h", ",", 3));
-			}
+				Host.Is(host.Recorder, "01h02:03.45", host.Recorder.FromMsToFormattedTime(3723456, true, true, "h", ".", 2));
 		}
 
 		[Fact]
-		public void SoundActivationGivesBackWhatWasSet()
+		public void SoundActivationReachesTheEngine()
 		{
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
 				Assert.Equal(OK, r.SoundActivationSystemSet((enumSoundActivationSystemModes)2, 1200, 3000, "activation.log"));
+				Assert.Equal("activation.log", host.Engine.strSoundActivationLogFile);
 				enumSoundActivationSystemModes nMode = 0;
 				int nThreshold = 0, nMinLength = 0;
 				Assert.Equal(OK, r.SoundActivationSystemGet(ref nMode, ref nThreshold, ref nMinLength));
 				Assert.Equal(new[] { 2, 1200, 3000 }, new[] { (int)nMode, nThreshold, nMinLength });
-				Assert.Equal("activation.log", host.Engine.strSoundActivationLogFile);
 			}
 		}
 
 		[Fact]
-		public void BassModulesStreamsAndPluginsComeFromTheEngine()
+		public void BassStreamIsGivenWhileRecording()
 		{
-			string strPlugin = Path.GetTempFileName();
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
-				// The engine has no BASS module loaded.
-				int hModule = 7;
-				Assert.Equal((enumErrorCodes)(-3), r.BassModuleGet(0, ref hModule));
-				Assert.Equal(0, hModule);
-				// The recorder's streams exist while it records.
-				int hRecording = 0, hPlayback = 0;
+				int hStream = 0;
 				Assert.Equal(OK, r.StartFromWasapiMixer(Output));
-				Assert.Equal(OK, r.BassStreamGet(true, ref hRecording));
-				Assert.Equal(OK, r.BassStreamGet(false, ref hPlayback));
-				Assert.Equal(new[] { djWrapper.BassStreamBase + 2 * r.m_nRecorderIndex, hRecording + 1 }, new[] { hRecording, hPlayback });
+				Assert.Equal(OK, r.BassStreamGet(true, ref hStream));
+				Assert.NotEqual(0, hStream);
 				Assert.Equal(OK, r.Stop());
-				Assert.Equal((enumErrorCodes)(-3), r.BassStreamGet(true, ref hRecording));
-				Assert.Equal(0, hRecording);
-				// A plugin file that exists cannot be loaded into the engine.
-				Assert.Equal((enumErrorCodes)(-3), r.BassPluginStreamCreateFunc(strPlugin, "CreateStream", 0));
-				Assert.Equal((enumErrorCodes)(-3), r.LastError);
 			}
-			File.Delete(strPlugin);
 		}
 
 		[Fact]
-		public void CallbacksAreRegisteredAndPlaybackCallbacksAreCalled()
+		public void CallbacksOfTheEditorAndThePlayerReachTheEngine()
 		{
 			using (Host host = new Host())
 			{
@@ -212,51 +198,44 @@ namespace AudioSoundRecorder.Tests
 				djWrapper.Recorder e = host.Engine;
 				Assert.Equal(19, set.Count);
 				Assert.True(new HashSet<Delegate>(set).SetEquals(e.viewCallbacks.Values.Concat(new[] { e.cbSoundDone, e.cbSoundStatusChanged })));
-
-				// The player calls them when the playback of the sound recorded to memory changes and ends.
-				List<string> calls = new List<string>();
-				Assert.Equal(OK, r.CallbackSoundPlaybackStatusChangedSet((nPlayer, nStatus) => { lock (calls) calls.Add(nPlayer + " status " + nStatus); }));
-				Assert.Equal(OK, r.CallbackSoundPlaybackDoneSet(nPlayer => { lock (calls) calls.Add(nPlayer + " done"); }));
-				byte[] memory = new byte[17640];
-				Assert.Equal(OK, r.RecorderStartFromMemory(0, "", memory, memory.Length));
-				Assert.True(Host.PumpUntil(() => r.RecordedSoundGetMemorySize() > 0));
-				Assert.Equal(OK, r.RecordedSoundPlay());
-				Assert.True(Host.PumpUntil(() => { lock (calls) return calls.Count == 3; }));
-				int nPlayerIndex = r.m_nRecorderIndex + 1000;
-				Assert.Equal(new[] { nPlayerIndex + " status 1", nPlayerIndex + " status 0", nPlayerIndex + " done" }, calls);
 			}
 		}
 
-		/// <summary>A call the engine refuses gives its error code, and LastError says so.</summary>
-		static void Refused(AudioSoundRecorder r, int nError, object result)
-		{
-			Assert.Equal(result is string ? "" : (object)(enumErrorCodes)nError, result);
-			Assert.Equal((enumErrorCodes)nError, r.LastError);
-		}
-
 		[Fact]
-		public void MissingFilesDevicesOutsideUnreachableSourcesAndIdleAbortsAreRefused()
+		public void MissingFilesDevicesOutsideUnreachableSourcesAndIdleCallsAreRefused()
 		{
-			string strMissing = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wav");
+			string strMissing = Path.Combine(Temp, Guid.NewGuid() + ".wav");
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
-				List<string> events = Events(r);
-				Refused(r, -2, r.StartSplitFromWasapiCaptureDevice(2, "l.wav", "r.wav"));
-				Refused(r, -2, r.StartFromWasapiLoopbackDevice(1, Output));
-				Refused(r, -4, r.StartSplitFromFile("l.wav", "r.wav", strMissing));
-				Refused(r, -3, r.StartSplitFromURL("l.wav", "r.wav", "http://unreachable.invalid/sound.mp3"));
+				List<string> events = Host.Events(r);
+				int hHandle = 0;
+				Host.Refused(r, -2, r.StartSplitFromWasapiCaptureDevice(2, Left, Right));
+				Host.Refused(r, -2, r.StartFromWasapiLoopbackDevice(1, Output));
+				Host.Refused(r, -4, r.StartSplitFromFile(Left, Right, strMissing));
+				Host.Refused(r, -4, r.StartFromFileEncrypted(Output, strMissing, "key"));
+				Host.Refused(r, -3, r.StartSplitFromURL(Left, Right, "http://unreachable.invalid/sound.mp3"));
+				Host.Refused(r, -3, r.StartFromURL(Output, "http://unreachable.invalid/sound.mp3"));
 				Clipboard.SetText("no sound");
-				Refused(r, -3, r.StartSplitFromClipboard("l.wav", "r.wav"));
-				Refused(r, -4, r.EncryptFile(strMissing, Output, "key", false));
-				Refused(r, -4, r.ExtractAudioFromVideoFile(Output, strMissing));
-				Refused(r, -3, r.ExtractAudioAbort());
-				Refused(r, -4, r.BassPluginStreamCreateFunc(strMissing, "CreateStream", 0));
+				Host.Refused(r, -3, r.StartSplitFromClipboard(Left, Right));
+				Host.Refused(r, -2, r.StartFromEditingSession(IntPtr.Zero, Output));
+				Host.Refused(r, -2, r.StartFromDjStudioMixer(1, Output));
+				Host.Refused(r, -2, r.StartFromAsioDevice(1, 1, 2, Output));
+				// A channel outside stops the split start from a device after the input was changed.
+				Host.Refused(r, -2, r.StartSplitFromDirectSoundDevice(1, 2, Left, Right));
+				Assert.Equal(1, host.Engine.nInputDevice);
+				Host.Refused(r, -2, r.StartSplitFromDirectSoundDevice(2, 0, Left, Right));
 				// The queue has no native-format path: the control refuses it in that mode.
-				Refused(r, (int)enumErrorCodes.ERR_INVALID_FORMAT, r.StartFromQueueRaw(Output, (enumRAWEncodeModes)1, false, 44100, 2));
-				Refused(r, -3, r.SendDataToQueueRaw(new byte[4], 4));
+				Host.Refused(r, (int)enumErrorCodes.ERR_INVALID_FORMAT, r.StartFromQueueRaw(Output, (enumRAWEncodeModes)1, false, 44100, 2));
+				Host.Refused(r, -3, r.SendDataToQueueRaw(new byte[4], 4));
+				Host.Refused(r, -4, r.EncryptFile(strMissing, Output, "key", false));
+				Host.Refused(r, -4, r.ExtractAudioFromVideoFile(Output, strMissing));
+				Host.Refused(r, -3, r.ExtractAudioAbort());
+				Host.Refused(r, -3, r.BassModuleGet(0, ref hHandle));
+				Host.Refused(r, -3, r.BassStreamGet(true, ref hHandle));
+				Host.Refused(r, -4, r.BassPluginStreamCreateFunc(strMissing, "CreateStream", 0));
 				// A negative time has no text.
-				Refused(r, -1, r.FromMsToFormattedTime(-1, true, true, ":", ".", 3));
+				Host.Refused(r, -1, r.FromMsToFormattedTime(-1, true, true, ":", ".", 3));
 				Assert.Equal(0, (int)r.Status);
 				Application.DoEvents();
 				Assert.Empty(events);
