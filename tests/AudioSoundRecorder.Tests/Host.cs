@@ -72,7 +72,7 @@ namespace AudioSoundRecorder.Tests
 		/// <summary>A call the engine refuses: it gives the error code (no text, for a text), and LastError says so.</summary>
 		public static void Refused(AudioSoundRecorder r, int nError, object result)
 		{
-			Is(r, result is string ? "" : result is enumErrorCodes ? (enumErrorCodes)nError : Convert.ChangeType(nError, result.GetType()), result, (enumErrorCodes)nError);
+			Is(r, result is string ? "" : result is Enum ? Enum.ToObject(result.GetType(), nError) : Convert.ChangeType(nError, result.GetType()), result, (enumErrorCodes)nError);
 		}
 
 		/// <summary>Loads a sound of nMs for playback and analyses it with the control's waveform analyzer, which the caller has created.</summary>
