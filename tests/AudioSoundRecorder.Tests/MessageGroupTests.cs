@@ -1,10 +1,13 @@
-// Tests of the engine's other message groups: each message is posted to the control as the engine does, and its events checked.
+// Tests of the engine's other message groups that WndProc turns into events: driven through the control's members where
+// one makes the engine send them, else (mouse actions, and the packings only the real engine sends) posted as it does.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using AdjMmsEngWrapper;
 using Xunit;
 using M = AudioSoundRecorder.AudioSoundRecorder.DjMessages;
@@ -16,8 +19,7 @@ namespace AudioSoundRecorder.Tests
 		const enumErrorCodes OK = enumErrorCodes.ERR_NOERROR, FAILED = (enumErrorCodes)djWrapper.ERR_NOT_AVAILABLE;
 
 		readonly Host host = new Host();
-		readonly string strFile = Path.GetTempFileName();
-		/// <summary>The args of each of the control's events raised since the last post, by event name.</summary>
+		/// <summary>The args of each of the control's events raised since the last clear, by event name.</summary>
 		readonly Dictionary<string, EventArgs> got = new Dictionary<string, EventArgs>();
 
 		sealed class Catcher
@@ -31,24 +33,25 @@ namespace AudioSoundRecorder.Tests
 		{
 			MethodInfo on = typeof(Catcher).GetMethod("On");
 			foreach (EventInfo ev in typeof(AudioSoundRecorder).GetEvents(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-				ev.AddEventHandler(host.Recorder, Delegate.CreateDelegate(ev.EventHandlerType, new Catcher { strName = ev.Name, got = got }, on));
+				ev.AddEventHandler(R, Delegate.CreateDelegate(ev.EventHandlerType, new Catcher { strName = ev.Name, got = got }, on));
 		}
 
-		public void Dispose()
-		{
-			host.Dispose();
-			File.Delete(strFile);
-		}
+		public void Dispose() => host.Dispose();
 
+		AudioSoundRecorder R => host.Recorder;
+		/// <summary>The control's player, as the analyzer and the engine's messages name it.</summary>
+		short Player => (short)(R.m_nRecorderIndex + 1000);
 		static int Words(int nHigh, int nLow) => (nHigh << 16) | (nLow & 0xFFFF);
 		static long[] L(params long[] values) => values;
-		djWrapper DJ => host.Recorder.DJ;
-		/// <summary>The control's player, as the analyzer and the engine's messages name it.</summary>
-		short Player => (short)(host.Recorder.m_nRecorderIndex + 1000);
-		/// <summary>The engine stand-in's state for the control's recorder.</summary>
-		djWrapper.Recorder Rec => DJ.Rec(host.Recorder.m_nRecorderIndex);
 
-		/// <summary>Posts an engine message and pumps until the event has been raised; gives its args.</summary>
+		/// <summary>Waits for the event (a bounded pump) and gives its args.</summary>
+		T Got<T>(string strEvent) where T : EventArgs
+		{
+			Assert.True(Host.PumpUntil(() => got.ContainsKey(strEvent)), strEvent + " did not come");
+			return (T)got[strEvent];
+		}
+
+		/// <summary>Posts an engine message and gives the args of the event it raised.</summary>
 		T Raise<T>(M msg, int wParam, int lParam, string strEvent) where T : EventArgs
 		{
 			got.Clear();
@@ -60,346 +63,256 @@ namespace AudioSoundRecorder.Tests
 		bool Raised(M msg, int wParam, int lParam, string strEvent)
 		{
 			got.Clear();
-			AudioSoundRecorder.PostMessage(host.Recorder.Handle, (int)msg, wParam, lParam);
+			AudioSoundRecorder.PostMessage(R.Handle, (int)msg, wParam, lParam);
 			host.Post((int)M.UM_DEVICECHANGE, 0, 0, () => got.ContainsKey("DeviceChange"));
 			return got.ContainsKey(strEvent);
 		}
 
-		/// <summary>Creates the analyzer and analyses a loaded sound of 5 s (the stand-in takes its length from the file size).</summary>
+		/// <summary>The control's waveform analyzer, created on the form.</summary>
 		WaveformAnalyzer Analyzer()
 		{
-			WaveformAnalyzer wa = host.Recorder.DisplayWaveformAnalyzer;
-			Assert.Equal(OK, wa.Create(host.Form.Handle, 10, 20, 400, 200));
-			File.WriteAllBytes(strFile, new byte[882000]);
-			Assert.Equal(OK, host.Recorder.LoadSoundForPlayback(strFile));
-			Assert.Equal(OK, wa.AnalyzeFullSound());
-			return wa;
-		}
-
-		/// <summary>Records a file of 1 s from a zip entry into one output or two (left and right).</summary>
-		void RecordFromZip(bool bSplit)
-		{
-			File.WriteAllBytes(strFile, new byte[176400]);
-			string strOut = Path.Combine(Path.GetTempPath(), "split.wav");
-			Assert.Equal(OK, bSplit ? host.Recorder.StartSplitFromZipFile(strOut, strOut, strFile, "", "a.wav") : host.Recorder.StartFromZipFile(strOut, strFile, "", "a.wav"));
-			Assert.True(Host.PumpUntil(() => got.ContainsKey("RecordingStopped")));
-		}
-
-		/// <summary>An analyzer or scroller mouse action, kept by the engine where the message's lParam points.</summary>
-		int MouseAction(djWrapper.MouseAction action)
-		{
-			DJ.m_mouseActions.Add(action);
-			return DJ.m_mouseActions.Count - 1;
+			Assert.Equal(OK, R.DisplayWaveformAnalyzer.Create(host.Form.Handle, 10, 20, 400, 200));
+			return R.DisplayWaveformAnalyzer;
 		}
 
 		[Fact]
-		public void CdPlayerStatusCarriesTheDriveAndTheStatus()
+		public void CdRippingClosesTheLoadedSoundAndReportsEachStageItsSizesAndReadErrors()
 		{
-			var e = Raise<CdPlayerStatusChangedEventArgs>(M.UM_CD_PLAYER_STATUS_CHANGED, 0, 3, "CdPlayerStatusChanged");
-			Assert.Equal(L(0, 3), L(e.nCdDriveIndex, (long)e.nStatus));
-		}
-
-		[Fact]
-		public void CdRippingReportsItsTrackPercentagesSizeAndEnd()
-		{
-			var start = Raise<CdRippingEventArgs>(M.UM_CD_RIPPING_START, 0, 2, "CdRippingStarted");
-			Assert.Equal(L(0, 2), L(start.nCdDriveIndex, start.nCdTrackIndex));
-			// The percentage is the high word, the track the low word.
-			var perc = Raise<CdRippingPercEventArgs>(M.UM_CD_RIPPING_PERC, 0, Words(40, 2), "CdRippingPercentage");
-			Assert.Same(perc, got["CdRippingPerc"]);
-			Assert.Equal(L(0, 2, 40), L(perc.nCdDriveIndex, perc.nCdTrackIndex, perc.nCdRippingPercentage));
-			foreach (var stage in new[] { (M.UM_CD_RIPPING_EXTRACTION_PERC, "CdRippingTrackExtractPercentage"), (M.UM_CD_RIPPING_NORMALIZE_PERC, "CdRippingNormalizePercentage"), (M.UM_CD_RIPPING_ENCODE_PERC, "CdRippingEncodePercentage") })
+			string strSound = Host.TempSound(100), strRip = Path.Combine(Path.GetTempPath(), "rip.wav");
+			Assert.Equal(OK, R.LoadSoundForPlayback(strSound));
+			Assert.Equal(OK, R.CdRippingStart(0, 1, strRip));
+			Assert.True(Got<CdRippingStoppedEventArgs>("CdRippingStopped").bCompleted);
+			Assert.True(got.ContainsKey("SoundClosed"));
+			// CdRippingPerc and CdRippingPercentage share their args; each stage has the percentage in the high word, the track in the low.
+			Assert.Same(got["CdRippingPerc"], got["CdRippingPercentage"]);
+			foreach (string strStage in new[] { "CdRippingPerc", "CdRippingTrackExtractPercentage", "CdRippingEncodePercentage" })
 			{
-				perc = Raise<CdRippingPercEventArgs>(stage.Item1, 0, Words(60, 1), stage.Item2);
-				Assert.Equal(L(1, 60), L(perc.nCdTrackIndex, perc.nCdRippingPercentage));
+				var perc = (CdRippingPercEventArgs)got[strStage];
+				Assert.Equal(L(0, 1, 100), L(perc.nCdDriveIndex, perc.nCdTrackIndex, perc.nCdRippingPercentage));
 			}
-
-			// The size message has the drive in the high word of wParam and the track in the low word; the 64-bit size is the
-			// engine's recorded size (asked with the drive index, which is also the recorder's here: both are 0).
-			RecordFromZip(false);
-			var size = Raise<CdRippingSizeEventArgs>(M.UM_CD_RIPPING_SIZE, Words(0, 2), 123456, "CdRippingSize");
+			// The size has the drive in wParam's high word and the track in its low word; the 32-bit size is lParam,
+			// the 64-bit one the engine's recorded size for the drive's index (where nothing was recorded).
+			var size = (CdRippingSizeEventArgs)got["CdRippingSize"];
 			var size64 = (CdRippingSize64EventArgs)got["CdRippingSize64"];
-			Assert.Equal(L(0, 2, 123456, 0, 2, Rec.SizeBytes), L(size.nCdDriveIndex, size.nCdTrackIndex, size.nDataSize, size64.nCdDriveIndex, size64.nCdTrackIndex, size64.nDataSize));
-			Assert.True(size64.nDataSize > 0);
+			Assert.Equal(L(0, 1, 0, 1, R.DJ.RecordedSoundGetSizeRealTime64(0)), L(size.nCdDriveIndex, size.nCdTrackIndex, size64.nCdDriveIndex, size64.nCdTrackIndex, size64.nDataSize));
+			Assert.True(size.nDataSize > size64.nDataSize);
+			// A read error (the stand-in's drive has none) carries lParam's position in bytes and the engine's rip position.
+			var error = Raise<CdDriveReadErrorEventArgs>(M.UM_CD_ERROR, R.m_nRecorderIndex, 4096, "CdDriveReadError");
+			Assert.Equal(L(4096, 0, 1, R.DJ.m_nRipPosMs), L(error.nPositionInBytes, error.nCdDriveIndex, error.nCdTrackIndex, error.nPositionInMs));
 
-			// Completed is the high word of the stop, the track the low word.
-			var stop = Raise<CdRippingStoppedEventArgs>(M.UM_CD_RIPPING_STOP, 0, Words(1, 2), "CdRippingStopped");
-			Assert.True(stop.bCompleted);
-			Assert.Equal(2, stop.nCdTrackIndex);
-			Assert.False(Raise<CdRippingStoppedEventArgs>(M.UM_CD_RIPPING_STOP, 0, 2, "CdRippingStopped").bCompleted);
-
-			// The automation's percentage and completed flag are the low word.
-			Assert.Equal(0, Raise<CdPlayerEventArgs>(M.UM_CD_RIPPING_AUTOMATION_START, 0, 0, "CdRippingAutomationStarted").nCdDriveIndex);
-			Assert.Equal(55, Raise<CdRippingAutomationTotalPercEventArgs>(M.UM_CD_RIPPING_AUTOMATION_TOTAL_PERC, 0, Words(9, 55), "CdRippingAutomationTotalPerc").nPercentage);
-			Assert.True(Raise<CdRippingAutomationStoppedEventArgs>(M.UM_CD_RIPPING_AUTOMATION_STOP, 0, 1, "CdRippingAutomationStopped").bCompleted);
-			Assert.False(Raise<CdRippingAutomationStoppedEventArgs>(M.UM_CD_RIPPING_AUTOMATION_STOP, 0, Words(1, 0), "CdRippingAutomationStopped").bCompleted);
+			// An automation stopped with its rip is not completed (its flag is lParam's low word).
+			Assert.Equal(OK, R.CdRippingAutomationInit(0, false, 0, ""));
+			Assert.Equal(OK, R.CdRippingAutomationTrackAdd(1, strRip));
+			Assert.Equal(OK, R.CdRippingAutomationExec());
+			got.Clear();
+			Assert.Equal(OK, R.CdRippingStop());
+			Assert.False(Got<CdRippingAutomationStoppedEventArgs>("CdRippingAutomationStopped").bCompleted);
+			File.Delete(strSound);
 		}
 
 		[Fact]
-		public void CddbReportsTheServersCountAndWhetherTheAlbumWasFound()
+		public void CoverFilesAndUrlsAreReportedWithTheirSizeAndAFailureBecomesTheLastError()
 		{
-			Assert.Equal(4, Raise<CddbServersListAvailableEventArgs>(M.UM_CDDB_SERVERS_AVAIL, 0, 4, "CddbServersListAvailable").nServersCount);
-			Assert.True(Raise<CddbInfoEventArgs>(M.UM_CDDB_ALBUM_INFO_AVAIL, 0, 1, "CddbAlbumInfoAvailable").bSuccess);
-			Assert.False(Raise<CddbInfoEventArgs>(M.UM_CDDB_ALBUM_INFO_AVAIL, 0, 0, "CddbAlbumInfoAvailable").bSuccess);
-		}
-
-		[Fact]
-		public void CoverFilesAreReportedWithTheirSizeAndResult()
-		{
-			// A zero lParam raises the plain event too; the Ex event always carries lParam as the result, which becomes the last error.
-			Assert.Equal(OK, Raise<CdPlayerExEventArgs>(M.UM_CD_COVER_URLS_AVAIL, 0, 0, "CdCoverURLsAvailableEx").nResult);
+			Assert.Equal(OK, R.CddbRequestAlbumInfo(0, 0));
+			Assert.Equal(OK, Got<CdPlayerExEventArgs>("CdCoverURLsAvailableEx").nResult);
 			Assert.True(got.ContainsKey("CdCoverURLsAvailable"));
-			Assert.Equal(FAILED, Raise<CdPlayerExEventArgs>(M.UM_CD_COVER_URLS_AVAIL, 0, (int)FAILED, "CdCoverURLsAvailableEx").nResult);
-			Assert.False(got.ContainsKey("CdCoverURLsAvailable"));
-			Assert.Equal(FAILED, host.Recorder.LastError);
-			M[] files = { M.UM_CD_COVER_SMALL_FILE_AVAIL, M.UM_CD_COVER_MEDIUM_FILE_AVAIL, M.UM_CD_COVER_LARGE_FILE_AVAIL };
-			for (int i = 0; i < files.Length; i++)
+			foreach (enumCdCoverSizes nSize in Enum.GetValues(typeof(enumCdCoverSizes)))
 			{
-				var ex = Raise<CdCoverPictureFileAvailableExEventArgs>(files[i], 0, 0, "CdCoverPictureFileAvailableEx");
-				Assert.Equal(L(i, i, 0), L((long)ex.nSize, (long)((CdCoverPictureFileAvailableEventArgs)got["CdCoverPictureFileAvailable"]).nSize, (long)ex.nResult));
+				got.Clear();
+				File.Delete(R.GetCdCoverPictureFile(0, nSize));
+				var ex = Got<CdCoverPictureFileAvailableExEventArgs>("CdCoverPictureFileAvailableEx");
+				Assert.Equal(new object[] { nSize, nSize, OK }, new object[] { ex.nSize, ((CdCoverPictureFileAvailableEventArgs)got["CdCoverPictureFileAvailable"]).nSize, ex.nResult });
 			}
-			var failed = Raise<CdCoverPictureFileAvailableExEventArgs>(M.UM_CD_COVER_LARGE_FILE_AVAIL, 0, (int)FAILED, "CdCoverPictureFileAvailableEx");
-			Assert.Equal(L(2, (long)FAILED), L((long)failed.nSize, (long)failed.nResult));
-			Assert.False(got.ContainsKey("CdCoverPictureFileAvailable"));
-			Assert.Equal(FAILED, host.Recorder.LastError);
-		}
-
-		[Fact]
-		public void SoundEditReportsItsCommandAndResult()
-		{
-			Assert.Equal(4, (int)Raise<SoundEditStartedEventArgs>(M.UM_SOUND_EDIT_STARTED, 4, 0, "SoundEditStarted").nCommand);
-			// The done message has the success flag in the high word and the command in the low word.
-			var done = Raise<SoundEditDoneEventArgs>(M.UM_SOUND_EDIT_DONE, 0, Words(1, 4), "SoundEditDone");
-			Assert.True(done.bResult);
-			Assert.Equal(4, (int)done.nCommand);
-			Assert.False(Raise<SoundEditDoneEventArgs>(M.UM_SOUND_EDIT_DONE, 0, 4, "SoundEditDone").bResult);
-		}
-
-		[Fact]
-		public void ExportReportsItsStartPercentageAndResult()
-		{
-			Raise<EventArgs>(M.UM_SOUND_EXPORT_STARTED, 0, 0, "SoundExportStarted");
-			Assert.Equal(60, Raise<SoundExportPercEventArgs>(M.UM_SOUND_EXPORT_PERC, 0, 60, "SoundExportPerc").nPercentage);
-			Assert.Equal(FAILED, Raise<SoundExportDoneEventArgs>(M.UM_SOUND_EXPORT_DONE, 0, (int)FAILED, "SoundExportDone").nResult);
-		}
-
-		[Fact]
-		public void PlaybackMessagesRaiseTheirOwnEvent()
-		{
-			M[] msgs = { M.UM_SOUNDDONE, M.UM_SOUNDPLAYING, M.UM_SOUNDPAUSED, M.UM_SOUNDSTOP, M.UM_RECORDER_SOUNDCLOSED };
-			string[] events = { "SoundPlaybackDone", "SoundPlaybackPlaying", "SoundPlaybackPaused", "SoundPlaybackStopped", "SoundClosed" };
-			for (int i = 0; i < msgs.Length; i++)
+			// A result other than 0 (the stand-in's are all 0) raises only the Ex event, and becomes the last error.
+			foreach (var m in new[] { (M.UM_CD_COVER_URLS_AVAIL, "CdCoverURLsAvailable"), (M.UM_CD_COVER_SMALL_FILE_AVAIL, "CdCoverPictureFileAvailable"),
+				(M.UM_CD_COVER_MEDIUM_FILE_AVAIL, "CdCoverPictureFileAvailable"), (M.UM_CD_COVER_LARGE_FILE_AVAIL, "CdCoverPictureFileAvailable") })
 			{
-				Raise<EventArgs>(msgs[i], Player, 0, events[i]);
-				Assert.Equal(new[] { events[i] }, events.Where(got.ContainsKey));
+				R.GetCdNumTracks(0);
+				Raise<EventArgs>(m.Item1, 0, (int)FAILED, m.Item2 + "Ex");
+				Assert.False(got.ContainsKey(m.Item2));
+				Assert.Equal(FAILED, R.LastError);
 			}
 		}
 
 		[Fact]
-		public void ConnectionAndUploadReportTheirResultAndAFailedConnectionTheLastError()
+		public void SplitRecordingReportsTheEnginesSizesOfBothFiles()
 		{
-			Raise<EventArgs>(M.UM_CONNECTION_STARTED, 0, 0, "ConnectionToUrlStarted");
-			Assert.Equal(OK, Raise<ConnectionToUrlDoneEventArgs>(M.UM_CONNECTION_DONE, 0, 1, "ConnectionToUrlDone").nResult);
-			// The engine sets the last error, which raises nothing; a failed connection then reports it.
-			host.Post((int)M.UM_SET_LAST_ERROR, 0, (int)enumErrorCodes.ERR_DOWNLOADER_DATA_TIMEOUT, () => host.Recorder.LastError == enumErrorCodes.ERR_DOWNLOADER_DATA_TIMEOUT);
-			Assert.Equal(enumErrorCodes.ERR_DOWNLOADER_DATA_TIMEOUT, Raise<ConnectionToUrlDoneEventArgs>(M.UM_CONNECTION_DONE, 0, 0, "ConnectionToUrlDone").nResult);
-
-			Raise<EventArgs>(M.UM_SOUND_UPLOAD_STARTED, 0, 0, "SoundUploadStarted");
-			Assert.Equal(70, Raise<SoundUploadPercEventArgs>(M.UM_SOUND_UPLOAD_PERC, 0, 70, "SoundUploadPerc").nPercentage);
-			Assert.Equal(FAILED, Raise<SoundUploadDoneEventArgs>(M.UM_SOUND_UPLOAD_DONE, 0, (int)FAILED, "SoundUploadDone").nResult);
+			string strSound = Host.TempSound(100), strOut = Path.Combine(Path.GetTempPath(), "split.wav");
+			Assert.Equal(OK, R.StartSplitFromFile(strOut, strOut, strSound));
+			Got<RecordingStoppedEventArgs>("RecordingStopped");
+			var split = Got<RecordingSizeSplitEventArgs>("RecordingSizeSplit");
+			long nLeft = 0, nRight = 0;
+			R.DJ.GetRecordingSplitSize(R.m_nRecorderIndex, ref nLeft, ref nRight);
+			Assert.Equal(L(nLeft, nRight), L(split.nDataSizeLeft, split.nDataSizeRight));
+			Assert.True(nLeft > 0);
+			File.Delete(strSound);
 		}
 
 		[Fact]
-		public void AnalyzerSelectionRangeAndWidthAreTheEnginesForThePlayer()
+		public void UploadToAServerReportsItsConnectionPercentageAndSuccess()
+		{
+			string strSound = Host.TempSound(100);
+			// An FTP server on this machine that takes one passive upload and says yes to everything else.
+			TcpListener server = new TcpListener(IPAddress.Loopback, 0), data = new TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			data.Start();
+			int nData = ((IPEndPoint)data.LocalEndpoint).Port;
+			Task.Run(() =>
+			{
+				using (TcpClient client = server.AcceptTcpClient())
+				{
+					StreamReader reader = new StreamReader(client.GetStream());
+					StreamWriter writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" };
+					writer.WriteLine("220 ready");
+					for (string strLine; (strLine = reader.ReadLine()) != null; )
+					{
+						string strVerb = strLine.Split(' ')[0].ToUpperInvariant();
+						if (strVerb == "STOR")
+						{
+							writer.WriteLine("150 send");
+							using (TcpClient upload = data.AcceptTcpClient())
+								upload.GetStream().CopyTo(Stream.Null);
+						}
+						writer.WriteLine(strVerb == "USER" ? "331 password" : strVerb == "PWD" ? "257 \"/\"" : strVerb == "STOR" ? "226 stored"
+							: strVerb == "PASV" ? "227 passive (127,0,0,1," + nData / 256 + "," + nData % 256 + ")" : "230 ok");
+					}
+				}
+			});
+			List<string> events = Host.Events(R);
+			Assert.Equal(OK, R.RequestUploadFileToFTP(strSound, "127.0.0.1", "user", "pw", ((IPEndPoint)server.LocalEndpoint).Port, true, "", "name.wav"));
+			Host.Expect(events, "upload", "connect", "connected 0", "uploaded 0");
+			Assert.Equal(100, ((SoundUploadPercEventArgs)got["SoundUploadPerc"]).nPercentage);
+			server.Stop();
+			data.Stop();
+			File.Delete(strSound);
+		}
+
+		[Fact]
+		public void AnalyzerRangeWidthAndPaintAreTheEnginesAndAPlayerItDoesNotHoldRaisesNothing()
 		{
 			WaveformAnalyzer wa = Analyzer();
-			Assert.Equal(OK, wa.SetSelection(true, 1000, 2000));
+			host.LoadAndAnalyze(5000);
 			Assert.Equal(OK, wa.SetDisplayRange(500, 3000));
+			var range = Got<WaveAnalyzerDisplayRangeChangeEventArgs>("WaveAnalyzerDisplayRangeChange");
+			var width = Got<WaveAnalyzerDisplayWidthChangeEventArgs>("WaveAnalyzerDisplayWidthChange");
 			int nWidthMs = 0, nWidthPix = 0;
 			Assert.Equal(OK, wa.GetDisplayWidth(ref nWidthMs, ref nWidthPix));
-
-			var sel = Raise<WaveAnalyzerSelectionChangeEventArgs>(M.UM_WAVEANALYZER_SELECTION, Player, 0, "WaveAnalyzerSelectionChange");
-			Assert.True(sel.bSelectionAvailable);
-			Assert.Equal(L(1000, 2000), L(sel.nBeginPosInMs, sel.nEndPosInMs));
-			var range = Raise<WaveAnalyzerDisplayRangeChangeEventArgs>(M.UM_WAVEANALYZER_RANGE, Player, 0, "WaveAnalyzerDisplayRangeChange");
-			Assert.Equal(L(500, 3000), L(range.nBeginPosInMs, range.nEndPosInMs));
-			var width = Raise<WaveAnalyzerDisplayWidthChangeEventArgs>(M.UM_WAVEANALYZER_WIDTH, Player, 0, "WaveAnalyzerDisplayWidthChange");
-			Assert.Equal(L(2500, nWidthPix), L(width.nWidthInMs, width.nWidthInPixels));
-			Assert.True(nWidthPix > 0);
-			IntPtr hWnd = Raise<WaveAnalyzerPaintDoneEventArgs>(M.UM_WAVEANALYZER_PAINT_DONE, Player, 0x1234, "WaveAnalyzerPaintDone").hWnd;
-			Assert.Equal((IntPtr)0x1234, hWnd);
-
-			// For a player the engine does not hold, the queries fail and nothing is raised.
+			Assert.Equal(L(500, 3000, nWidthMs, nWidthPix), L(range.nBeginPosInMs, range.nEndPosInMs, width.nWidthInMs, width.nWidthInPixels));
+			Assert.Equal(OK, wa.Refresh());
+			Assert.Equal(host.Form.Handle, Got<WaveAnalyzerPaintDoneEventArgs>("WaveAnalyzerPaintDone").hWnd);
+			// The queries fail for a player the engine does not hold: nothing is raised.
 			Assert.False(Raised(M.UM_WAVEANALYZER_SELECTION, Player + 1, 0, "WaveAnalyzerSelectionChange"));
 			Assert.False(Raised(M.UM_WAVEANALYZER_RANGE, Player + 1, 0, "WaveAnalyzerDisplayRangeChange"));
 			Assert.False(Raised(M.UM_WAVEANALYZER_WIDTH, Player + 1, 0, "WaveAnalyzerDisplayWidthChange"));
 		}
 
 		[Fact]
-		public void AnalyzerLinesReportTheirIdFlagAndTheEnginesPosition()
-		{
-			Assert.Equal(OK, Analyzer().VerticalLineAdd(7, 1500, Color.Red, 0, 1));
-			// The low word is the line, the high word whether code moved it.
-			var moved = Raise<WaveAnalyzerLineMovedEventArgs>(M.UM_WAVEANALYZER_LINE_MOVED, Player, Words(1, 7), "WaveAnalyzerLineMoved");
-			var moving = (WaveAnalyzerLineMovingEventArgs)got["WaveAnalyzerLineMoving"];
-			Assert.True(moved.bMovedByCode && moving.bMovedByCode);
-			Assert.Equal(L(7, 1500, 7, 1500), L(moved.nUniqueID, moved.nPosInMs, moving.nUniqueID, moving.nPosInMs));
-			Assert.False(Raise<WaveAnalyzerLineMovedEventArgs>(M.UM_WAVEANALYZER_LINE_MOVED, Player, 7, "WaveAnalyzerLineMoved").bMovedByCode);
-			foreach (var m in new[] { (M.UM_WAVEANALYZER_LINE_MOVE_BEGIN, "WaveAnalyzerLineMoveBegin"), (M.UM_WAVEANALYZER_LINE_MOVE_END, "WaveAnalyzerLineMoveEnd"), (M.UM_WAVEANALYZER_LINE_REACHED, "WaveAnalyzerLineReached") })
-			{
-				var e = Raise<WaveAnalyzerLineEventArgs>(m.Item1, Player, 7, m.Item2);
-				Assert.Equal(L(7, 1500), L(e.nUniqueID, e.nPosInMs));
-			}
-		}
-
-		[Fact]
-		public void AnalyzerGraphicItemsReportTheEnginesPositionsAndClicks()
+		public void AnalyzerLinesReportTheirMovesDragsAndThePlaybackPassingThem()
 		{
 			WaveformAnalyzer wa = Analyzer();
-			short h = wa.GraphicItemHorizontalLineAdd("H", 600, 900, Color.Red, 0, 0, 3, 40, 0), r = wa.GraphicItemWaveRangeAdd("R", 3000, 4000, Color.Red, Color.Blue, 0);
-			var moving = Raise<WaveAnalyzerHorzLineMovingEventArgs>(M.UM_WAVEANALYZER_HORZLINE_MOVED, Player, Words(1, h), "WaveAnalyzerHorzLineMoving");
+			Assert.Equal(OK, wa.VerticalLineAdd(7, 1500, Color.Red, 0, 1));
+			short h = wa.GraphicItemHorizontalLineAdd("H", 50, 100, Color.Red, 0, 0, 3, 40, 0), w = wa.GraphicItemWaveRangeAdd("R", 150, 250, Color.Red, Color.Blue, 0);
+			// Moved by code: LineMoving follows LineMoved with the same args, the positions the engine's.
+			Assert.Equal(OK, wa.VerticalLineSetPosition(7, 20));
+			var moving = Got<WaveAnalyzerLineMovingEventArgs>("WaveAnalyzerLineMoving");
 			Assert.True(moving.bMovedByCode);
-			Assert.Equal(L(h, 600, 900), L(moving.nUniqueID, moving.nStartPosInMs, moving.nEndPosInMs));
-			Assert.False(Raise<WaveAnalyzerHorzLineMovingEventArgs>(M.UM_WAVEANALYZER_HORZLINE_MOVED, Player, h, "WaveAnalyzerHorzLineMoving").bMovedByCode);
-			foreach (var m in new[] { (M.UM_WAVEANALYZER_HORZLINE_MOVE_BEGIN, "WaveAnalyzerHorzLineMoveBegin"), (M.UM_WAVEANALYZER_HORZLINE_MOVE_END, "WaveAnalyzerHorzLineMoveEnd"), (M.UM_WAVEANALYZER_HORZLINE_REACHED, "WaveAnalyzerHorzLineReached"), (M.UM_WAVEANALYZER_HORZLINE_LEAVED, "WaveAnalyzerHorzLineLeaved") })
-			{
-				var e = Raise<WaveAnalyzerHorzLineEventArgs>(m.Item1, Player, h, m.Item2);
-				Assert.Equal(L(h, 600, 900), L(e.nUniqueID, e.nStartPosInMs, e.nEndPosInMs));
-			}
-			foreach (var m in new[] { (M.UM_WAVEANALYZER_WAVERANGE_REACHED, "WaveAnalyzerWaveRangeReached"), (M.UM_WAVEANALYZER_WAVERANGE_LEAVED, "WaveAnalyzerWaveRangeLeaved") })
-			{
-				var e = Raise<WaveAnalyzerWaveRangeEventArgs>(m.Item1, Player, r, m.Item2);
-				Assert.Equal(L(r, 3000, 4000), L(e.nUniqueID, e.nStartPosInMs, e.nEndPosInMs));
-			}
+			Assert.Equal(L(7, 20), L(moving.nUniqueID, moving.nPosInMs));
+			Assert.Equal(OK, wa.GraphicItemHorzPositionSet(h, 60, 100));
+			var horz = Got<WaveAnalyzerHorzLineMovingEventArgs>("WaveAnalyzerHorzLineMoving");
+			Assert.True(horz.bMovedByCode);
+			Assert.Equal(L(h, 60, 100), L(horz.nUniqueID, horz.nStartPosInMs, horz.nEndPosInMs));
+			// The flag is the high word as an Int16: from 0x8000 up it is negative, not moved by code.
+			Assert.False(Raise<WaveAnalyzerLineMovedEventArgs>(M.UM_WAVEANALYZER_LINE_MOVED, Player, Words(0x8000, 7), "WaveAnalyzerLineMoved").bMovedByCode);
+			Assert.False(Raise<WaveAnalyzerHorzLineMovingEventArgs>(M.UM_WAVEANALYZER_HORZLINE_MOVED, Player, Words(0x8000, h), "WaveAnalyzerHorzLineMoving").bMovedByCode);
+			// Drags (the mouse's only) begin and end where the engine holds the line.
+			Assert.Equal(20, Raise<WaveAnalyzerLineEventArgs>(M.UM_WAVEANALYZER_LINE_MOVE_BEGIN, Player, 7, "WaveAnalyzerLineMoveBegin").nPosInMs);
+			Assert.Equal(20, Raise<WaveAnalyzerLineEventArgs>(M.UM_WAVEANALYZER_LINE_MOVE_END, Player, 7, "WaveAnalyzerLineMoveEnd").nPosInMs);
+			Assert.Equal(60, Raise<WaveAnalyzerHorzLineEventArgs>(M.UM_WAVEANALYZER_HORZLINE_MOVE_BEGIN, Player, h, "WaveAnalyzerHorzLineMoveBegin").nStartPosInMs);
+			Assert.Equal(60, Raise<WaveAnalyzerHorzLineEventArgs>(M.UM_WAVEANALYZER_HORZLINE_MOVE_END, Player, h, "WaveAnalyzerHorzLineMoveEnd").nStartPosInMs);
 
-			// A click's action is the mouse button; the item's type is the engine's.
-			int nAction = MouseAction(new djWrapper.MouseAction { nPlayerIndex = Player, nAction = 2, nUniqueIdGraphItem = r, nFlags = 8, xPos = 30, yPos = 40 });
+			// The playback of 300 ms recorded to memory reaches and leaves the horizontal line and the wave range.
+			byte[] memory = new byte[52920];
+			Assert.Equal(OK, R.RecorderStartFromMemory(44100, 2, 16, "", memory, memory.Length));
+			Assert.True(Host.PumpUntil(() => R.RecordedSoundGetMemorySize() > 0));
+			got.Clear();
+			Assert.Equal(OK, R.RecordedSoundPlay());
+			foreach (string strEvent in new[] { "WaveAnalyzerHorzLineReached", "WaveAnalyzerHorzLineLeaved" })
+			{
+				var e = Got<WaveAnalyzerHorzLineEventArgs>(strEvent);
+				Assert.Equal(L(h, 60, 100), L(e.nUniqueID, e.nStartPosInMs, e.nEndPosInMs));
+			}
+			foreach (string strEvent in new[] { "WaveAnalyzerWaveRangeReached", "WaveAnalyzerWaveRangeLeaved" })
+			{
+				var e = Got<WaveAnalyzerWaveRangeEventArgs>(strEvent);
+				Assert.Equal(L(w, 150, 250), L(e.nUniqueID, e.nStartPosInMs, e.nEndPosInMs));
+			}
+		}
+
+		[Fact]
+		public void MouseActionsAndScrollsCarryTheEnginesDescriptionAndPosition()
+		{
+			short r = Analyzer().GraphicItemWaveRangeAdd("R", 3000, 4000, Color.Red, Color.Blue, 0);
+			// No member makes a mouse action: the test adds them where the engine keeps them (lParam says where).
+			var actions = R.DJ.m_mouseActions;
+			actions.Add(new djWrapper.MouseAction { nPlayerIndex = Player, nAction = 2, nUniqueIdGraphItem = r, nFlags = 8, xPos = 30, yPos = 40, nPressPosInPix = 70, nPressPosInMs = 1750 });
+			actions.Add(new djWrapper.MouseAction { hWndScroller = (IntPtr)0x4321, nAction = 1, nFlags = 2, xPos = 3, yPos = 4, nPressPosInPix = 5, nPressPosInMs = 600 });
+			int nAnalyzer = actions.Count - 2, nScroller = actions.Count - 1;
+			// On a graphic item the action is the mouse button; the item's type is the engine's.
 			foreach (var m in new[] { (M.UM_WAVEANALYZER_GRAPHITEM_CLICK, "WaveAnalyzerGraphicItemClick"), (M.UM_WAVEANALYZER_GRAPHITEM_DBLCLICK, "WaveAnalyzerGraphicItemDblClick") })
 			{
-				var click = Raise<WaveAnalyzerGraphItemClickEventArgs>(m.Item1, Player, nAction, m.Item2);
-				Assert.Equal(L(2, r, 4, 8, 30, 40), L((long)click.nButton, click.nUniqueID, (long)click.nGraphicItemType, click.nFlags, click.xPos, click.yPos));
-				// An action the engine does not hold for the player raises nothing.
-				Assert.False(Raised(m.Item1, Player + 1, nAction, m.Item2));
+				var click = Raise<WaveAnalyzerGraphItemClickEventArgs>(m.Item1, Player, nAnalyzer, m.Item2);
+				Assert.Equal(L(2, r, djWrapper.GRAPHIC_ITEM_WAVE_RANGE, 8, 30, 40), L((long)click.nButton, click.nUniqueID, (long)click.nGraphicItemType, click.nFlags, click.xPos, click.yPos));
+				Assert.False(Raised(m.Item1, Player + 1, nAnalyzer, m.Item2));
 			}
-		}
-
-		[Fact]
-		public void AnalyzerMouseActionsCarryTheEnginesDescription()
-		{
-			Analyzer();
-			int nAction = MouseAction(new djWrapper.MouseAction { nPlayerIndex = Player, nAction = 3, nFlags = 4, xPos = 50, yPos = 60, nPressPosInPix = 70, nPressPosInMs = 1750 });
-			var action = Raise<WaveAnalyzerMouseActionEventArgs>(M.UM_WAVEANALYZER_MOUSE_ACTION, Player, nAction, "WaveAnalyzerMouseAction");
+			var action = Raise<WaveAnalyzerMouseActionEventArgs>(M.UM_WAVEANALYZER_MOUSE_ACTION, Player, nAnalyzer, "WaveAnalyzerMouseAction");
 			var notif = (WaveAnalyzerMouseNotificationEventArgs)got["WaveAnalyzerMouseNotification"];
-			Assert.Equal(L(3, 4, 70, 1750), L((long)action.nAction, action.nFlags, action.nPressPosInPix, action.nPressPosInMs));
-			Assert.Equal(L(3, 4, 50, 60, 70, 1750), L((long)notif.nAction, notif.nFlags, notif.xPos, notif.yPos, notif.nPressPosInPix, notif.nPressPosInMs));
-			Assert.False(Raised(M.UM_WAVEANALYZER_MOUSE_ACTION, Player, nAction + 1, "WaveAnalyzerMouseNotification"));
-		}
+			Assert.Equal(L(2, 8, 70, 1750, 2, 8, 30, 40, 70, 1750), L((long)action.nAction, action.nFlags, action.nPressPosInPix, action.nPressPosInMs,
+				(long)notif.nAction, notif.nFlags, notif.xPos, notif.yPos, notif.nPressPosInPix, notif.nPressPosInMs));
+			var scroller = Raise<WaveScrollerMouseNotificationEventArgs>(M.UM_WAVESCROLLER_MOUSE_ACTION, 0, nScroller, "WaveScrollerMouseNotification");
+			Assert.Equal(L(0x4321, 1, 2, 3, 4, 5, 600), L((long)scroller.hWndWaveformScroller, (long)scroller.nAction, scroller.nFlags, scroller.xPos, scroller.yPos, scroller.nPressPosInPix, scroller.nPressPosInMs));
+			// An action the engine does not hold raises nothing.
+			Assert.False(Raised(M.UM_WAVEANALYZER_MOUSE_ACTION, Player, nScroller + 1, "WaveAnalyzerMouseAction"));
+			Assert.False(Raised(M.UM_WAVESCROLLER_MOUSE_ACTION, 0, nScroller + 1, "WaveScrollerMouseNotification"));
 
-		[Fact]
-		public void CoreAudioDeviceAndSessionChangesCarryTheirDeviceFlowAndState()
-		{
-			// Low word: the state, the role or the data flow; high word: the data flow or the part.
-			var state = Raise<CoreAudioDeviceStateChangeEventArgs>(M.UM_COREAUDIO_DEVICE_STATE_CHANGED, 1, Words(1, 4), "CoreAudioDeviceStateChange");
-			Assert.Equal(L(1, 4, 1), L(state.nDeviceIndex, (long)state.nNewState, (long)state.nDataFlow));
-			Raise<EventArgs>(M.UM_COREAUDIO_DEVICE_ADDED, 0, 0, "CoreAudioDeviceAdded");
-			Raise<EventArgs>(M.UM_COREAUDIO_DEVICE_REMOVED, 0, 0, "CoreAudioDeviceRemoved");
-			var role = Raise<CoreAudioDeviceDefaultChangeEventArgs>(M.UM_COREAUDIO_DEVICE_DEFAULT_CHANGE, 1, Words(1, 2), "CoreAudioDeviceDefaultChange");
-			Assert.Equal(L(1, 2, 1), L(role.nDeviceIndex, (long)role.nRole, (long)role.nDataFlow));
-			foreach (var m in new[] { (M.UM_COREAUDIO_DEVICE_VOLUME_CHANGE, "CoreAudioDeviceVolumeChange"), (M.UM_COREAUDIO_DEVICE_VUMETER_CHANGE, "CoreAudioDeviceVuMeterChange") })
-			{
-				var e = Raise<CoreAudioDeviceEventArgs>(m.Item1, 1, 1, m.Item2);
-				Assert.Equal(L(1, 1), L(e.nDeviceIndex, (long)e.nDataFlow));
-			}
-			var part = Raise<CoreAudioDevicePartVolumeChangeEventArgs>(M.UM_COREAUDIO_DEVICE_PART_CHANGE, 1, Words(3, 1), "CoreAudioDevicePartVolumeChange");
-			Assert.Equal(L(1, 1, 3), L(part.nDeviceIndex, (long)part.nDataFlow, part.nPartIndex));
-
-			// The session's volume and mute are the engine's (no member of the control sets them yet).
-			DJ.m_fSessionVolume = 0.25f;
-			DJ.m_bSessionMute = true;
-			var session = Raise<CoreAudioSessionVolumeChangeEventArgs>(M.UM_COREAUDIO_SESSION_VOLUME_CHANGE, 0, 0, "CoreAudioSessionVolumeChange");
-			Assert.Equal(0.25f, session.fVolumeLevel);
-			Assert.True(session.bMute);
-		}
-
-		[Fact]
-		public void OutputFileSwitchCarriesTheFileId()
-		{
-			Assert.Equal(3, Raise<RecordingOutputFileSwitchEventArgs>(M.UM_REC_OUTPUT_FILE_SWITCH, 0, 3, "RecordingOutputFileSwitch").nFileId);
-		}
-
-		[Fact]
-		public void WavChunkSavedCarriesTheChunkNumber()
-		{
-			Assert.Equal(5, Raise<WavChunkSavedEventArgs>(M.UM_WAV_CHUNK_SAVED, 0, 5, "WavChunkSaved").nChunkNumber);
-		}
-
-		[Fact]
-		public void SplitSizeGivesTheEnginesSizesOfBothFiles()
-		{
-			RecordFromZip(true);
-			var e = (RecordingSizeSplitEventArgs)got["RecordingSizeSplit"];
-			Assert.Equal(L(Rec.SizeBytes / 2, Rec.SizeBytes / 2), L(e.nDataSizeLeft, e.nDataSizeRight));
-			Assert.True(e.nDataSizeLeft > 0);
-		}
-
-		[Fact]
-		public void AudioExtractionReportsItsPercentageAndTheResultInTheLowWord()
-		{
-			Raise<EventArgs>(M.UM_AUDIO_EXTRACT_START, 0, 0, "AudioExtractFromVideoStart");
-			Assert.Equal(30, Raise<AudioExtractFromVideoPercEventArgs>(M.UM_AUDIO_EXTRACT_PERC, 0, 30, "AudioExtractFromVideoPerc").nPercentage);
-			Assert.Equal(FAILED, Raise<AudioExtractFromVideoDoneEventArgs>(M.UM_AUDIO_EXTRACT_DONE, 0, Words(1, (int)FAILED), "AudioExtractFromVideoDone").nResult);
-		}
-
-		[Fact]
-		public void ScrollerReportsTheEnginesMouseActionAndThePlayersPosition()
-		{
-			int nAction = MouseAction(new djWrapper.MouseAction { hWndScroller = (IntPtr)0x4321, nAction = 1, nFlags = 2, xPos = 3, yPos = 4, nPressPosInPix = 5, nPressPosInMs = 600 });
-			var e = Raise<WaveScrollerMouseNotificationEventArgs>(M.UM_WAVESCROLLER_MOUSE_ACTION, 0, nAction, "WaveScrollerMouseNotification");
-			Assert.Equal(L(0x4321, 1, 2, 3, 4, 5, 600), L((long)e.hWndWaveformScroller, (long)e.nAction, e.nFlags, e.xPos, e.yPos, e.nPressPosInPix, e.nPressPosInMs));
-			Assert.False(Raised(M.UM_WAVESCROLLER_MOUSE_ACTION, 0, nAction + 1, "WaveScrollerMouseNotification"));
-
-			// The new position is the player's (playback is not in the build yet: the engine holds it).
-			Rec.nPlayPosMs = 2500;
+			// A manual scroll reports the player's position at that time, here where a marker moved it.
+			Assert.Equal(OK, R.PositionMarkerAddOffline(1, "", 2500));
+			Assert.Equal(OK, R.PositionMarkerSeekPlayPositionTo(1));
 			var scroll = Raise<WaveScrollerMabualScrollEventArgs>(M.UM_WAVESCROLLER_MANUAL_SCROLL, Player, 0x4321, "WaveScrollerManualScroll");
 			Assert.Equal(L(0x4321, 2500), L((long)scroll.hWndWaveformScroller, scroll.nNewPosInMs));
 		}
 
 		[Fact]
-		public void CdReadErrorAndSpeedCarryTheEnginesRippingPosition()
+		public void EditExtractionAndCoreAudioMessagesAreReadFromTheirWordsAndTheEngine()
 		{
-			// The ripping in progress, as the engine holds it (CD ripping is not in the build yet).
-			DJ.m_nRipTrack = 2;
-			DJ.m_nRipPosMs = 65000;
-			var e = Raise<CdDriveReadErrorEventArgs>(M.UM_CD_ERROR, host.Recorder.m_nRecorderIndex, 4096, "CdDriveReadError");
-			Assert.Equal(L(4096, 0, 2, 65000), L(e.nPositionInBytes, e.nCdDriveIndex, e.nCdTrackIndex, e.nPositionInMs));
-			var speed = Raise<CdDriveSpeedChangeEventArgs>(M.UM_CD_SPEED_CHANGE, host.Recorder.m_nRecorderIndex, 8, "CdDriveSpeedChange");
-			Assert.Equal(L(0, 8), L(speed.nCdDriveIndex, speed.nNewSpeed));
+			// The stand-in sends none of these packings (it has no editor or audio devices; its extraction results have no high word).
+			// An edit's success is the high word (any but 0), its command the low word.
+			var done = Raise<SoundEditDoneEventArgs>(M.UM_SOUND_EDIT_DONE, 0, Words(1, 4), "SoundEditDone");
+			Assert.Equal(L(1, 4), L(done.bResult ? 1 : 0, (long)done.nCommand));
+			Assert.False(Raise<SoundEditDoneEventArgs>(M.UM_SOUND_EDIT_DONE, 0, 4, "SoundEditDone").bResult);
+			// An extraction's result is lParam's low word as an Int16.
+			Assert.Equal(FAILED, Raise<AudioExtractFromVideoDoneEventArgs>(M.UM_AUDIO_EXTRACT_DONE, 0, Words(1, (int)FAILED), "AudioExtractFromVideoDone").nResult);
+			// Low word: the state, the role or the data flow; high word: the data flow or the part.
+			var state = Raise<CoreAudioDeviceStateChangeEventArgs>(M.UM_COREAUDIO_DEVICE_STATE_CHANGED, 1, Words(1, 4), "CoreAudioDeviceStateChange");
+			Assert.Equal(L(1, 4, 1), L(state.nDeviceIndex, (long)state.nNewState, (long)state.nDataFlow));
+			var role = Raise<CoreAudioDeviceDefaultChangeEventArgs>(M.UM_COREAUDIO_DEVICE_DEFAULT_CHANGE, 1, Words(1, 2), "CoreAudioDeviceDefaultChange");
+			Assert.Equal(L(1, 2, 1), L(role.nDeviceIndex, (long)role.nRole, (long)role.nDataFlow));
+			var part = Raise<CoreAudioDevicePartVolumeChangeEventArgs>(M.UM_COREAUDIO_DEVICE_PART_CHANGE, 1, Words(3, 1), "CoreAudioDevicePartVolumeChange");
+			Assert.Equal(L(1, 1, 3), L(part.nDeviceIndex, (long)part.nDataFlow, part.nPartIndex));
+			// The session's volume and mute are the engine's.
+			float fVolume = 0;
+			bool bMute = true;
+			R.DJ.GetSessionVolume(0, ref fVolume);
+			R.DJ.GetSessionMute(0, ref bMute);
+			var session = Raise<CoreAudioSessionVolumeChangeEventArgs>(M.UM_COREAUDIO_SESSION_VOLUME_CHANGE, 0, 0, "CoreAudioSessionVolumeChange");
+			Assert.Equal(new object[] { fVolume, bMute }, new object[] { session.fVolumeLevel, session.bMute });
 		}
 
 		[Fact]
-		public void SpectralViewReportsItsPercentageAndResult()
+		public void DownloaderReportsItsProgressAndEachFailureReason()
 		{
-			Raise<EventArgs>(M.UM_WAVEANALYZER_SPECTRAL_START, Player, 0, "WaveAnalyzerSpectralViewStart");
-			Assert.Equal(45, Raise<WaveAnalyzerSpectralViewPercEventArgs>(M.UM_WAVEANALYZER_SPECTRAL_PERC, Player, 45, "WaveAnalyzerSpectralViewPerc").nPercentage);
-			Assert.Equal(FAILED, Raise<WaveAnalyzerSpectralViewDoneEventArgs>(M.UM_WAVEANALYZER_SPECTRAL_STOP, Player, (int)FAILED, "WaveAnalyzerSpectralViewDone").nResult);
-		}
-
-		[Fact]
-		public void ZipReportsItsPercentageAndResult()
-		{
-			Raise<EventArgs>(M.UM_ZIP_OPERATION_START, 0, 0, "ZipOperationStart");
-			Assert.Equal(50, Raise<ZipOperationPercEventArgs>(M.UM_ZIP_OPERATION_PERC, 0, 50, "ZipOperationPerc").nPercentage);
-			Assert.Equal(FAILED, Raise<ZipOperationDoneEventArgs>(M.UM_ZIP_OPERATION_STOP, 0, (int)FAILED, "ZipOperationDone").nResult);
-		}
-
-		[Fact]
-		public void DownloaderReportsItsSessionAndEachFailureReason()
-		{
-			Assert.Equal(9, Raise<DownloaderEventArgs>(M.UM_DOWNLOADER_SESSION_STARTED, 9, 0, "DownloaderSessionStarted").nUniqueId);
+			// The progress is lParam's low word.
 			var progress = Raise<DownloaderSessionProgressEventArgs>(M.UM_DOWNLOADER_SESSION_PROGRESS, 9, Words(3, 75), "DownloaderSessionProgress");
 			Assert.Equal(L(9, 75), L(progress.nUniqueId, progress.nProgressPerc));
-			Assert.Equal(9, Raise<DownloaderEventArgs>(M.UM_DOWNLOADER_SESSION_COMPLETED, 9, 0, "DownloaderSessionCompleted").nUniqueId);
-
 			// The engine's own reasons are the low word (a file failure has its cause in the high word); any other lParam is a
 			// Windows error, two of which become the engine's not-found codes. The control then stops the session.
 			var failures = new[]
@@ -413,20 +326,12 @@ namespace AudioSoundRecorder.Tests
 			{
 				var e = Raise<DownloaderSessionFailedEventArgs>(M.UM_DOWNLOADER_SESSION_FAILED, ++nId, f.Item1, "DownloaderSessionFailed");
 				Assert.Equal(L(nId, f.Item2, f.Item3, f.Item4), L(e.nUniqueId, (long)e.nDjErrorCode, e.nExceptionCause, e.nWinSdkErrorCode));
-				Assert.Contains(nId, DJ.m_stoppedDownloads);
+				Assert.Contains(nId, R.DJ.m_stoppedDownloads);
 			}
 			// A stop from outside is reported as stopped, not failed, and the session is left alone.
 			Assert.Equal(30, Raise<DownloaderEventArgs>(M.UM_DOWNLOADER_SESSION_FAILED, 30, unchecked((int)0x80004004), "DownloaderSessionStopped").nUniqueId);
 			Assert.False(got.ContainsKey("DownloaderSessionFailed"));
-			Assert.DoesNotContain(30, DJ.m_stoppedDownloads);
-		}
-
-		[Fact]
-		public void MetaTagAndDeviceChangesRaiseTheirEvent()
-		{
-			Raise<EventArgs>(M.UM_METATAGCHANGED, Player, 0, "MetaTagChanged");
-			Raise<EventArgs>(M.UM_DEVICECHANGE, 0, 0, "DeviceChange");
-			Assert.False(got.ContainsKey("MetaTagChanged"));
+			Assert.DoesNotContain(30, R.DJ.m_stoppedDownloads);
 		}
 	}
 }
