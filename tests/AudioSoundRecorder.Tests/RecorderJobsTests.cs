@@ -71,6 +71,9 @@ namespace AudioSoundRecorder.Tests
 			{
 				AudioSoundRecorder r = host.Recorder;
 				List<string> events = Host.Events(r);
+				r.ZipOperationStart += (sender, args) => events.Add("zip");
+				r.ZipOperationPerc += (sender, args) => events.Add("zip " + args.nPercentage);
+				r.ZipOperationDone += (sender, args) => events.Add("unzipped " + (int)args.nResult);
 				var calls = new List<int>();
 				var percs = new List<short>();
 				CallbackForRecorderEvents onEvent = (i, nEvent, v) => calls.Add(nEvent);
@@ -90,7 +93,7 @@ namespace AudioSoundRecorder.Tests
 
 				Assert.Equal(OK, r.StartFromZipFile(Left, strZip, "", "a.wav"));
 				Assert.Equal(new[] { Left, strZip, "a.wav" }, new[] { e.strOutputPath, e.strSource, e.strSourceEntry });
-				Host.Expect(events, "started", "stopped True");
+				Host.Expect(events, "started", "zip", "zip 50", "zip 100", "unzipped 0", "stopped True");
 				Assert.Equal(new[] { djWrapper.UM_RECORDING_START, djWrapper.UM_RECORDING_STOP }, calls);
 				Assert.Equal(new short[] { 50, 100 }, percs);
 
