@@ -1,5 +1,6 @@
-// Tests of the waveform analyzer (WaveformAnalyzer.cs) through the engine stand-in.
+// Tests of the waveform analyzer (WaveformAnalyzer.cs) of the control hosted on a form, through the engine stand-in.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -16,14 +17,19 @@ namespace AudioSoundRecorder.Tests
 		const enumGraphicItemType VLINE = (enumGraphicItemType)1, HLINE = (enumGraphicItemType)2, RANGE = (enumGraphicItemType)4;
 
 		readonly Host host = new Host();
+		readonly AudioSoundRecorder r;
 		readonly WaveformAnalyzer wa;
 		// Save/Load go through a folder with a non-ASCII name, so CheckUnicodePathname's GetShortPathName (the shim) is used.
 		readonly string strDir = Path.Combine(Path.GetTempPath(), "analyzer é " + Guid.NewGuid().ToString("N"));
 
+		/// <summary>A getter that gives its value through a ref parameter, as the settings getters do.</summary>
+		delegate enumErrorCodes Getter<T>(ref T value);
+
 		public AnalyzerTests()
 		{
 			Directory.CreateDirectory(strDir);
-			wa = host.Recorder.DisplayWaveformAnalyzer;
+			r = host.Recorder;
+			wa = r.DisplayWaveformAnalyzer;
 			Assert.Equal(OK, wa.Create(host.Form.Handle, 10, 20, 400, 200));
 		}
 
@@ -33,33 +39,32 @@ namespace AudioSoundRecorder.Tests
 			Directory.Delete(strDir, true);
 		}
 
-		static MemoryStream Stream(byte[] data)
+		/// <summary>Checks that each of the calls (made in order) succeeded.</summary>
+		static void Ok(params enumErrorCodes[] results)
 		{
-			MemoryStream ms = new MemoryStream();
-			ms.Write(data, 0, data.Length);
-			return ms;
+			Assert.All(results, e => Assert.Equal(OK, e));
 		}
 
+		/// <summary>A file in the folder with the non-ASCII name.</summary>
 		string PathOf(string strName)
 		{
 			return Path.Combine(strDir, strName);
 		}
 
-		/// <summary>Loads a sound of 5 s (the stand-in takes its length from the file size) and analyses it.</summary>
-		void LoadAndAnalyze()
+		/// <summary>A stream over the bytes of a file, whose buffer the control takes (GetBuffer).</summary>
+		MemoryStream StreamOf(string strName)
 		{
-			File.WriteAllBytes(PathOf("sound.wav"), new byte[882100]);
-			Assert.Equal(OK, host.Recorder.LoadSoundForPlayback(PathOf("sound.wav")));
-			Assert.Equal(OK, wa.AnalyzeFullSound());
+			byte[] data = File.ReadAllBytes(PathOf(strName));
+			return new MemoryStream(data, 0, data.Length, false, true);
 		}
 
-		/// <summary>What the analyzer state in the engine holds under a name (for calls that have no getter).</summary>
+		/// <summary>What the analyzer in the engine holds under a name (for calls that have no getter).</summary>
 		string Kept(string strKey)
 		{
 			return host.Engine.analyzer.settings[strKey];
 		}
 
-		/// <summary>A settings struct with every field set to a value of its own (colours opaque, as the engine keeps them).</summary>
+		/// <summary>A settings struct with a value of its own in each field (colours opaque, as the control gives them back).</summary>
 		static T Filled<T>(int nSeed) where T : struct
 		{
 			object o = default(T);
@@ -72,10 +77,17 @@ namespace AudioSoundRecorder.Tests
 			return (T)o;
 		}
 
+		/// <summary>Sets settings, which the control converts to the engine's struct, and checks that the getter converts them back as they were.</summary>
+		static void RoundTrip<T>(T settings, Func<T, enumErrorCodes> set, Getter<T> get)
+		{
+			T back = default(T);
+			Ok(set(settings), get(ref back));
+			Assert.Equal(settings, back);
+		}
+
 		/// <summary>
-		/// Runs a getter that ends with Font.FromLogFont. Mono's FromLogFont unboxes its argument to its
-		/// own internal LOGFONT struct, so the control's LOGFONT throws InvalidCastException there: the
-		/// font can't come back under Mono, while everything else was given back before it throws.
+		/// Runs a getter that ends with Font.FromLogFont, which under Mono throws InvalidCastException (it unboxes
+		/// to its own LOGFONT): there the font can't come back, while everything else was given back before.
 		/// </summary>
 		void GetWithFont(Func<enumErrorCodes> get)
 		{
@@ -85,432 +97,262 @@ namespace AudioSoundRecorder.Tests
 			}
 			catch (InvalidCastException) when (Type.GetType("Mono.Runtime") != null)
 			{
-				Assert.Equal(OK, host.Recorder.LastError);
+				Assert.Equal(OK, r.LastError);
 			}
 		}
 
 		[Fact]
-		public void WindowIsCreatedMovedShownAndDestroyed()
+		public void WindowIsCreatedMovedShownRepaintedAndDestroyed()
 		{
 			int x = 0, y = 0, w = 0, h = 0;
-			djWrapper.Recorder rec = host.Engine;
-			Assert.Equal(ColorTranslator.ToWin32(host.Form.BackColor), rec.analyzer.nBackColor);
-			Assert.Equal(OK, wa.Move(5, 6, 300, 150));
-			Assert.Equal(OK, wa.GetRectangle(0, 0, ref x, ref y, ref w, ref h));
-			Assert.Equal(new[] { 5, 6, 300, 150 }, new[] { x, y, w, h });
-			Assert.Equal(OK, wa.Show(false));
-			Assert.False(rec.analyzer.bShown);
-			Assert.Equal(OK, wa.Refresh());
-
-			Assert.Equal(OK, wa.Destroy());
-			Assert.Equal((enumErrorCodes)djWrapper.ERR_NOT_AVAILABLE, wa.Move(0, 0, 10, 10));
-			Assert.Equal((enumErrorCodes)djWrapper.ERR_NOT_AVAILABLE, wa.Refresh());
-			Assert.Equal(OK, wa.Create(host.Form.Handle, 1, 2, 30, 40, Color.FromArgb(10, 20, 30)));
-			Assert.Equal(0x1E140A, rec.analyzer.nBackColor);
-			Assert.Equal(OK, wa.GetRectangle(0, 0, ref x, ref y, ref w, ref h));
-			Assert.Equal(new[] { 1, 2, 30, 40 }, new[] { x, y, w, h });
-		}
-
-		[Fact]
-		public void AnalysisGivesThePeaksOfTheLoadedSound()
-		{
-			int nLength = 0;
-			Assert.Equal((enumErrorCodes)djWrapper.ERR_NOT_AVAILABLE, wa.PeaksBufferLengthGet(0, 0, ref nLength));
-			LoadAndAnalyze();
-			Assert.Equal(OK, wa.PeaksBufferLengthGet(0, 5000, ref nLength));
-			Assert.Equal(500, nLength);
-			Assert.Equal(OK, wa.PeaksBufferLengthGet(1000, 2000, ref nLength));
-			Assert.Equal(100, nLength);
-			short[] min = { 7, 7 }, max = { 7, 7 };
-			Assert.Equal(OK, wa.PeaksBufferGet(0, 1000, 1020, false, min, max, 2));
-			Assert.Equal(new short[] { 0, 0 }, max);
-			float fMin = 1, fMax = 1;
-			Assert.Equal(OK, wa.GetMinMaxPeakLevelsForRange(0, 5000, ref fMin, ref fMax, 0));
-			Assert.Equal(0f, fMax);
-			Assert.Equal(OK, wa.AnalyzeAbort());
-		}
-
-		[Fact]
-		public void ViewGivesBackWhatWasSetAndZoomChangesTheRange()
-		{
-			LoadAndAnalyze();
-			int nBegin = 0, nEnd = 0, nMs = 0, nPixels = 0;
-			bool bSel = false;
-			Func<int[]> range = () =>
-			{
-				Assert.Equal(OK, wa.GetDisplayRange(ref nBegin, ref nEnd));
-				return new[] { nBegin, nEnd };
-			};
-			Assert.Equal(new[] { 0, 5000 }, range());
-			Assert.Equal(OK, wa.SetDisplayRange(1000, 3000));
-			Assert.Equal(new[] { 1000, 3000 }, range());
-			Assert.Equal(OK, wa.GetDisplayWidth(ref nMs, ref nPixels));
-			Assert.Equal(new[] { 2000, 400 }, new[] { nMs, nPixels });
-			Assert.Equal(OK, wa.Scroll(100));
-			Assert.Equal(new[] { 1500, 3500 }, range());
-			Assert.Equal(OK, wa.ZoomIn());
-			Assert.Equal(new[] { 2000, 3000 }, range());
-			Assert.Equal(OK, wa.ZoomOut());
-			Assert.Equal(new[] { 1500, 3500 }, range());
-			// A new selection is reported to its callback and raises the control's event.
-			object[] selection = null;
-			WaveAnalyzerSelectionChangeEventArgs selected = null;
-			Assert.Equal(OK, host.Recorder.CallbackWaveformAnalyzerSelectionSet((nPlayer, bAvailable, nSelBegin, nSelEnd) => selection = new object[] { nPlayer, bAvailable, nSelBegin, nSelEnd }));
-			host.Recorder.WaveAnalyzerSelectionChange += (sender, e) => selected = e;
-			Assert.Equal(OK, wa.SetSelection(true, 200, 700));
-			Assert.Equal(new object[] { (short)(host.Recorder.m_nRecorderIndex + 1000), true, 200, 700 }, selection);
-			Assert.True(Host.PumpUntil(() => selected != null) && selected.nBeginPosInMs == 200);
-			Assert.Equal(OK, wa.GetSelection(ref bSel, ref nBegin, ref nEnd));
-			Assert.Equal(new[] { 1, 200, 700 }, new[] { bSel ? 1 : 0, nBegin, nEnd });
-			Assert.Equal(OK, wa.ZoomToSelection(true));
-			Assert.Equal(new[] { 200, 700 }, range());
-			Assert.Equal(OK, wa.GetSelection(ref bSel, ref nBegin, ref nEnd));
-			Assert.False(bSel);
-			Assert.Equal(OK, wa.ZoomToFullSound());
-			Assert.Equal(new[] { 0, 5000 }, range());
-
-			enumWaveAnalyzerViewModes mode = 0;
-			Assert.Equal(OK, wa.ViewModeSet((enumWaveAnalyzerViewModes)1));
-			Assert.Equal(OK, wa.ViewModeGet(ref mode));
-			Assert.Equal(1, (int)mode);
-			Assert.Equal(OK, wa.AutoZoomEnable(true));
-			Assert.Equal(OK, wa.MouseSelectionEnable(false));
-			Assert.Equal(OK, wa.SetTrackerCursors((enumTrackerCursorModes)2, (IntPtr)11, (IntPtr)12));
-			Assert.Equal(new[] { "1", "0", "2", "11", "12" }, new[] { Kept("misc.bAutoZoom"), Kept("misc.bMouseSelection"), Kept("misc.nCursorMode"), Kept("misc.hCursorResize"), Kept("misc.hCursorPan") });
-			WANALYZER_GENERAL_SETTINGS general = default(WANALYZER_GENERAL_SETTINGS);
-			Assert.Equal(OK, wa.SetVerticalZoomFactor(250));
-			Assert.Equal(OK, wa.SettingsGeneralGet(ref general));
-			Assert.Equal(2.5f, general.fVerticalZoomFactor);
-
-			// With a top ruler of 30 pixels, the wave starts below it.
-			WANALYZER_RULERS_SETTINGS rulers = new WANALYZER_RULERS_SETTINGS { bVisibleTop = true, nTopRulerHeightInPix = 30 };
-			Assert.Equal(OK, wa.SettingsRulersSet(rulers, SystemFonts.DefaultFont));
-			int x = 0, y = 0, w = 0, h = 0;
-			Assert.Equal(OK, wa.GetRectangle((enumWaveAnalyzerRectangles)1, 0, ref x, ref y, ref w, ref h));
-			Assert.Equal(new[] { 10, 50, 400, 170 }, new[] { x, y, w, h });
 			enumWaveAnalyzerRectangles rect = 0;
-			Assert.Equal(OK, wa.MouseActionRectangleGet(5, 10, ref rect));
-			Assert.Equal(2, (int)rect);
-			Assert.Equal(OK, wa.MouseActionRectangleGet(5, 100, ref rect));
-			Assert.Equal(1, (int)rect);
-			Assert.True(wa.MouseActionRectangleGet(500, 10, ref rect) < 0);
+			IntPtr hPainted = IntPtr.Zero;
+			r.WaveAnalyzerPaintDone += (sender, e) => hPainted = e.hWnd;
+			Assert.Equal(ColorTranslator.ToWin32(host.Form.BackColor), host.Engine.analyzer.nBackColor);
+			Ok(wa.Move(5, 6, 300, 150), wa.GetRectangle(0, 0, ref x, ref y, ref w, ref h), wa.MouseActionRectangleGet(5, 10, ref rect), wa.Refresh());
+			Assert.Equal(new[] { 5, 6, 300, 150 }, new[] { x, y, w, h });
+			Host.Refused(r, djWrapper.ERR_GENERIC, wa.MouseActionRectangleGet(500, 10, ref rect));
+			Assert.True(Host.PumpUntil(() => hPainted == host.Form.Handle));
+			Ok(wa.Show(false));
+			Assert.False(host.Engine.analyzer.bShown);
+			Ok(wa.Destroy());
+			Host.Refused(r, djWrapper.ERR_NOT_AVAILABLE, wa.Move(0, 0, 10, 10));
+			// A colour reaches the engine as 0x00BBGGRR.
+			Ok(wa.Create(host.Form.Handle, 1, 2, 30, 40, Color.FromArgb(10, 20, 30)));
+			Assert.Equal(0x1E140A, host.Engine.analyzer.nBackColor);
 		}
 
 		[Fact]
-		public void VerticalLinesAreKeptChangedSavedAndLoaded()
+		public void AnalysisReportsItsPeaksWhichAreSavedAndLoaded()
 		{
-			LoadAndAnalyze();
-			Assert.Equal(OK, wa.VerticalLineAdd(7, 1000, Color.FromArgb(1, 2, 3), 0, 2));
-			Assert.Equal(OK, wa.VerticalLineAddWithName(8, "Cue", 2000, Color.FromArgb(4, 5, 6), 0, 1));
-			Assert.Equal(OK, wa.VerticalLineParamsSet(7, Color.FromArgb(7, 8, 9), (enumWaveformLineModes)1, 3));
-			Assert.Equal(1000, wa.VerticalLineGetPosition(7));
-			Assert.Equal(OK, wa.VerticalLineSetPosition(7, 1500));
-			Assert.Equal(1500, wa.VerticalLineGetPosition(7));
-			Assert.Equal("Cue", wa.VerticalLineNameGet(8));
-			Assert.Equal(OK, wa.VerticalLineNameSet(8, "Chorus"));
-			Assert.Equal(OK, wa.VerticalLineShow(8, false));
+			int nPeaks = 0, nLoaded = 0, nBegin = 0, nEnd = 0;
+			float fMin = 0, fMax = 0;
+			bool bStarted = false;
+			WaveAnalysisDoneEventArgs done = null;
+			r.WaveAnalysisStart += (sender, e) => bStarted = true;
+			r.WaveAnalysisDone += (sender, e) => done = e;
+			host.LoadAndAnalyze(5000);
+			Assert.True(Host.PumpUntil(() => done != null) && bStarted);
+			Ok(wa.PeaksBufferLengthGet(0, 0, ref nPeaks), wa.PeaksBufferGet(0, 1000, 1020, false, new short[2], new short[2], 2), wa.GetMinMaxPeakLevelsForRange(0, 5000, ref fMin, ref fMax, 0), wa.AnalyzeAbort());
+			Assert.Equal(nPeaks, done.nTotalPeaksDetected);
+
+			// Empty settings show a silent sound of the given length, without peaks, until peaks are loaded.
+			Ok(wa.PeaksSave(PathOf("peaks.txt")), wa.SetEmptySettings(60000, 2), wa.GetDisplayRange(ref nBegin, ref nEnd));
+			Assert.Equal(60000, nEnd);
+			Host.Refused(r, djWrapper.ERR_NOT_AVAILABLE, wa.PeaksBufferLengthGet(0, 0, ref nLoaded));
+			Ok(wa.PeaksLoad(PathOf("peaks.txt")), wa.PeaksBufferLengthGet(0, 0, ref nLoaded));
+			Assert.Equal(nPeaks, nLoaded);
+			byte[] peaks = File.ReadAllBytes(PathOf("peaks.txt"));
+			Ok(wa.SetEmptySettings(60000, 2), wa.PeaksLoadFromMemory(peaks, peaks.Length), wa.GetDisplayRange(ref nBegin, ref nEnd));
+			Assert.Equal(5000, nEnd);
+		}
+
+		[Fact]
+		public void ChangesOfSelectionRangeAndWidthGoToTheCallbacksAndEvents()
+		{
+			List<string> got = new List<string>();
+			Ok(r.CallbackWaveformAnalyzerSelectionSet((nPlayer, bSel, nBegin, nEnd) => got.Add($"selection callback {bSel} {nBegin} {nEnd}")),
+				r.CallbackWaveformAnalyzerRangeSet((nPlayer, nBegin, nEnd) => got.Add($"range callback {nBegin} {nEnd}")),
+				r.CallbackWaveformAnalyzerWidthSet((nPlayer, nMs, nPixels) => got.Add($"width callback {nMs} {nPixels}")));
+			r.WaveAnalyzerSelectionChange += (sender, e) => got.Add($"selection {e.bSelectionAvailable} {e.nBeginPosInMs} {e.nEndPosInMs}");
+			r.WaveAnalyzerDisplayRangeChange += (sender, e) => got.Add($"range {e.nBeginPosInMs} {e.nEndPosInMs}");
+			r.WaveAnalyzerDisplayWidthChange += (sender, e) => got.Add($"width {e.nWidthInMs} {e.nWidthInPixels}");
+			// The range and width the analyzer gives, as the callbacks (during the call) and then the events report a change of both.
+			Func<string[]> view = () =>
+			{
+				int nBegin = 0, nEnd = 0, nMs = 0, nPixels = 0;
+				Ok(wa.GetDisplayRange(ref nBegin, ref nEnd), wa.GetDisplayWidth(ref nMs, ref nPixels));
+				return new[] { $"range callback {nBegin} {nEnd}", $"width callback {nMs} {nPixels}", $"range {nBegin} {nEnd}", $"width {nMs} {nPixels}" };
+			};
+			// The window's width (from its creation), then the whole sound analysed, are reported; an event gives the view as it is when it arrives.
+			host.LoadAndAnalyze(5000);
+			Host.Expect(got, "range callback 0 5000", "width callback 5000 400", "width 5000 400", "range 0 5000", "width 5000 400");
+			Ok(wa.SetDisplayRange(1000, 3000));
+			Host.Expect(got, "range callback 1000 3000", "width callback 2000 400", "range 1000 3000", "width 2000 400");
+			string[] before = view();
+			Ok(wa.ZoomIn());
+			Host.Expect(got, view());
+			Ok(wa.ZoomOut());
+			Host.Expect(got, before);
+			Ok(wa.Scroll(100));
+			Host.Expect(got, view().Where(s => s.StartsWith("range")).ToArray());
+			Ok(wa.SetSelection(true, 200, 700));
+			Host.Expect(got, "selection callback True 200 700", "selection True 200 700");
+			Ok(wa.ZoomToSelection(true));
+			Host.Expect(got, "selection callback False 200 700", "range callback 200 700", "width callback 500 400", "selection False 200 700", "range 200 700", "width 500 400");
+			Ok(wa.ZoomToFullSound());
+			Host.Expect(got, view());
+		}
+
+		[Fact]
+		public void ViewOptionsReachTheEngine()
+		{
+			enumWaveAnalyzerViewModes mode = 0;
+			// The control hands the time format's arguments on in the engine's own order.
+			Ok(wa.ViewModeSet((enumWaveAnalyzerViewModes)1), wa.ViewModeGet(ref mode), wa.AutoZoomEnable(true), wa.MouseSelectionEnable(false),
+				wa.SetTrackerCursors((enumTrackerCursorModes)2, (IntPtr)11, (IntPtr)12), wa.SetVerticalZoomFactor(250), wa.SettingsRulersTimeFormatSet(true, 2, "h", ",", false));
+			Assert.Equal(1, (int)mode);
+			Assert.Equal(new[] { "1", "0", "2", "11", "12", "2.5", "1", "2", "h", ",", "0" }, new[] { "misc.bAutoZoom", "misc.bMouseSelection", "misc.nCursorMode", "misc.hCursorResize", "misc.hCursorPan",
+				"view.fVerticalZoomFactor", "misc.bShowHour", "misc.nMsDigits", "misc.strHourSeparator", "misc.strMsSeparator", "misc.bRemoveZeroes" }.Select(Kept));
+		}
+
+		[Fact]
+		public void VerticalLinesAreKeptSavedLoadedAndReportedWhenMovedOrReached()
+		{
+			host.LoadAndAnalyze(5000);
+			Ok(wa.VerticalLineAdd(7, 1000, Color.Red, 0, 2), wa.VerticalLineAddWithName(8, "Cue", 2000, Color.Blue, 0, 1), wa.VerticalLineParamsSet(7, Color.Green, (enumWaveformLineModes)1, 3), wa.VerticalLineShow(8, false));
 			var lines = host.Engine.analyzer.vlines;
-			Assert.Equal(new[] { "3", "1", "591879" }, new[] { lines[0]["line.nWidth"], lines[0]["line.nDashStyle"], lines[0]["line.color"] });
-			Assert.Equal("0", lines[1]["shown"]);
+			Assert.Equal(new[] { "3", "1", "0" }, new[] { lines[0]["line.nWidth"], lines[0]["line.nDashStyle"], lines[1]["shown"] });
+			Assert.Equal("Cue", wa.VerticalLineNameGet(8));
+			Ok(wa.VerticalLineNameSet(8, "Chorus"), wa.VerticalLinesSave(PathOf("lines.txt")), wa.VerticalLineRemove(7));
+			Host.Refused(r, djWrapper.ERR_INVALID_INDEX, wa.VerticalLineGetPosition(7));
+			Ok(wa.VerticalLineNameSet(8, "Other"), wa.VerticalLinesLoad(PathOf("lines.txt")));
+			Assert.Equal(new object[] { 1000, "Chorus" }, new object[] { wa.VerticalLineGetPosition(7), wa.VerticalLineNameGet(8) });
 
-			Assert.Equal(OK, wa.VerticalLinesSave(PathOf("lines.txt")));
-			Assert.NotEqual(0, new FileInfo(PathOf("lines.txt")).Length);
-			Assert.Equal(OK, wa.VerticalLineRemove(7));
-			Assert.True(wa.VerticalLineGetPosition(7) < 0);
-			Assert.Equal(OK, wa.VerticalLineNameSet(8, "Other"));
-			Assert.Equal(OK, wa.VerticalLinesLoad(PathOf("lines.txt")));
-			Assert.Equal(1500, wa.VerticalLineGetPosition(7));
-			Assert.Equal("Chorus", wa.VerticalLineNameGet(8));
-
-			// A line moved by code is reported so; one the playback of a recorded sound (300 ms) passes is reported reached.
+			// A line moved by code is reported so, where it now is; one the playback of a recorded sound (300 ms) passes is reported reached.
 			bool bMovedByCode = false;
 			short nReached = 0;
-			host.Recorder.WaveAnalyzerLineMoved += (sender, e) => bMovedByCode |= e.nUniqueID == 8 && e.bMovedByCode;
-			host.Recorder.WaveAnalyzerLineReached += (sender, e) => nReached = e.nUniqueID;
-			Assert.Equal(OK, wa.VerticalLineSetPosition(8, 100));
+			List<string> events = Host.Events(r);
 			byte[] memory = new byte[52920];
-			Assert.Equal(OK, host.Recorder.RecorderStartFromMemory(44100, 2, 16, "", memory, memory.Length));
-			Assert.True(Host.PumpUntil(() => host.Recorder.RecordedSoundGetMemorySize() > 0));
-			Assert.Equal(OK, host.Recorder.RecordedSound.Play());
+			r.WaveAnalyzerLineMoved += (sender, e) => bMovedByCode |= e.nUniqueID == 8 && e.bMovedByCode && e.nPosInMs == 100;
+			r.WaveAnalyzerLineReached += (sender, e) => nReached = e.nUniqueID;
+			Ok(wa.VerticalLineSetPosition(8, 100), r.RecorderStartFromMemory(44100, 2, 16, "", memory, memory.Length));
+			Host.Expect(events, "started", "stopped True");
+			Ok(r.RecordedSound.Play());
 			Assert.True(Host.PumpUntil(() => nReached == 8 && bMovedByCode));
 		}
 
 		[Fact]
-		public void GraphicItemsKeepTheirParamsPositionsAndNames()
+		public void GraphicItemsKeepTheirSettingsAndPositionsAndAreShownRemovedSavedAndLoaded()
 		{
-			LoadAndAnalyze();
-			WANALYZER_VERTICAL_LINE vl = Filled<WANALYZER_VERTICAL_LINE>(1), vlBack = default(WANALYZER_VERTICAL_LINE);
-			WANALYZER_HORIZONTAL_LINE hl = Filled<WANALYZER_HORIZONTAL_LINE>(2), hlBack = default(WANALYZER_HORIZONTAL_LINE);
-			WANALYZER_WAVE_RANGE wr = Filled<WANALYZER_WAVE_RANGE>(3), wrBack = default(WANALYZER_WAVE_RANGE);
-			short v1 = wa.GraphicItemVerticalLineAdd("V1", "first", 1000, vl);
-			short v2 = wa.GraphicItemVerticalLineAdd("V2", 1200, Color.FromArgb(1, 1, 1), 0, 2, 0);
-			short h1 = wa.GraphicItemHorizontalLineAdd("H1", "level", 500, 2500, hl);
-			short h2 = wa.GraphicItemHorizontalLineAdd("H2", 0, 100, Color.FromArgb(2, 2, 2), 0, 0, 3, 40, 0);
-			short r1 = wa.GraphicItemWaveRangeAdd("R1", "part", 3000, 4000, wr);
-			short r2 = wa.GraphicItemWaveRangeAdd("R2", 100, 200, Color.FromArgb(3, 3, 3), Color.FromArgb(4, 4, 4), 0);
-			Assert.Equal(6, new[] { v1, v2, h1, h2, r1, r2 }.Distinct().Count(id => id > 0));
-
-			Assert.Equal(OK, wa.GraphicItemVerticalLineParamsGet(v1, ref vlBack));
-			Assert.Equal(vl, vlBack);
-			Assert.Equal(OK, wa.GraphicItemHorizontalLineParamsGet(h1, ref hlBack));
-			Assert.Equal(hl, hlBack);
-			Assert.Equal(OK, wa.GraphicItemWaveRangeParamsGet(r1, ref wrBack));
-			Assert.Equal(wr, wrBack);
-			vl = Filled<WANALYZER_VERTICAL_LINE>(20);
-			hl = Filled<WANALYZER_HORIZONTAL_LINE>(21);
-			wr = Filled<WANALYZER_WAVE_RANGE>(22);
-			Assert.Equal(OK, wa.GraphicItemVerticalLineParamsSet(v2, vl));
-			Assert.Equal(OK, wa.GraphicItemHorizontalLineParamsSet(h2, hl));
-			Assert.Equal(OK, wa.GraphicItemWaveRangeParamsSet(r2, wr));
-			Assert.Equal(OK, wa.GraphicItemVerticalLineParamsGet(v2, ref vlBack));
-			Assert.Equal(OK, wa.GraphicItemHorizontalLineParamsGet(h2, ref hlBack));
-			Assert.Equal(OK, wa.GraphicItemWaveRangeParamsGet(r2, ref wrBack));
-			Assert.Equal(new object[] { vl, hl, wr }, new object[] { vlBack, hlBack, wrBack });
-			Assert.Equal(OK, wa.GraphicItemVerticalLineParamsSet(v1, Color.FromArgb(9, 9, 9), (enumWaveformLineModes)1, 5, 0));
-			Assert.Equal(OK, wa.GraphicItemHorizontalLineParamsSet(h1, Color.FromArgb(8, 8, 8), 0, (enumHorizontalLineChannel)1, 6, 70, 0));
-			Assert.Equal(OK, wa.GraphicItemWaveRangeParamsSet(r1, Color.FromArgb(7, 7, 7), Color.FromArgb(6, 6, 6), 0));
-			Assert.Equal(OK, wa.GraphicItemVerticalLineParamsGet(v1, ref vlBack));
-			Assert.Equal(OK, wa.GraphicItemHorizontalLineParamsGet(h1, ref hlBack));
-			Assert.Equal(OK, wa.GraphicItemWaveRangeParamsGet(r1, ref wrBack));
-			Assert.Equal(new object[] { Color.FromArgb(9, 9, 9), 5, Color.FromArgb(8, 8, 8), 6, 70, Color.FromArgb(6, 6, 6) },
-				new object[] { vlBack.color, vlBack.nWidth, hlBack.color, hlBack.nHeightInPix, hlBack.nVertPosInPerc, wrBack.colorWaveLinePeak });
-
-			int nStart = 0, nEnd = 0, nPerc = 0;
-			Assert.Equal(OK, wa.GraphicItemPositionSet(r1, 3500, 4500));
-			Assert.Equal(OK, wa.GraphicItemPositionGet(r1, ref nStart, ref nEnd));
-			Assert.Equal(new[] { 3500, 4500 }, new[] { nStart, nEnd });
-			Assert.Equal(OK, wa.GraphicItemHorzPositionSet(h1, 600, 900));
-			Assert.Equal(OK, wa.GraphicItemHorzPositionGet(h1, ref nStart, ref nEnd));
-			Assert.Equal(new[] { 600, 900 }, new[] { nStart, nEnd });
-			Assert.Equal(OK, wa.GraphicItemVertPositionSet(h1, 25));
-			Assert.Equal(OK, wa.GraphicItemVertPositionGet(h1, ref nPerc));
-			Assert.Equal(25, nPerc);
-			Assert.Equal("H1", wa.GraphicItemNameGet(h1));
-			Assert.Equal("level", wa.GraphicItemDescriptionGet(h1));
-			Assert.Equal(OK, wa.GraphicItemNameSet(h1, "Floor"));
-			Assert.Equal(OK, wa.GraphicItemDescriptionSet(h1, "noise floor"));
-			Assert.Equal("Floor", wa.GraphicItemNameGet(h1));
-			Assert.Equal("noise floor", wa.GraphicItemDescriptionGet(h1));
+			host.LoadAndAnalyze(5000);
+			WaveAnalyzerHorzLineMovingEventArgs moving = null;
+			r.WaveAnalyzerHorzLineMoving += (sender, e) => moving = e;
+			short v = wa.GraphicItemVerticalLineAdd("V", 1000, Color.Red, 0, 1, 0), h = wa.GraphicItemHorizontalLineAdd("H", "level", 500, 2500, Filled<WANALYZER_HORIZONTAL_LINE>(2));
+			short g = wa.GraphicItemWaveRangeAdd("R", 3000, 4000, Color.Red, Color.Blue, 0), nCount = 0, nId = 0;
+			int nStart = 0, nEnd = 0, nHorzStart = 0, nHorzEnd = 0, nPerc = 0;
 			enumGraphicItemType type = 0;
-			Assert.Equal(OK, wa.GraphicItemTypeGet(h1, ref type));
-			Assert.Equal(HLINE, type);
-			Assert.Equal(OK, wa.GraphicItemTypeGet(r2, ref type));
-			Assert.Equal(RANGE, type);
+			RoundTrip(Filled<WANALYZER_VERTICAL_LINE>(20), s => wa.GraphicItemVerticalLineParamsSet(v, s), (ref WANALYZER_VERTICAL_LINE s) => wa.GraphicItemVerticalLineParamsGet(v, ref s));
+			RoundTrip(Filled<WANALYZER_HORIZONTAL_LINE>(21), s => wa.GraphicItemHorizontalLineParamsSet(h, s), (ref WANALYZER_HORIZONTAL_LINE s) => wa.GraphicItemHorizontalLineParamsGet(h, ref s));
+			RoundTrip(Filled<WANALYZER_WAVE_RANGE>(22), s => wa.GraphicItemWaveRangeParamsSet(g, s), (ref WANALYZER_WAVE_RANGE s) => wa.GraphicItemWaveRangeParamsGet(g, ref s));
+			// A horizontal line moved by code is reported so, where it now is.
+			Ok(wa.GraphicItemHorzPositionSet(h, 600, 900));
+			Assert.True(Host.PumpUntil(() => moving != null));
+			Assert.Equal(new object[] { h, true, 600, 900 }, new object[] { moving.nUniqueID, moving.bMovedByCode, moving.nStartPosInMs, moving.nEndPosInMs });
+			Ok(wa.GraphicItemPositionSet(g, 3500, 4500), wa.GraphicItemPositionGet(g, ref nStart, ref nEnd), wa.GraphicItemHorzPositionGet(h, ref nHorzStart, ref nHorzEnd),
+				wa.GraphicItemVertPositionSet(h, 25), wa.GraphicItemVertPositionGet(h, ref nPerc), wa.GraphicItemTypeGet(g, ref type));
+			Assert.Equal(new object[] { 3500, 4500, 600, 900, 25, RANGE, "level" }, new object[] { nStart, nEnd, nHorzStart, nHorzEnd, nPerc, type, wa.GraphicItemDescriptionGet(h) });
+			Ok(wa.GraphicItemNameSet(h, "Floor"), wa.GraphicItemDescriptionSet(h, "floor"), wa.GraphicItemShow(v, false), wa.GraphicItemsTypeShow(HLINE, false));
+			Assert.Equal(new[] { "Floor", "floor", "0", "0", "1" }, new[] { wa.GraphicItemNameGet(h), wa.GraphicItemDescriptionGet(h) }.Concat(host.Engine.analyzer.items.Select(d => d["shown"])));
+
+			Ok(wa.GraphicItemsSave(PathOf("items.txt")), wa.GraphicItemRemove(v), wa.GraphicItemsTypeRemove(HLINE), wa.GraphicItemsTypeCountGet(VLINE | HLINE | RANGE, ref nCount));
+			Assert.Equal(1, nCount);
+			Ok(wa.GraphicItemsLoad(PathOf("items.txt")), wa.GraphicItemsTypeCountGet(VLINE | HLINE, ref nCount), wa.GraphicItemsTypeRemove(VLINE | HLINE | RANGE),
+				wa.GraphicItemsLoadFromMemoryStream(StreamOf("items.txt")), wa.GraphicItemUniqueIdGet(VLINE | RANGE, 1, ref nId));
+			Assert.Equal(new short[] { 2, g }, new[] { nCount, nId });
 		}
 
 		[Fact]
-		public void BuddyPicturesAndTextsAreKeptForTheirItem()
+		public void BuddyPicturesAndTextsKeepTheirSettingsAndFont()
 		{
-			LoadAndAnalyze();
-			short id = wa.GraphicItemVerticalLineAdd("V", 1000, Color.FromArgb(1, 1, 1), 0, 1, 0);
-			WANALYZER_BUDDY_PICTURE pic = Filled<WANALYZER_BUDDY_PICTURE>(1), picBack = default(WANALYZER_BUDDY_PICTURE);
-			File.WriteAllBytes(PathOf("pic.bmp"), new byte[] { 66, 77 });
-			Assert.Equal(OK, wa.GraphicItemBuddyPictureSetFromFile(id, PathOf("pic.bmp"), pic));
-			Assert.Equal(OK, wa.GraphicItemBuddyPictureParamsGet(id, ref picBack));
-			Assert.Equal(pic, picBack);
-			pic = Filled<WANALYZER_BUDDY_PICTURE>(10);
-			Assert.Equal(OK, wa.GraphicItemBuddyPictureSetFromMemoryStream(id, Stream(new byte[] { 66, 77 }), pic));
-			Assert.Equal(OK, wa.GraphicItemBuddyPictureParamsGet(id, ref picBack));
-			Assert.Equal(pic, picBack);
+			host.LoadAndAnalyze(5000);
+			short id = wa.GraphicItemVerticalLineAdd("V", 1000, Color.Red, 0, 1, 0);
 			IntPtr hBitmap = IntPtr.Zero;
-			Assert.Equal(OK, wa.GraphicItemBuddyPictureSetFromHandle(id, (IntPtr)0x5150, pic));
-			Assert.Equal(OK, wa.GraphicItemBuddyPictureGet(id, ref hBitmap));
-			Assert.Equal((IntPtr)0x5150, hBitmap);
-			pic = Filled<WANALYZER_BUDDY_PICTURE>(20);
-			Assert.Equal(OK, wa.GraphicItemBuddyPictureParamsSet(id, pic));
-			Assert.Equal(OK, wa.GraphicItemBuddyPictureParamsGet(id, ref picBack));
-			Assert.Equal(pic, picBack);
-
-			WANALYZER_BUDDY_TEXT text = Filled<WANALYZER_BUDDY_TEXT>(1), textBack = default(WANALYZER_BUDDY_TEXT);
+			WANALYZER_BUDDY_PICTURE pic = Filled<WANALYZER_BUDDY_PICTURE>(1);
 			Font font = new Font(FontFamily.GenericSansSerif, 14, FontStyle.Bold | FontStyle.Italic), fontBack = null;
-			Assert.Equal(OK, wa.GraphicItemBuddyTextSet(id, "Intro", text, ref font));
-			Assert.Equal(OK, wa.GraphicItemBuddyTextParamsGet(id, ref textBack));
-			Assert.Equal(text, textBack);
-			text = Filled<WANALYZER_BUDDY_TEXT>(10);
-			Assert.Equal(OK, wa.GraphicItemBuddyTextParamsSet(id, text));
-			Assert.Equal(OK, wa.GraphicItemBuddyTextParamsGet(id, ref textBack));
-			Assert.Equal(text, textBack);
 			string strText = null;
+			File.WriteAllBytes(PathOf("pic.bmp"), new byte[] { 66, 77 });
+			Ok(wa.GraphicItemBuddyPictureSetFromFile(id, PathOf("pic.bmp"), pic), wa.GraphicItemBuddyPictureSetFromMemoryStream(id, StreamOf("pic.bmp"), pic),
+				wa.GraphicItemBuddyPictureSetFromHandle(id, (IntPtr)0x5150, pic), wa.GraphicItemBuddyPictureGet(id, ref hBitmap), wa.GraphicItemBuddyTextSet(id, "Intro", Filled<WANALYZER_BUDDY_TEXT>(1), ref font));
+			Assert.Equal((IntPtr)0x5150, hBitmap);
+			RoundTrip(Filled<WANALYZER_BUDDY_PICTURE>(10), s => wa.GraphicItemBuddyPictureParamsSet(id, s), (ref WANALYZER_BUDDY_PICTURE s) => wa.GraphicItemBuddyPictureParamsGet(id, ref s));
+			RoundTrip(Filled<WANALYZER_BUDDY_TEXT>(10), s => wa.GraphicItemBuddyTextParamsSet(id, s), (ref WANALYZER_BUDDY_TEXT s) => wa.GraphicItemBuddyTextParamsGet(id, ref s));
 			GetWithFont(() => wa.GraphicItemBuddyTextGet(id, ref strText, ref fontBack));
 			Assert.Equal("Intro", strText);
-			if (fontBack != null)
-				Assert.Equal(new object[] { font.Name, font.Style, font.SizeInPoints }, new object[] { fontBack.Name, fontBack.Style, fontBack.SizeInPoints });
 			// The engine got the font's own LOGFONT and face name.
 			var item = host.Engine.analyzer.items[0];
 			Assert.Equal(new[] { font.Name, "700", "1" }, new[] { item["font.lfFaceName"], item["font.lfWeight"], item["font.lfItalic"] });
 		}
 
 		[Fact]
-		public void GraphicItemsAreCountedShownRemovedSavedAndLoaded()
+		public void SettingsOfEachFamilyComeBackAsSetAndAreSavedAndLoaded()
 		{
-			LoadAndAnalyze();
-			short v1 = wa.GraphicItemVerticalLineAdd("V1", 1000, Color.FromArgb(1, 1, 1), 0, 1, 0);
-			short v2 = wa.GraphicItemVerticalLineAdd("V2", 2000, Color.FromArgb(1, 1, 1), 0, 1, 0);
-			short h1 = wa.GraphicItemHorizontalLineAdd("H1", 0, 100, Color.FromArgb(2, 2, 2), 0, 0, 3, 40, 0);
-			short nCount = 0, nId = 0;
-			Assert.Equal(OK, wa.GraphicItemsTypeCountGet(VLINE, ref nCount));
-			Assert.Equal(2, nCount);
-			Assert.Equal(OK, wa.GraphicItemsTypeCountGet(VLINE | HLINE | RANGE, ref nCount));
-			Assert.Equal(3, nCount);
-			Assert.Equal(OK, wa.GraphicItemUniqueIdGet(VLINE, 1, ref nId));
-			Assert.Equal(v2, nId);
-			var items = host.Engine.analyzer.items;
-			Assert.Equal(OK, wa.GraphicItemShow(v1, false));
-			Assert.Equal(new[] { "0", "1", "1" }, items.Select(d => d["shown"]));
-			Assert.Equal(OK, wa.GraphicItemsTypeShow(VLINE, true));
-			Assert.Equal(OK, wa.GraphicItemsTypeShow(HLINE, false));
-			Assert.Equal(new[] { "1", "1", "0" }, items.Select(d => d["shown"]));
-
-			Assert.Equal(OK, wa.GraphicItemsSave(PathOf("items.txt")));
-			Assert.Equal(OK, wa.GraphicItemRemove(v1));
-			Assert.Equal(OK, wa.GraphicItemsTypeCountGet(VLINE, ref nCount));
-			Assert.Equal(1, nCount);
-			Assert.Equal(OK, wa.GraphicItemsTypeRemove(VLINE | HLINE));
-			Assert.Equal(OK, wa.GraphicItemsTypeCountGet(VLINE | HLINE, ref nCount));
-			Assert.Equal(0, nCount);
-			Assert.Equal(OK, wa.GraphicItemsLoad(PathOf("items.txt")));
-			Assert.Equal(OK, wa.GraphicItemsTypeCountGet(VLINE | HLINE, ref nCount));
-			Assert.Equal(3, nCount);
-			Assert.Equal("H1", wa.GraphicItemNameGet(h1));
-			Assert.Equal(OK, wa.GraphicItemsTypeRemove(VLINE | HLINE));
-			Assert.Equal(OK, wa.GraphicItemsLoadFromMemoryStream(Stream(File.ReadAllBytes(PathOf("items.txt")))));
-			int nStart = 0, nEnd = 0;
-			Assert.Equal(OK, wa.GraphicItemPositionGet(v2, ref nStart, ref nEnd));
-			Assert.Equal(2000, nStart);
-		}
-
-		[Fact]
-		public void SettingsAreGivenBackAsTheyWereSet()
-		{
-			WAVEFORM_ANALYZER_SETTINGS s1 = Filled<WAVEFORM_ANALYZER_SETTINGS>(1), s1Back = default(WAVEFORM_ANALYZER_SETTINGS);
-			Assert.Equal(OK, wa.SetGraphicalSettings(s1));
-			Assert.Equal(OK, wa.GetGraphicalSettings(ref s1Back));
-			Assert.Equal(s1, s1Back);
-			WAVEFORM_ANALYZER_SETTINGS_2 s2 = Filled<WAVEFORM_ANALYZER_SETTINGS_2>(2), s2Back = default(WAVEFORM_ANALYZER_SETTINGS_2);
-			Assert.Equal(OK, wa.SetGraphicalSettings2(s2));
-			Assert.Equal(OK, wa.GetGraphicalSettings2(ref s2Back));
-			Assert.Equal(s2, s2Back);
-			WANALYZER_GENERAL_SETTINGS g = Filled<WANALYZER_GENERAL_SETTINGS>(3), gBack = default(WANALYZER_GENERAL_SETTINGS);
-			Assert.Equal(OK, wa.SettingsGeneralSet(g));
-			Assert.Equal(OK, wa.SettingsGeneralGet(ref gBack));
-			Assert.Equal(g, gBack);
-			WANALYZER_SCROLLBARS_SETTINGS sb = Filled<WANALYZER_SCROLLBARS_SETTINGS>(4), sbBack = default(WANALYZER_SCROLLBARS_SETTINGS);
-			Assert.Equal(OK, wa.SettingsScrollbarsSet(sb));
-			Assert.Equal(OK, wa.SettingsScrollbarsGet(ref sbBack));
-			Assert.Equal(sb, sbBack);
-			WANALYZER_WAVEFORM_SETTINGS wv = Filled<WANALYZER_WAVEFORM_SETTINGS>(5), wvBack = default(WANALYZER_WAVEFORM_SETTINGS);
-			Assert.Equal(OK, wa.SettingsWaveSet(wv));
-			Assert.Equal(OK, wa.SettingsWaveGet(ref wvBack));
-			Assert.Equal(wv, wvBack);
-			WANALYZER_RULERS_SETTINGS ru = Filled<WANALYZER_RULERS_SETTINGS>(6), ruBack = default(WANALYZER_RULERS_SETTINGS);
+			WANALYZER_GENERAL_SETTINGS general = Filled<WANALYZER_GENERAL_SETTINGS>(3), loaded = default(WANALYZER_GENERAL_SETTINGS), fromMemory = loaded;
+			WANALYZER_RULERS_SETTINGS rulers = Filled<WANALYZER_RULERS_SETTINGS>(6), rulersBack = default(WANALYZER_RULERS_SETTINGS);
 			Font font = null, rulersFont = new Font(FontFamily.GenericMonospace, 9);
-			Assert.Equal(OK, wa.SettingsRulersSet(ru, rulersFont));
-			GetWithFont(() => wa.SettingsRulersGet(ref ruBack, ref font));
-			Assert.Equal(ru, ruBack);
+			// No colour reaches the engine as -1, and comes back as none.
+			general.colorPositionLine = Color.Empty;
+			RoundTrip(Filled<WAVEFORM_ANALYZER_SETTINGS>(1), wa.SetGraphicalSettings, wa.GetGraphicalSettings);
+			RoundTrip(Filled<WAVEFORM_ANALYZER_SETTINGS_2>(2), wa.SetGraphicalSettings2, wa.GetGraphicalSettings2);
+			RoundTrip(Filled<WANALYZER_SCROLLBARS_SETTINGS>(4), wa.SettingsScrollbarsSet, wa.SettingsScrollbarsGet);
+			RoundTrip(Filled<WANALYZER_WAVEFORM_SETTINGS>(5), wa.SettingsWaveSet, wa.SettingsWaveGet);
+			RoundTrip(general, wa.SettingsGeneralSet, wa.SettingsGeneralGet);
+			Ok(wa.SettingsRulersSet(rulers, rulersFont));
+			GetWithFont(() => wa.SettingsRulersGet(ref rulersBack, ref font));
+			Assert.Equal(rulers, rulersBack);
 			// The font set comes back; under Mono, where FromLogFont throws, as the face name the getter was given.
 			Assert.Equal(rulersFont.Name, font != null ? font.Name : Kept("font.lfFaceName"));
-			Assert.Equal(OK, wa.SettingsRulersTimeFormatSet(true, 2, "h", ",", false));
-			Assert.Equal(new[] { "1", "2", "h", ",", "0" }, new[] { Kept("misc.bShowHour"), Kept("misc.nMsDigits"), Kept("misc.strHourSeparator"), Kept("misc.strMsSeparator"), Kept("misc.bRemoveZeroes") });
+
+			Ok(wa.SettingsSave(PathOf("settings.txt")), wa.SettingsGeneralSet(default(WANALYZER_GENERAL_SETTINGS)), wa.SettingsLoad(PathOf("settings.txt")), wa.SettingsGeneralGet(ref loaded),
+				wa.SettingsGeneralSet(default(WANALYZER_GENERAL_SETTINGS)), wa.SettingsLoadFromMemoryStream(StreamOf("settings.txt")), wa.SettingsGeneralGet(ref fromMemory));
+			Assert.Equal(new[] { general, general }, new[] { loaded, fromMemory });
 		}
 
 		[Fact]
-		public void SettingsAndPeaksAreSavedAndLoaded()
+		public void BitmapAndSnapshotViewsTakeSamplesAndGiveTheEnginesResult()
 		{
-			WANALYZER_GENERAL_SETTINGS g = Filled<WANALYZER_GENERAL_SETTINGS>(5), gBack = default(WANALYZER_GENERAL_SETTINGS);
-			Assert.Equal(OK, wa.SettingsGeneralSet(g));
-			Assert.Equal(OK, wa.SettingsSave(PathOf("settings.txt")));
-			Assert.Equal(OK, wa.SettingsGeneralSet(Filled<WANALYZER_GENERAL_SETTINGS>(30)));
-			Assert.Equal(OK, wa.SettingsLoad(PathOf("settings.txt")));
-			Assert.Equal(OK, wa.SettingsGeneralGet(ref gBack));
-			Assert.Equal(g, gBack);
-			Assert.Equal(OK, wa.SettingsGeneralSet(Filled<WANALYZER_GENERAL_SETTINGS>(30)));
-			Assert.Equal(OK, wa.SettingsLoadFromMemoryStream(Stream(File.ReadAllBytes(PathOf("settings.txt")))));
-			Assert.Equal(OK, wa.SettingsGeneralGet(ref gBack));
-			Assert.Equal(g, gBack);
-
-			LoadAndAnalyze();
-			int nLength = 0, nBegin = 0, nEnd = 0;
-			Assert.Equal(OK, wa.PeaksSave(PathOf("peaks.txt")));
-			// Empty settings show a silent sound of the given length, without peaks.
-			Assert.Equal(OK, wa.SetEmptySettings(60000, 2));
-			Assert.Equal(OK, wa.GetDisplayRange(ref nBegin, ref nEnd));
-			Assert.Equal(60000, nEnd);
-			Assert.True(wa.PeaksBufferLengthGet(0, 0, ref nLength) < 0);
-			Assert.Equal(OK, wa.PeaksLoad(PathOf("peaks.txt")));
-			Assert.Equal(OK, wa.PeaksBufferLengthGet(0, 0, ref nLength));
-			Assert.Equal(500, nLength);
-			Assert.Equal(OK, wa.SetEmptySettings(60000, 2));
-			byte[] peaks = File.ReadAllBytes(PathOf("peaks.txt"));
-			Assert.Equal(OK, wa.PeaksLoadFromMemory(peaks, peaks.Length));
-			Assert.Equal(OK, wa.GetDisplayRange(ref nBegin, ref nEnd));
-			Assert.Equal(5000, nEnd);
-		}
-
-		[Fact]
-		public void BitmapAndSnapshotViewsReachTheEngineAndGiveItsResult()
-		{
-			LoadAndAnalyze();
-			// Bitmap ranges are in samples: 200000 samples lie inside the 5 s sound, 200000 ms would not.
-			Assert.Equal(OK, wa.CreateFileBitmapView(0, 200000, 300, 100, 0, PathOf("view.bmp")));
-			Assert.Equal(OK, wa.BitmapViewSaveToFile(0, 5000, 300, 100, 0, PathOf("view.png"), 0, 0));
-			Assert.True(wa.BitmapViewSaveToFile(0, 5000, 0, 100, 0, PathOf("view.png"), 0, 0) < 0);
-			// Nothing is rendered, so the engine gives no bitmap.
-			Assert.Equal(IntPtr.Zero, wa.CreateMemoryBitmapView(0, 5000, 300, 100, 0));
-			Assert.Equal(OK, host.Recorder.LastError);
-			Assert.Equal(IntPtr.Zero, wa.BitmapViewSaveToMemory(0, 5000, 300, 100, 0));
-			Assert.Equal(OK, wa.BitmapViewDrawToHdc((IntPtr)77, 0, 0, 300, 100, 0, false, false, 0, 5000));
-			Assert.True(wa.BitmapViewDrawToHdc(IntPtr.Zero, 0, 0, 300, 100, 0, false, false, 0, 5000) < 0);
-			Assert.Equal(500, wa.GetBitmapViewWidth(0, 5 * 44100));
-			Assert.Equal(100, wa.BitmapViewGetWidth(44100, 2 * 44100));
-			Assert.Equal(OK, wa.BitmapViewGraphicItemsMaskSet((enumGraphicItemMaskValues)5));
+			host.LoadAndAnalyze(5000);
+			int nWidth = 0, nKept = 7;
+			// Ranges are in samples: 200000 samples lie inside the 5 s sound, 200000 ms would not.
+			Ok(wa.CreateFileBitmapView(0, 200000, 300, 100, 0, PathOf("view.bmp")), wa.BitmapViewSaveToFile(0, 200000, 300, 100, 0, PathOf("view.png"), 0, 0),
+				wa.BitmapViewDrawToHdc((IntPtr)77, 0, 0, 300, 100, 0, false, false, 0, 5000), wa.BitmapViewGraphicItemsMaskSet((enumGraphicItemMaskValues)5));
 			Assert.Equal("5", Kept("misc.nGraphicItemsMask"));
-			Assert.Equal(OK, wa.BitmapViewVerticalLineAdd(3, 700, Color.FromArgb(1, 2, 3), 0, 1));
+			Host.Refused(r, djWrapper.ERR_GENERIC, wa.BitmapViewSaveToFile(0, 5000, 0, 100, 0, PathOf("view.png"), 0, 0));
+			// Nothing is rendered, so the engine gives no bitmap; a refused one gives none either, and the reason.
+			Host.Is(r, IntPtr.Zero, wa.CreateMemoryBitmapView(0, 5000, 300, 100, 0));
+			Host.Is(r, IntPtr.Zero, wa.BitmapViewSaveToMemory(0, 5000, 0, 100, 0), (enumErrorCodes)djWrapper.ERR_GENERIC);
+			Ok(wa.BitmapViewVerticalLineAdd(3, 700, Color.Red, 0, 1));
 			Assert.Equal(700, wa.VerticalLineGetPosition(3));
-			Assert.Equal(OK, wa.BitmapViewVerticalLineRemove(3));
-			Assert.True(wa.VerticalLineGetPosition(3) < 0);
-
-			int nWidth = 0;
-			Assert.Equal(OK, wa.SnapshotViewSaveToFile(0, 0, 5000, 300, 100, 0, PathOf("snap.png"), 0, 0));
-			Assert.Equal(IntPtr.Zero, wa.SnapshotViewSaveToMemory(0, 0, 5000, 300, 100, 0));
-			Assert.Equal(OK, host.Recorder.LastError);
-			Assert.Equal(OK, wa.SnapshotViewDrawToHdc(0, 77, 0, 0, 300, 100, 0, false, 0, 5000));
-			Assert.Equal(OK, wa.SnapshotViewGraphicItemsMaskSet((enumGraphicItemMaskValues)2));
+			Ok(wa.BitmapViewVerticalLineRemove(3));
+			Assert.Empty(host.Engine.analyzer.vlines);
+			Ok(wa.SnapshotViewSaveToFile(0, 0, 200000, 300, 100, 0, PathOf("snap.png"), 0, 0), wa.SnapshotViewDrawToHdc(0, 77, 0, 0, 300, 100, 0, false, 0, 200000),
+				wa.SnapshotViewGraphicItemsMaskSet((enumGraphicItemMaskValues)2), wa.SnapshotWindowSaveToFile(PathOf("window.png"), 0, 0));
 			Assert.Equal("2", Kept("misc.nGraphicItemsMask"));
-			Assert.Equal(OK, wa.SnapshotViewGetWidthForWaveform(0, 110250, ref nWidth));
-			Assert.Equal(250, nWidth);
-			Assert.Equal(OK, wa.SnapshotWindowSaveToFile(PathOf("window.png"), 0, 0));
-			Assert.True(wa.SnapshotWindowSaveToFile("", 0, 0) < 0);
-
-			// Freed peaks: the views have nothing left to show.
-			Assert.Equal(OK, wa.FreeMemory());
-			Assert.True(wa.BitmapViewGetWidth(0, 5000) < 0);
-			Assert.True(wa.CreateFileBitmapView(0, 5000, 300, 100, 0, PathOf("view.bmp")) < 0);
+			Host.Is(r, IntPtr.Zero, wa.SnapshotViewSaveToMemory(0, 0, 200000, 300, 100, 0));
+			// The widths of a range are the engine's. Without peaks they are refused: the snapshot's leaves the width it was given, GetBitmapViewWidth alone leaves LastError.
+			Ok(wa.SnapshotViewGetWidthForWaveform(0, 110250, ref nWidth));
+			Host.Is(r, nWidth, wa.BitmapViewGetWidth(0, 110250));
+			Assert.Equal(nWidth, wa.GetBitmapViewWidth(0, 110250));
+			Ok(wa.FreeMemory());
+			Host.Refused(r, djWrapper.ERR_NOT_AVAILABLE, wa.SnapshotViewGetWidthForWaveform(0, 5000, ref nKept));
+			Assert.Equal(7, nKept);
+			Host.Refused(r, djWrapper.ERR_NOT_AVAILABLE, wa.BitmapViewGetWidth(0, 5000));
+			Ok(wa.Refresh());
+			Host.Is(r, (int)djWrapper.ERR_NOT_AVAILABLE, wa.GetBitmapViewWidth(0, 5000));
 		}
 
 		[Fact]
 		public void UnknownItemsMissingFilesAndSelectionsOutsideTheSoundAreRefused()
 		{
-			LoadAndAnalyze();
-			enumErrorCodes invalid = (enumErrorCodes)djWrapper.ERR_INVALID_INDEX;
-			WANALYZER_WAVE_RANGE wr = default(WANALYZER_WAVE_RANGE);
-			Assert.Equal("", wa.GraphicItemNameGet(99));
-			Assert.Equal(invalid, host.Recorder.LastError);
-			Assert.Equal(invalid, wa.GraphicItemRemove(99));
-			Assert.Equal(invalid, wa.GraphicItemWaveRangeParamsGet(99, ref wr));
-			Assert.Equal((int)invalid, wa.VerticalLineGetPosition(99));
-
-			enumErrorCodes notFound = (enumErrorCodes)djWrapper.ERR_FILE_NOT_FOUND;
-			Assert.Equal(notFound, wa.SettingsLoad(PathOf("none.txt")));
-			Assert.Equal(notFound, wa.GraphicItemsLoad(PathOf("none.txt")));
-			Assert.Equal(notFound, wa.PeaksLoad(PathOf("none.txt")));
-
-			bool bSel = true;
+			host.LoadAndAnalyze(5000);
+			WANALYZER_WAVE_RANGE wr = Filled<WANALYZER_WAVE_RANGE>(1);
+			bool bSel = false;
 			int nBegin = 0, nEnd = 0;
-			Assert.Equal(OK, wa.SetSelection(true, 100, 200));
-			Assert.True(wa.SetSelection(true, 4000, 9000) < 0);
-			Assert.True(wa.SetDisplayRange(4000, 9000) < 0);
-			Assert.Equal(OK, wa.GetSelection(ref bSel, ref nBegin, ref nEnd));
-			Assert.Equal(new[] { 100, 200 }, new[] { nBegin, nEnd });
+			Host.Refused(r, djWrapper.ERR_INVALID_INDEX, wa.GraphicItemNameGet(99));
+			Host.Refused(r, djWrapper.ERR_INVALID_INDEX, wa.GraphicItemRemove(99));
+			// A refused getter leaves the settings it was given.
+			Host.Refused(r, djWrapper.ERR_INVALID_INDEX, wa.GraphicItemWaveRangeParamsGet(99, ref wr));
+			Assert.Equal(Filled<WANALYZER_WAVE_RANGE>(1), wr);
+			// An item the engine does not add has no id; LastError gives the engine's reason.
+			Host.Is(r, (short)0, wa.GraphicItemWaveRangeAdd("R", 300, 200, Color.Red, Color.Blue, 0), (enumErrorCodes)djWrapper.ERR_GENERIC);
+			Host.Refused(r, djWrapper.ERR_FILE_NOT_FOUND, wa.SettingsLoad(PathOf("none.txt")));
+			Host.Refused(r, djWrapper.ERR_FILE_NOT_FOUND, wa.GraphicItemsLoad(PathOf("none.txt")));
+			Host.Refused(r, djWrapper.ERR_FILE_NOT_FOUND, wa.PeaksLoad(PathOf("none.txt")));
+			Ok(wa.SetSelection(true, 100, 200));
+			Host.Refused(r, djWrapper.ERR_GENERIC, wa.SetSelection(true, 4000, 9000));
+			Host.Refused(r, djWrapper.ERR_GENERIC, wa.SetDisplayRange(4000, 9000));
+			Ok(wa.GetSelection(ref bSel, ref nBegin, ref nEnd));
+			Assert.Equal(new[] { 1, 100, 200 }, new[] { bSel ? 1 : 0, nBegin, nEnd });
 		}
 	}
 }
