@@ -130,11 +130,14 @@ namespace AudioSoundRecorder.Tests
 			bool bStarted = false;
 			WaveAnalysisDoneEventArgs done = null;
 			r.WaveAnalysisStart += (sender, e) => bStarted = true;
+			short nPercentage = 0;
+			r.WaveAnalysisPerc += (sender, e) => nPercentage = e.nPercentage;
 			r.WaveAnalysisDone += (sender, e) => done = e;
 			host.LoadAndAnalyze(5000);
-			Assert.True(Host.PumpUntil(() => done != null) && bStarted);
+			Assert.True(Host.PumpUntil(() => done != null) && bStarted && nPercentage == 100);
 			Ok(wa.PeaksBufferLengthGet(0, 0, ref nPeaks), wa.PeaksBufferGet(0, 1000, 1020, false, new short[2], new short[2], 2), wa.GetMinMaxPeakLevelsForRange(0, 5000, ref fMin, ref fMax, 0), wa.AnalyzeAbort());
 			Assert.Equal(nPeaks, done.nTotalPeaksDetected);
+			Assert.Equal((float)r.DJ.GetSoundDuration((short)(r.m_nRecorderIndex + 1000)) / nPeaks, done.fPeakDurationInMs);
 
 			// Empty settings show a silent sound of the given length, without peaks, until peaks are loaded.
 			Ok(wa.PeaksSave(PathOf("peaks.txt")), wa.SetEmptySettings(60000, 2), wa.GetDisplayRange(ref nBegin, ref nEnd));

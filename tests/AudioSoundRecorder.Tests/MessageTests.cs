@@ -1,5 +1,5 @@
-// Tests of the engine's messages turned into events by WndProc: a recording session, an analysis
-// and the teardown on WM_DESTROY.
+// Tests of the engine's messages turned into events by WndProc: a recording session and the
+// teardown on WM_DESTROY.
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
@@ -38,31 +38,6 @@ namespace AudioSoundRecorder.Tests
 				Assert.Equal(new[] { r.DJ.RecordedSoundGetSizeRealTime64(i), r.DJ.RecordedSoundGetDurationRealTime64(i), r.DJ.RecordedSoundGetPositionRealTime64(i) },
 					new[] { nSize64, nDuration64, nPosition64 });
 				Assert.Equal(new[] { nSize64, nDuration64, nPosition64 }, new[] { nSize, nDuration, nPosition });
-			}
-		}
-
-		[Fact]
-		public void AnAnalysisRaisesItsStartPercentageAndDoneWithThePeaks()
-		{
-			using (Host host = new Host())
-			{
-				AudioSoundRecorder r = host.Recorder;
-				bool bStarted = false;
-				short nPercentage = 0;
-				WaveAnalysisDoneEventArgs done = null;
-				r.WaveAnalysisStart += (sender, e) => bStarted = true;
-				r.WaveAnalysisPerc += (sender, e) => nPercentage = e.nPercentage;
-				r.WaveAnalysisDone += (sender, e) => done = e;
-
-				Assert.Equal(enumErrorCodes.ERR_NOERROR, r.DisplayWaveformAnalyzer.Create(host.Form.Handle, 0, 0, 400, 100));
-				host.LoadAndAnalyze(2000);
-				Assert.True(Host.PumpUntil(() => done != null));
-				Assert.True(bStarted);
-				Assert.Equal(100, nPercentage);
-				int nPeaks = 0;
-				Assert.Equal(enumErrorCodes.ERR_NOERROR, r.DisplayWaveformAnalyzer.PeaksBufferLengthGet(0, -1, ref nPeaks));
-				Assert.Equal(nPeaks, done.nTotalPeaksDetected);
-				Assert.Equal((float)r.DJ.GetSoundDuration((short)(r.m_nRecorderIndex + 1000)) / nPeaks, done.fPeakDurationInMs);
 			}
 		}
 
