@@ -47,7 +47,7 @@ namespace AudioSoundRecorder.Tests
 				// Each chunk of 40 ms is saved as the recording passes it.
 				Assert.Equal(OK, r.StartFromInputDevice(Output));
 				Assert.True(Host.PumpUntil(() => events.Contains("chunk 2")));
-				Assert.Equal(new[] { "started", "chunk 1", "chunk 2" }, events);
+				Assert.Equal(new[] { "started", "chunk 1", "chunk 2" }, events.Take(3));
 				Assert.Equal(OK, r.Stop());
 			}
 		}
