@@ -53,6 +53,12 @@ namespace AdjMmsEngWrapper
 			public System.Windows.Forms.Timer	waTimer;
 			public long						nWaPosMs	= -1;
 			public DateTime					dtWaOrigin;
+
+			/// <summary>When the playing, as it runs now, would have been at 0 ms.</summary>
+			public DateTime PlayOrigin
+			{
+				get { return dtPlayStarted.AddMilliseconds(-nPlayedMs); }
+			}
 		}
 
 		/// <summary>
@@ -102,11 +108,13 @@ namespace AdjMmsEngWrapper
 			int[] before = WaView(an);
 			nError = action(an);
 			int[] after = WaView(an);
-			if (nError == ERR_NOERROR && !before.Take(3).SequenceEqual(after.Take(3)))
+			if (nError != ERR_NOERROR)
+				return Result(nError);
+			if (!before.Take(3).SequenceEqual(after.Take(3)))
 				WaNotify(nIndex, UM_WAVEANALYZER_SELECTION, 0, "Selection", after[0] == 1, after[1], after[2]);
-			if (nError == ERR_NOERROR && (before[3] != after[3] || before[4] != after[4]))
+			if (before[3] != after[3] || before[4] != after[4])
 				WaNotify(nIndex, UM_WAVEANALYZER_RANGE, 0, "Range", after[3], after[4]);
-			if (nError == ERR_NOERROR && (before[4] - before[3] != after[4] - after[3] || before[5] != after[5]))
+			if (before[4] - before[3] != after[4] - after[3] || before[5] != after[5])
 				WaNotify(nIndex, UM_WAVEANALYZER_WIDTH, 0, "Width", after[4] - after[3], after[5]);
 			return Result(nError);
 		}
@@ -545,7 +553,7 @@ namespace AdjMmsEngWrapper
 				if (rec.nPlayStatus != 1 && rec.nWaPosMs >= 0)
 					WaPassed(nRecorder, rec, DateTime.Now);
 				rec.nWaPosMs = rec.nPlayStatus == 1 ? rec.nPlayedMs : -1;
-				rec.dtWaOrigin = rec.dtPlayStarted.AddMilliseconds(-rec.nPlayedMs);
+				rec.dtWaOrigin = rec.PlayOrigin;
 			}
 			if (rec.nPlayStatus != 1 || rec.waTimer != null)
 				return;
@@ -557,11 +565,11 @@ namespace AdjMmsEngWrapper
 					if (rec.nPlayStatus == 1 && rec.nWaPosMs >= 0)
 					{
 						// Moved since the last tick (a seek): compared up to where it was moved from, then from where it was moved to.
-						if (rec.dtPlayStarted.AddMilliseconds(-rec.nPlayedMs) != rec.dtWaOrigin)
+						if (rec.PlayOrigin != rec.dtWaOrigin)
 						{
 							WaPassed(nRecorder, rec, rec.dtPlayStarted);
 							rec.nWaPosMs = rec.nPlayedMs;
-							rec.dtWaOrigin = rec.dtPlayStarted.AddMilliseconds(-rec.nPlayedMs);
+							rec.dtWaOrigin = rec.PlayOrigin;
 						}
 						WaPassed(nRecorder, rec, DateTime.Now);
 						return;

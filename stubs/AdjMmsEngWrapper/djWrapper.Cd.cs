@@ -375,7 +375,7 @@ namespace AdjMmsEngWrapper
 				nError = ERR_INVALID_INDEX;
 			if (nError != ERR_NOERROR)
 				return CdText(nError, buffer, () => "");
-			string strPath = Path.Combine(m_strTempFolder.Length > 0 ? m_strTempFolder : Path.GetTempPath(), CdDiscId() + "-" + CdCoverSizeNames[nSize] + ".bmp");
+			string strPath = Path.Combine(TempFolder, CdDiscId() + "-" + CdCoverSizeNames[nSize] + ".bmp");
 			try
 			{
 				using (Bitmap cover = new Bitmap(CdCoverSizePixels[nSize], CdCoverSizePixels[nSize]))

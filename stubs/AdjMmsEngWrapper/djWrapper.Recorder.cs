@@ -86,6 +86,11 @@ namespace AdjMmsEngWrapper
 		internal IntPtr						m_hCallbackManager;
 		internal bool						m_bFeedbacksWithDspFx;
 		internal string						m_strTempFolder		= "";
+		/// <summary>The folder for temporary files: SetFolderForTempFiles's, else the system's.</summary>
+		internal string TempFolder
+		{
+			get { return m_strTempFolder.Length > 0 ? m_strTempFolder : Path.GetTempPath(); }
+		}
 		internal readonly short[]			m_nChannelDefault	= new short[InputDeviceNames.Length];
 		internal Delegate					m_cbCoreAudio, m_cbDeviceChange, m_cbDownloader;
 		internal IntPtr						m_hDownloaderWnd;

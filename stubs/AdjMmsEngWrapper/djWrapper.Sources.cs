@@ -155,7 +155,7 @@ namespace AdjMmsEngWrapper
 				return Result(ERR_NOT_AVAILABLE);
 			if (uri.IsFile)
 				return RecorderStartParamFromFile(nRecorder, nFrequency, nChannels, nFormat, strOutputPath, uri.LocalPath);
-			string strFetched = Path.Combine(m_strTempFolder.Length > 0 ? m_strTempFolder : Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			string strFetched = Path.Combine(TempFolder, Guid.NewGuid().ToString("N"));
 			try
 			{
 				using (System.Net.WebClient client = new System.Net.WebClient())
