@@ -77,7 +77,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(description);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -124,7 +124,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(description);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -249,7 +249,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(description);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -272,7 +272,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(description);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -317,7 +317,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(identification);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -382,7 +382,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(pathname);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -458,7 +458,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(format);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -578,7 +578,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(pathname);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -605,7 +605,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(pathname);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -642,7 +642,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(infoBuffer);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -1147,7 +1147,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(time);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -1181,7 +1181,7 @@ namespace AudioSoundRecorder {
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 string s = new string(description);
-                return s.Trim();
+                return s.TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;

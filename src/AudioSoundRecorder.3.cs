@@ -104,11 +104,11 @@ namespace AudioSoundRecorder
             DJ.CloseSound(m_nPlayerIndex);
             if (EncodeFormats.m_nResampleMode == enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT)
             {
-                m_errorLast = (enumErrorCodes)DJ.RecorderStartFromMemoryW(m_nRecorderIndex, EncodeFormats.m_nResampleNativeFormat, strPathname, pBuffer, nBufferLength);
+                m_errorLast = (enumErrorCodes)DJ.RecorderStartFromMemoryRawW(m_nRecorderIndex, EncodeFormats.m_nResampleNativeFormat, strPathname, pBuffer, nBufferLength, (short)nEncodeMode, bIsBigEndian, nFrequency, nChannels);
             }
             else
             {
-                m_errorLast = (enumErrorCodes)DJ.RecorderStartParamFromMemoryW(m_nRecorderIndex, EncodeFormats.m_nResampleCustomFrequency, EncodeFormats.m_nResampleCustomChannels, -1, strPathname, pBuffer, nBufferLength);
+                m_errorLast = (enumErrorCodes)DJ.RecorderStartParamFromMemoryRawW(m_nRecorderIndex, EncodeFormats.m_nResampleCustomFrequency, EncodeFormats.m_nResampleCustomChannels, -1, strPathname, pBuffer, nBufferLength, (short)nEncodeMode, bIsBigEndian, nFrequency, nChannels);
             }
             return m_errorLast;
         }
@@ -257,7 +257,7 @@ namespace AudioSoundRecorder
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 String strTemp = new string(strBuffer);
-                return strTemp.Trim();
+                return strTemp.TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)nRet;
             return "";
@@ -301,7 +301,7 @@ namespace AudioSoundRecorder
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 String strTemp = new string(strBuffer);
-                return strTemp.Trim();
+                return strTemp.TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)nRet;
             return "";
@@ -448,7 +448,7 @@ namespace AudioSoundRecorder
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 String strTemp = new string(strBuffer);
-                return strTemp.Trim();
+                return strTemp.TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)nRet;
             return "";
@@ -536,7 +536,7 @@ namespace AudioSoundRecorder
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 String strTemp = new string(strBuffer);
-                return strTemp.Trim();
+                return strTemp.TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)nRet;
             return "";

@@ -229,7 +229,7 @@ namespace AudioSoundRecorder
 		// float RecorderEqualizerBandGetFrequency(int nRecorderHandle, int nIndex);
         public enumErrorCodes EqualizerBandFrequencyGet(int nIndex, ref float fFrequency)
         {
-			float nValue = (short)DJ.RecorderEqualizerBandGetFrequency(m_nRecorderIndex, nIndex);
+			float nValue = DJ.RecorderEqualizerBandGetFrequency(m_nRecorderIndex, nIndex);
 			// Only a result above zero counts as a frequency. Zero or below is stored as the error
 			// code, and fFrequency is left unchanged.
 			if (nValue > 0)
@@ -398,7 +398,7 @@ namespace AudioSoundRecorder
 			{
 				m_errorLast = enumErrorCodes.ERR_NOERROR;
 				String retVal = new String(szBuffer);
- 				return retVal.Trim();
+ 				return retVal.TrimEnd('\0').Trim();
 			}
 			
 			m_errorLast = (enumErrorCodes)res;

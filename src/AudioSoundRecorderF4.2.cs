@@ -18,8 +18,8 @@ namespace AudioSoundRecorder
 		{
 			if (!DesignMode)
 				Visible = false; // Because we draw the icon in OnPaint(), probably not the fastest way...
-			Bitmap myBitmap = new Bitmap(typeof(AudioSoundRecorder), "AudioSoundRecorder_big.bmp");
-			e.Graphics.DrawImage(myBitmap, 0, 0);
+			using (Bitmap myBitmap = new Bitmap(typeof(AudioSoundRecorder), "AudioSoundRecorder_big.bmp"))
+				e.Graphics.DrawImage(myBitmap, 0, 0);
 			if (this.DesignMode)
 				SetBounds(Location.X, Location.Y, 48, 48);
 		}
@@ -63,6 +63,7 @@ namespace AudioSoundRecorder
 				DJ.DotNetExit();
 				m_errorLast = enumErrorCodes.ERR_NOERROR;
 			}
+			base.OnHandleDestroyed(e);
 		}
 
 		internal int ColorToInt(Color color)
@@ -723,7 +724,11 @@ namespace AudioSoundRecorder
 				{	// Set the DJ compo registry with this new value
 					nErr = DJ.SetInputDeviceChannelDefault(nInputDevice, nInputChannel);
 					if (nErr != 0)
-						return (enumErrorCodes)nErr;
+					{
+						m_errorLast = (enumErrorCodes)nErr;
+						DJ.RemoveRecorder(m_nRecorderIndex);
+						return m_errorLast;
+					}
 				}
 			}
 
@@ -748,6 +753,7 @@ namespace AudioSoundRecorder
 			if (nErr < 0)
 			{
 				m_errorLast = (enumErrorCodes)nErr;
+				DJ.RemoveRecorder(m_nRecorderIndex);
 				return m_errorLast;
 			}
 			else
@@ -806,6 +812,7 @@ namespace AudioSoundRecorder
 			if (nErr < 0)
 			{
 				m_errorLast = (enumErrorCodes)nErr;
+				DJ.RemoveRecorder(m_nRecorderIndex);
 				return m_errorLast;
 			}
 			else

@@ -418,7 +418,7 @@ namespace AudioSoundRecorder
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 tmp = new string(desc);
-                return tmp.Trim();
+                return tmp.TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)retv;
             return "";
@@ -546,14 +546,14 @@ namespace AudioSoundRecorder
             DJ.CloseSound(m_nPlayerIndex);
             if (this.EncodeFormats.m_nResampleMode == enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT)
             {
-                m_errorLast = (enumErrorCodes)DJ.RecorderStartFromMemory
-                (m_nRecorderIndex, this.EncodeFormats.m_nResampleNativeFormat, strOutputPath, pBuffer, nBufferLength);
+                m_errorLast = (enumErrorCodes)DJ.RecorderStartFromMemoryRaw
+                (m_nRecorderIndex, this.EncodeFormats.m_nResampleNativeFormat, strOutputPath, pBuffer, nBufferLength, (Int16)nEncodeMode, bIsBigEndian, nFrequency, nChannels);
             }
             else
             {
-                m_errorLast = (enumErrorCodes)DJ.RecorderStartParamFromMemory
+                m_errorLast = (enumErrorCodes)DJ.RecorderStartParamFromMemoryRaw
                 (m_nRecorderIndex, this.EncodeFormats.m_nResampleCustomFrequency, EncodeFormats.m_nResampleCustomChannels, -1,
-                    strOutputPath, pBuffer, nBufferLength);
+                    strOutputPath, pBuffer, nBufferLength, (Int16)nEncodeMode, bIsBigEndian, nFrequency, nChannels);
             }
 
             return m_errorLast;
@@ -802,7 +802,7 @@ namespace AudioSoundRecorder
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
                 tmp = new string(pPathname);
-                return tmp.Trim();
+                return tmp.TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)retv;
             return "";

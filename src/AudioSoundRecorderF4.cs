@@ -199,9 +199,8 @@ namespace AudioSoundRecorder
                     CdRippingSize64EventArgs CdRippingSize64Event = new CdRippingSize64EventArgs();
                     CdRippingSize64Event.nCdDriveIndex = (short)((nWParam & 0xFFFF0000) >> 16);
                     CdRippingSize64Event.nCdTrackIndex = (short)(nWParam & 0xFFFF);
-                    // The 64-bit size is queried with the drive index taken from the high word of
-                    // wParam.
-                    CdRippingSize64Event.nDataSize = DJ.RecordedSoundGetSizeRealTime64((short)CdRippingSize64Event.nCdDriveIndex);
+                    // The 64-bit size is queried from this control's recorder, which does the rip.
+                    CdRippingSize64Event.nDataSize = DJ.RecordedSoundGetSizeRealTime64(m_nRecorderIndex);
                     if (CdRippingSize64 != null)
                         CdRippingSize64(this, CdRippingSize64Event);
                     break;

@@ -1120,10 +1120,10 @@ namespace AudioSoundRecorder
             if (nRetVal == 0)
             {
                 m_recorder.m_errorLast = enumErrorCodes.ERR_NOERROR;
-                // The whole buffer is turned into a string and trimmed. Trim removes whitespace
-                // but not the zero characters left after the name, so those stay in the result.
+                // The whole buffer is turned into a string; the zero characters left after the
+                // name are cut, then whitespace is trimmed.
                 String aString = new string(strFriendlyName);
-                return aString.Trim();
+                return aString.TrimEnd('\0').Trim();
 
             }
             else
@@ -2016,10 +2016,10 @@ namespace AudioSoundRecorder
             logFont.lfQuality = dllLogFont.lfQuality;
             logFont.lfPitchAndFamily = dllLogFont.lfPitchAndFamily;
 
-            // The face name buffer is used whole, ignoring the returned nFaceNameBufferLen; Trim
-            // leaves trailing zero characters in place.
+            // The face name buffer is used whole, ignoring the returned nFaceNameBufferLen; the
+            // trailing zero characters are cut.
             logFont.lfFaceName = new String(buffFaceName);
-            logFont.lfFaceName = logFont.lfFaceName.Trim();
+            logFont.lfFaceName = logFont.lfFaceName.TrimEnd('\0').Trim();
 
             // A new Font is built from the LOGFONT and replaces the caller's reference. The
             // earlier Font object is not disposed here.
@@ -2644,9 +2644,9 @@ namespace AudioSoundRecorder
             logFont.lfQuality = dllLogFont.lfQuality;
             logFont.lfPitchAndFamily = dllLogFont.lfPitchAndFamily;
 
-            // Built from the whole buffer; Trim does not remove trailing zero characters.
+            // Built from the whole buffer; the trailing zero characters are cut.
             logFont.lfFaceName = new String(buffFaceName);
-            logFont.lfFaceName = logFont.lfFaceName.Trim();
+            logFont.lfFaceName = logFont.lfFaceName.TrimEnd('\0').Trim();
 
             // Replaces the caller's font reference with a new Font; the old one is not disposed
             // here.

@@ -11,7 +11,7 @@ namespace AdjMmsEngWrapper
 {
 	public partial class djWrapper
 	{
-		// Raw data (files and the queue): the encode mode is an index into this table of bytes a
+		// Raw data (files, memory and the queue): the encode mode is an index into this table of bytes a
 		// sample: 0 PCM 8 bit, 1 PCM 16 bit, 2 PCM 24 bit, 3 PCM 32 bit, 4 float 32 bit.
 		internal static readonly int[]		RawSampleBytes		= { 1, 2, 3, 4, 4 };
 		// The stand-in has no BASS library: no module is loaded (GetBassModule gives handle 0 and
@@ -106,6 +106,24 @@ namespace AdjMmsEngWrapper
 		{
 			return StartWithFormat(nRecorder, nFormat, (nFrequency, nChannels) =>
 				RecorderStartParamFromFileRawW(nRecorder, nFrequency, nChannels, -1, strOutputPath, strInputPath, nEncodeMode, bIsBigEndian, nRawFrequency, nRawChannels));
+		}
+
+		/// <summary>Raw memory lasts its length over the bytes a ms its encode mode, frequency and channels make, as a raw file does.</summary>
+		public short RecorderStartParamFromMemoryRawW(short nRecorder, int nFrequency, int nChannels, int nFormat, string strOutputPath, byte[] buffer, int nBufferLength,
+			short nEncodeMode, bool bIsBigEndian, int nRawFrequency, int nRawChannels)
+		{
+			double fBytesPerMs = RawBytesPerMs(nEncodeMode, nRawFrequency, nRawChannels);
+			if (Rec(nRecorder) == null)
+				return Result(ERR_INVALID_INDEX);
+			if (fBytesPerMs == 0 || buffer == null || nBufferLength <= 0 || nBufferLength > buffer.Length)
+				return Result(ERR_GENERIC);
+			return StartFinite(nRecorder, strOutputPath, "", (long)(nBufferLength / fBytesPerMs), nFrequency, nChannels);
+		}
+
+		public short RecorderStartFromMemoryRawW(short nRecorder, short nFormat, string strOutputPath, byte[] buffer, int nBufferLength, short nEncodeMode, bool bIsBigEndian, int nRawFrequency, int nRawChannels)
+		{
+			return StartWithFormat(nRecorder, nFormat, (nFrequency, nChannels) =>
+				RecorderStartParamFromMemoryRawW(nRecorder, nFrequency, nChannels, -1, strOutputPath, buffer, nBufferLength, nEncodeMode, bIsBigEndian, nRawFrequency, nRawChannels));
 		}
 
 		// The clipboard: the sound it holds, as memory ////////////////////////////////

@@ -38,6 +38,17 @@ namespace AdjMmsEngWrapper
 			return RecorderStartParamFromFileRawW(nRecorder, nFrequency, nChannels, nFormat, strOutputPath, strInputPath, nEncodeMode, bIsBigEndian, nRawFrequency, nRawChannels);
 		}
 
+		public short RecorderStartFromMemoryRaw(short nRecorder, short nFormat, string strOutputPath, byte[] buffer, int nBufferLength, short nEncodeMode, bool bIsBigEndian, int nRawFrequency, int nRawChannels)
+		{
+			return RecorderStartFromMemoryRawW(nRecorder, nFormat, strOutputPath, buffer, nBufferLength, nEncodeMode, bIsBigEndian, nRawFrequency, nRawChannels);
+		}
+
+		public short RecorderStartParamFromMemoryRaw(short nRecorder, int nFrequency, int nChannels, int nFormat, string strOutputPath, byte[] buffer, int nBufferLength,
+			short nEncodeMode, bool bIsBigEndian, int nRawFrequency, int nRawChannels)
+		{
+			return RecorderStartParamFromMemoryRawW(nRecorder, nFrequency, nChannels, nFormat, strOutputPath, buffer, nBufferLength, nEncodeMode, bIsBigEndian, nRawFrequency, nRawChannels);
+		}
+
 		// Encrypted files ////////////////////////////////
 		/// <summary>
 		/// A file encrypted by RecorderEncryptFile is a finite source of the file's length (XOR keeps

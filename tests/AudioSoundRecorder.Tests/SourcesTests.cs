@@ -99,6 +99,17 @@ namespace AudioSoundRecorder.Tests
 				}
 				// The split start from a device first sets the input's channel.
 				Assert.Equal(1, r.DJ.GetInputDeviceChannelDefault(1));
+				// Raw memory is read in the layout given (8-bit 8 kHz mono: 8 bytes a ms), in either resample mode.
+				var raws = new (Func<enumErrorCodes> start, int nMode)[] { (() => r.StartFromMemoryRaw(Output, memory, memory.Length, 0, false, 8000, 1), 0),
+					(() => r.StartSplitFromMemoryRaw(Left, Right, memory, memory.Length, 0, false, 8000, 1), 1) };
+				foreach (var raw in raws)
+				{
+					r.EncodeFormats.m_nResampleMode = (enumResampleModes)raw.nMode;
+					Assert.Equal(OK, raw.start());
+					Assert.Equal(memory.Length / 8L, host.Engine.nFiniteMs);
+					r.Stop();
+					Host.Expect(events, "started", "stopped True");
+				}
 			}
 			server.Stop();
 			File.Delete(strInput);
