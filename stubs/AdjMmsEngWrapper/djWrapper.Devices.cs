@@ -270,12 +270,10 @@ namespace AdjMmsEngWrapper
 			return StartWithFormat(nRecorder, nFormat, (nFrequency, nChannels) => RecorderStartParamFromFile(nRecorder, nFrequency, nChannels, 16, strOutputPath, strInputPath));
 		}
 
-		/// <summary>The memory is taken as 16-bit 44.1 kHz stereo (176.4 bytes a ms), as SoundLengthMs takes a file.</summary>
+		/// <summary>The memory is taken as raw 16-bit 44.1 kHz stereo (176.4 bytes a ms), as SoundLengthMs takes a file.</summary>
 		public short RecorderStartParamFromMemory(short nRecorder, int nFrequency, int nChannels, int nBits, string strOutputPath, byte[] buffer, int nBufferLength)
 		{
-			if (buffer == null || nBufferLength <= 0 || nBufferLength > buffer.Length)
-				return Result(ERR_GENERIC);
-			return StartFinite(nRecorder, strOutputPath, "", (long)(nBufferLength / 176.4), nFrequency, nChannels);
+			return RecorderStartParamFromMemoryRawW(nRecorder, nFrequency, nChannels, nBits, strOutputPath, buffer, nBufferLength, 1, false, 44100, 2);
 		}
 
 		public short RecorderStartFromMemory(short nRecorder, short nFormat, string strOutputPath, byte[] buffer, int nBufferLength)

@@ -113,8 +113,6 @@ namespace AdjMmsEngWrapper
 			short nEncodeMode, bool bIsBigEndian, int nRawFrequency, int nRawChannels)
 		{
 			double fBytesPerMs = RawBytesPerMs(nEncodeMode, nRawFrequency, nRawChannels);
-			if (Rec(nRecorder) == null)
-				return Result(ERR_INVALID_INDEX);
 			if (fBytesPerMs == 0 || buffer == null || nBufferLength <= 0 || nBufferLength > buffer.Length)
 				return Result(ERR_GENERIC);
 			return StartFinite(nRecorder, strOutputPath, "", (long)(nBufferLength / fBytesPerMs), nFrequency, nChannels);
