@@ -2922,8 +2922,7 @@ namespace AudioSoundRecorder
         /// <returns>Error code.</returns>
         public enumErrorCodes SnapshotViewSaveToFile(enumWaveSnapshotViewMode nMode, int nStartPos, int nEndPos, int nBitmapWidth, int nBitmapHeight, enumWaveformChannels nChannel, String strPathname, enumGraphicFormats nFormat, int nFormatParameter)
         {
-            // This path is not passed through CheckUnicodePathname, unlike the other file-writing
-            // methods.
+            strPathname = m_recorder.CheckUnicodePathname(strPathname, true);
             m_recorder.m_errorLast = (enumErrorCodes)( m_recorder.DJ.CreateWaveSnapshotViewOnSizedBitmap((short)(m_recorder.m_nRecorderIndex + 1000), (short)nMode, nStartPos, nEndPos, nBitmapWidth, nBitmapHeight, (short)nChannel, strPathname, (short)nFormat, nFormatParameter));
             return m_recorder.m_errorLast;
         }
@@ -3099,7 +3098,7 @@ namespace AudioSoundRecorder
         /// <returns>Error code.</returns>
         public enumErrorCodes SnapshotWindowSaveToFile(String strPathname, enumGraphicFormats nFormat, int nFormatParameter)
         {
-            // The path is passed unchanged, without CheckUnicodePathname.
+            strPathname = m_recorder.CheckUnicodePathname(strPathname, true);
             m_recorder.m_errorLast = (enumErrorCodes)( m_recorder.DJ.WaveformAnalyzerSnapshotWindowSaveToFile((short)(m_recorder.m_nRecorderIndex + 1000), strPathname, (short)nFormat, nFormatParameter));
             return m_recorder.m_errorLast;
         }
