@@ -948,12 +948,12 @@ namespace AudioSoundRecorder {
         /// ampersand inside this string (&) to pass Unicode strings</param>
         /// <returns>Error code</returns>
         public enumErrorCodes StartFromDirectSoundDevice(short nInputDevice, short nInputChannel, string strOutputPath) {
-            string strOur = CheckUnicodePathname(strOutputPath, true);
+            string strOutFormatted = CheckUnicodePathname(strOutputPath, true);
 
             // The input change and the channel selection come first. If either fails, the method
             // returns before the recording parameters are sent or the player's sound is closed.
             m_errorLast = (enumErrorCodes)DJ.RecorderChangeInput(m_nRecorderIndex, nInputDevice);
-            if (m_errorLast != (enumErrorCodes)enumErrorCodes.ERR_NOERROR) {
+            if (m_errorLast != enumErrorCodes.ERR_NOERROR) {
                 return m_errorLast;
             }
 
@@ -961,7 +961,7 @@ namespace AudioSoundRecorder {
             m_errorLast = (enumErrorCodes)DJ.SetInputDeviceChannelDefault(nInputDevice, nInputChannel);
             // If the channel selection fails, its code is returned as is, and the input change
             // made just above is not undone.
-            if (m_errorLast != (enumErrorCodes)enumErrorCodes.ERR_NOERROR) {
+            if (m_errorLast != enumErrorCodes.ERR_NOERROR) {
                 return m_errorLast;
             }
 
@@ -971,11 +971,11 @@ namespace AudioSoundRecorder {
             // Same resample branch as StartFromInputDevice.
             if (EncodeFormats.m_nResampleMode == enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT) {
                 m_errorLast = (enumErrorCodes)DJ.RecorderStart(m_nRecorderIndex,
-                        EncodeFormats.m_nResampleNativeFormat, strOur);
+                        EncodeFormats.m_nResampleNativeFormat, strOutFormatted);
             }
             else {
                 m_errorLast = (enumErrorCodes)DJ.RecorderStartParam(m_nRecorderIndex,
-                                EncodeFormats.m_nResampleCustomFrequency, EncodeFormats.m_nResampleCustomChannels, -1, strOur);
+                                EncodeFormats.m_nResampleCustomFrequency, EncodeFormats.m_nResampleCustomChannels, -1, strOutFormatted);
             }
 
             return m_errorLast;
@@ -1264,11 +1264,11 @@ namespace AudioSoundRecorder {
         /// of new output file. Note that it is recommended to use a wav file</param>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public enumErrorCodes RecorderStartUsingCodec(short nCodecIndex, short nCodecFormatIndex, String strOutputPath) {
-            String strOur = CheckUnicodePathname(strOutputPath, true);
+            String strOutFormatted = CheckUnicodePathname(strOutputPath, true);
 
             // Unlike the other start methods, this one sends no recording parameters and does not
             // close the player's sound before starting.
-            m_errorLast = (enumErrorCodes)DJ.RecorderStartACM(m_nRecorderIndex, nCodecIndex, nCodecFormatIndex, strOur);
+            m_errorLast = (enumErrorCodes)DJ.RecorderStartACM(m_nRecorderIndex, nCodecIndex, nCodecFormatIndex, strOutFormatted);
 
             return m_errorLast;
         }
@@ -1284,13 +1284,13 @@ namespace AudioSoundRecorder {
         /// of new output file. Note that it is recommended to use a wav file</param>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public enumErrorCodes RecorderStartUsingCodecWavFormat(byte[] pWavData, int sizeWavData, string strOutputPath) {
-            String strOur = CheckUnicodePathname(strOutputPath, true);
+            String strOutFormatted = CheckUnicodePathname(strOutputPath, true);
 
             // sizeWavData is handed over as given and not compared with pWavData.Length here, so
             // it must not exceed the array length. No recording parameters are sent and the
             // player's sound is not closed first.
             m_errorLast = (enumErrorCodes)DJ.RecorderStartACMWithWavData(m_nRecorderIndex, 
-				pWavData, sizeWavData, strOur);
+				pWavData, sizeWavData, strOutFormatted);
 
             return m_errorLast;
         }

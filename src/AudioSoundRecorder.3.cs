@@ -531,7 +531,7 @@ namespace AudioSoundRecorder
         public string MixerGetDesc(short nMixerIndex)
         {
             char[] strBuffer = new char[1024];
-            uint nRet = DJ.GetMixerDescDotNet((short)nMixerIndex, strBuffer, 1024);
+            uint nRet = DJ.GetMixerDescDotNet(nMixerIndex, strBuffer, 1024);
             if (nRet == 0)
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
@@ -548,25 +548,25 @@ namespace AudioSoundRecorder
         /// </summary>
         public enumErrorCodes MixerVolumeSet(short nIndex, enumComponentTypes nComponentType, int nValue)
         {
-            m_errorLast = (enumErrorCodes)DJ.MixerVolumeSet((short)nIndex, (short)nComponentType, nValue);
+            m_errorLast = (enumErrorCodes)DJ.MixerVolumeSet(nIndex, (short)nComponentType, nValue);
             return m_errorLast;
         }
 
         public enumErrorCodes MixerVolumeGet(short nIndex, enumComponentTypes nComponentType, ref int nValue)
         {
-            m_errorLast = (enumErrorCodes)DJ.MixerVolumeGet((short)nIndex, (short)nComponentType, ref nValue);
+            m_errorLast = (enumErrorCodes)DJ.MixerVolumeGet(nIndex, (short)nComponentType, ref nValue);
             return m_errorLast;
         }
 
         public enumErrorCodes MixerMuteSet(short nIndex, enumComponentTypes nComponentType, bool bMute)
         {
-            m_errorLast = (enumErrorCodes)DJ.MixerMuteSet((short)nIndex, (short)nComponentType, bMute);
+            m_errorLast = (enumErrorCodes)DJ.MixerMuteSet(nIndex, (short)nComponentType, bMute);
             return m_errorLast;
         }
 
         public enumErrorCodes MixerMuteGet(short nIndex, enumComponentTypes nComponentType, ref bool bMute)
         {
-            m_errorLast = (enumErrorCodes)DJ.MixerMuteGet((short)nIndex, (short)nComponentType, ref bMute);
+            m_errorLast = (enumErrorCodes)DJ.MixerMuteGet(nIndex, (short)nComponentType, ref bMute);
             return m_errorLast;
         }
 

@@ -229,17 +229,17 @@ namespace AudioSoundRecorder
 		// float RecorderEqualizerBandGetFrequency(int nRecorderHandle, int nIndex);
         public enumErrorCodes EqualizerBandFrequencyGet(int nIndex, ref float fFrequency)
         {
-			float nValue = DJ.RecorderEqualizerBandGetFrequency(m_nRecorderIndex, nIndex);
+			float fValue = DJ.RecorderEqualizerBandGetFrequency(m_nRecorderIndex, nIndex);
 			// Only a result above zero counts as a frequency. Zero or below is stored as the error
 			// code, and fFrequency is left unchanged.
-			if (nValue > 0)
+			if (fValue > 0)
 			{
-				fFrequency = nValue;
+				fFrequency = fValue;
 				m_errorLast = enumErrorCodes.ERR_NOERROR;
 			}
 			else
 			{
-				m_errorLast = (enumErrorCodes)((int)nValue);
+				m_errorLast = (enumErrorCodes)((int)fValue);
 			}
 			return m_errorLast;
 		}
@@ -333,7 +333,7 @@ namespace AudioSoundRecorder
             DJ.CloseSound(this.m_nPlayerIndex);
             // In native-format mode only m_nResampleNativeFormat is passed. Otherwise the custom
             // frequency and channels are used.
-            if ((int)this.EncodeFormats.m_nResampleMode == (int)enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT)
+            if (this.EncodeFormats.m_nResampleMode == enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT)
                 m_errorLast = (enumErrorCodes)DJ.RecorderStartFromAsioDeviceW(this.m_nRecorderIndex, EncodeFormats.m_nResampleNativeFormat, nDeviceIndex, nFirstChannel, 2, strPathname);
             else
                 m_errorLast = (enumErrorCodes)DJ.RecorderStartParamFromAsioDeviceW(this.m_nRecorderIndex, EncodeFormats.m_nResampleCustomFrequency, EncodeFormats.m_nResampleCustomChannels, -1, nDeviceIndex, nFirstChannel, 2, strPathname);
@@ -346,7 +346,7 @@ namespace AudioSoundRecorder
             this.SendRecordingParameters();
             DJ.CloseSound(this.m_nPlayerIndex);
             // Player sources use the same native-versus-custom split as the ASIO start.
-            if ((int)this.EncodeFormats.m_nResampleMode == (int)enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT)
+            if (this.EncodeFormats.m_nResampleMode == enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT)
                 m_errorLast = (enumErrorCodes)DJ.RecorderStartFromPlayerW(this.m_nRecorderIndex, nPlayerHandle, bApplyBeforeEffects, EncodeFormats.m_nResampleNativeFormat, strOutputPath);
             else
                 m_errorLast = (enumErrorCodes)DJ.RecorderStartParamFromPlayerW(this.m_nRecorderIndex, nPlayerHandle, bApplyBeforeEffects, EncodeFormats.m_nResampleCustomFrequency, EncodeFormats.m_nResampleCustomChannels, -1, strOutputPath);
@@ -364,7 +364,7 @@ namespace AudioSoundRecorder
 
             this.SendRecordingParameters();
             DJ.CloseSound(this.m_nPlayerIndex);
-            if ((int)this.EncodeFormats.m_nResampleMode == (int)enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT)
+            if (this.EncodeFormats.m_nResampleMode == enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT)
                 m_errorLast = (enumErrorCodes)DJ.RecorderStartFromPlayerW(this.m_nRecorderIndex, nPlayerHandle, bApplyBeforeEffects, EncodeFormats.m_nResampleNativeFormat, strPathname);
             else
                 m_errorLast = (enumErrorCodes)DJ.RecorderStartParamFromPlayerW(this.m_nRecorderIndex, nPlayerHandle, bApplyBeforeEffects, EncodeFormats.m_nResampleCustomFrequency, EncodeFormats.m_nResampleCustomChannels, -1, strPathname);
@@ -375,14 +375,14 @@ namespace AudioSoundRecorder
 		{
 			// A negative result is an error code. On an error the method returns 0, so the caller
 			// must check m_errorLast to tell a failure from a tag that is not available.
-			Int16 tmp = (short)DJ.IsTagAvailable((short)(m_nRecorderIndex+1000), (short)nTagType);
-			if (tmp >= 0)
+			Int16 nRet = DJ.IsTagAvailable((short)(m_nRecorderIndex+1000), (short)nTagType);
+			if (nRet >= 0)
 			{
 				m_errorLast = enumErrorCodes.ERR_NOERROR;
-				return tmp;
+				return nRet;
 			}
 			
-			m_errorLast = (enumErrorCodes)tmp;
+			m_errorLast = (enumErrorCodes)nRet;
 			return 0;
 		}
 

@@ -188,7 +188,7 @@ namespace AudioSoundRecorder
 			recording.nEncodeOggMode = (short)EncodeFormats.OGG.m_nEncodeMode;
 			recording.fEncodeOggQuality = EncodeFormats.OGG.m_fQuality;
 			recording.nEncodeOggBitrate = EncodeFormats.OGG.m_nBitrate;
-			recording.nEncodeOggResampleFreq = (int)EncodeFormats.OGG.m_nResampleFrequency;
+			recording.nEncodeOggResampleFreq = EncodeFormats.OGG.m_nResampleFrequency;
 			if(EncodeFormats.OGG.m_bDownmix)
 				recording.bEncodeOggDownmix = 1;
 			else

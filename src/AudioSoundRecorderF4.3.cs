@@ -396,11 +396,8 @@ namespace AudioSoundRecorder
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public int GetMixersCount()
         {
-            int retv;
-
             // Passes the engine's count through unchanged and leaves m_errorLast as it was.
-            retv = DJ.GetMixersCount();
-            return retv;
+            return DJ.GetMixersCount();
         }
 
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -338,7 +338,7 @@ namespace AudioSoundRecorder
                     break;
 
                 case DjMessages.UM_CD_COVER_URLS_AVAIL:
-                    CdPlayerExEventArgs CdCoverURLsAvailableEvent2;
+                    CdPlayerExEventArgs CdCoverURLsAvailableExEvent;
                     // The older event fires only when lParam is zero. The Ex event always fires
                     // and carries lParam as the result code, which also replaces the stored last
                     // error.
@@ -350,12 +350,12 @@ namespace AudioSoundRecorder
                             CdCoverURLsAvailable(this, CdCoverURLsAvailableEvent);
                     }
 
-                    CdCoverURLsAvailableEvent2 = new CdPlayerExEventArgs();
-                    CdCoverURLsAvailableEvent2.nCdDriveIndex = (short)nWParam;
+                    CdCoverURLsAvailableExEvent = new CdPlayerExEventArgs();
+                    CdCoverURLsAvailableExEvent.nCdDriveIndex = (short)nWParam;
                     m_errorLast = (enumErrorCodes)nLParam;
-                    CdCoverURLsAvailableEvent2.nResult = m_errorLast;
+                    CdCoverURLsAvailableExEvent.nResult = m_errorLast;
                     if (CdCoverURLsAvailableEx != null)
-                        CdCoverURLsAvailableEx(this, CdCoverURLsAvailableEvent2);
+                        CdCoverURLsAvailableEx(this, CdCoverURLsAvailableExEvent);
                     break;
 
                 case DjMessages.UM_CD_COVER_SMALL_FILE_AVAIL:
@@ -462,11 +462,11 @@ namespace AudioSoundRecorder
                     WaveAnalysisDoneEvent.fPeakDurationInMs = peakDuration;
                     // wParam is the player index, used both for the duration above and for the
                     // peak query.
-                    short n = (short)nWParam;
+                    short nAnalyzedPlayerIndex = (short)nWParam;
                     // With no peaks the engine is not asked for the maxima, and nMaxPeakLeft and
                     // nMaxPeakRight keep their initial values.
                     if (numberOfCWaveAnalysisDetectedPeaks != 0)
-                        DJ.GetSoundWaveformMaxPeaks(n, ref WaveAnalysisDoneEvent.nMaxPeakLeft, ref WaveAnalysisDoneEvent.nMaxPeakRight);
+                        DJ.GetSoundWaveformMaxPeaks(nAnalyzedPlayerIndex, ref WaveAnalysisDoneEvent.nMaxPeakLeft, ref WaveAnalysisDoneEvent.nMaxPeakRight);
 
                     if (WaveAnalysisDone != null)
                         WaveAnalysisDone(this, WaveAnalysisDoneEvent);
@@ -653,7 +653,7 @@ namespace AudioSoundRecorder
 
                 case DjMessages.UM_WAVEANALYZER_MOUSE_ACTION:
                     nPlayerIndex = (short)(nWParam);
-                    int nMouseActionPosition = (Int32)(nLParam);
+                    int nMouseActionPosition = nLParam;
                     // The engine fills the descriptor for the action identified by lParam. Two
                     // events are raised from it, and the second also carries the x and y
                     // positions.
@@ -689,7 +689,7 @@ namespace AudioSoundRecorder
 
                 // The engine asks for the recording to stop; no event is raised here.
                 case DjMessages.UM_RECORDING_NEEDS_STOP:
-                    DJ.RecorderStop((short)m_nRecorderIndex, true);
+                    DJ.RecorderStop(m_nRecorderIndex, true);
                     break;
 
                 case DjMessages.UM_WAVEANALYZER_LINE_MOVED:
@@ -783,7 +783,7 @@ namespace AudioSoundRecorder
                 case DjMessages.UM_REC_OUTPUT_FILE_SWITCH:
                     RecordingOutputFileSwitchEventArgs RecordingOutputFileSwitchEvent = new RecordingOutputFileSwitchEventArgs
                     {
-                        nFileId = (int)nLParam
+                        nFileId = nLParam
                     };
 
                     if (RecordingOutputFileSwitch != null)
@@ -864,14 +864,13 @@ namespace AudioSoundRecorder
                     AudioExtractFromVideoDoneEventArgs AudioExtractFromVideoDoneEvent = new AudioExtractFromVideoDoneEventArgs();
                     // Only the low 16 bits of lParam are kept, sign-extended, and read as the
                     // error code.
-                    short nPercentage = (Int16)nLParam;
-                    AudioExtractFromVideoDoneEvent.nResult = (enumErrorCodes)nPercentage;
+                    AudioExtractFromVideoDoneEvent.nResult = (enumErrorCodes)(Int16)nLParam;
                     if (AudioExtractFromVideoDone != null)
                         AudioExtractFromVideoDone.Invoke(this, AudioExtractFromVideoDoneEvent);
                     break;
 
                 case DjMessages.UM_WAVESCROLLER_MOUSE_ACTION:
-                    nMouseActionPosition = (Int32)(nLParam);
+                    nMouseActionPosition = nLParam;
                     IntPtr hWndWaveformScroller = (System.IntPtr)0;
                     MOUSE_ACTION_DESC_2 MouseActionDescriptor = new MOUSE_ACTION_DESC_2();
                     // The engine fills both the descriptor and the handle of the scroller that
@@ -969,7 +968,7 @@ namespace AudioSoundRecorder
 
                 case DjMessages.UM_WAVEANALYZER_GRAPHITEM_CLICK:
                     nPlayerIndex = (short)(nWParam);
-                    nMouseActionPosition = (Int32)(nLParam);
+                    nMouseActionPosition = nLParam;
                     MOUSE_ACTION_DESC_3 MouseActionDescriptor3 = new MOUSE_ACTION_DESC_3();
                     if (DJ.WaveformAnalyzerMouseActionGet3(nPlayerIndex, nMouseActionPosition, MouseActionDescriptor3) != 0)
                         return;
@@ -993,7 +992,7 @@ namespace AudioSoundRecorder
 
                 case DjMessages.UM_WAVEANALYZER_GRAPHITEM_DBLCLICK:
                     nPlayerIndex = (short)(nWParam);
-                    nMouseActionPosition = (Int32)(nLParam);
+                    nMouseActionPosition = nLParam;
                     MOUSE_ACTION_DESC_3 MouseActionDescriptor4 = new MOUSE_ACTION_DESC_3();
                     if (DJ.WaveformAnalyzerMouseActionGet3(nPlayerIndex, nMouseActionPosition, MouseActionDescriptor4) != 0)
                         return;
@@ -1021,30 +1020,30 @@ namespace AudioSoundRecorder
                 case DjMessages.UM_CD_ERROR:
                     // wParam is narrowed to short and passed as the first argument of
                     // CdRippingInfoGet; lParam is the read position in bytes.
-                    short nCdPositionInBytes = (short)(nWParam);
-                    int nCdErrorReadPosition = (Int32)(nLParam);
+                    short nCdErrorPlayerIndex = (short)(nWParam);
+                    int nCdErrorReadPosition = nLParam;
                     CdDriveReadErrorEventArgs CdDriveReadErrorEvent = new CdDriveReadErrorEventArgs();
                     CdDriveReadErrorEvent.nPositionInBytes = nCdErrorReadPosition;
                     Int32 nInt32CdDriveIndex = 0;
                     // The engine fills the track index, the drive index as an Int32, and the
                     // position in milliseconds.
-                    DJ.CdRippingInfoGet(nCdPositionInBytes, ref CdDriveReadErrorEvent.nCdTrackIndex, ref nInt32CdDriveIndex, ref CdDriveReadErrorEvent.nPositionInMs);
+                    DJ.CdRippingInfoGet(nCdErrorPlayerIndex, ref CdDriveReadErrorEvent.nCdTrackIndex, ref nInt32CdDriveIndex, ref CdDriveReadErrorEvent.nPositionInMs);
                     CdDriveReadErrorEvent.nCdDriveIndex = (short)nInt32CdDriveIndex;
                     if (CdDriveReadError != null)
                         CdDriveReadError.Invoke(this, CdDriveReadErrorEvent);
                     break;
 
                 case DjMessages.UM_CD_SPEED_CHANGE:
-                    short nPlayerIndexUnused = (short)(nWParam);
-                    int nSpeedCd = (Int32)(nLParam);
+                    short nCdSpeedPlayerIndex = (short)(nWParam);
+                    int nSpeedCd = nLParam;
                     CdDriveSpeedChangeEventArgs CdDriveSpeedChangeEvent = new CdDriveSpeedChangeEventArgs();
-                    Int32 nCdDriveDrive = 0;
-                    Int16 nCdReadPosition = 0;
+                    Int32 nCdDriveIndex = 0;
+                    Int16 nCdTrackIndex = 0;
                     Int32 nReadPosInMs = 0;
                     // Only the drive index is kept from this call; the other two outputs are
                     // discarded. lParam is the new speed.
-                    DJ.CdRippingInfoGet(nPlayerIndexUnused, ref nCdReadPosition, ref nCdDriveDrive, ref nReadPosInMs);
-                    CdDriveSpeedChangeEvent.nCdDriveIndex = (short)nCdDriveDrive;
+                    DJ.CdRippingInfoGet(nCdSpeedPlayerIndex, ref nCdTrackIndex, ref nCdDriveIndex, ref nReadPosInMs);
+                    CdDriveSpeedChangeEvent.nCdDriveIndex = (short)nCdDriveIndex;
                     CdDriveSpeedChangeEvent.nNewSpeed = nSpeedCd;
                     if (CdDriveSpeedChange != null)
                         CdDriveSpeedChange.Invoke(this, CdDriveSpeedChangeEvent);
@@ -1092,16 +1091,16 @@ namespace AudioSoundRecorder
 
                 case DjMessages.UM_DOWNLOADER_SESSION_COMPLETED:
                     DownloaderEventArgs DownloaderSessionCompletedEvent = new DownloaderEventArgs();
-                    DownloaderSessionCompletedEvent.nUniqueId = (int)nWParam;
+                    DownloaderSessionCompletedEvent.nUniqueId = nWParam;
                     if (DownloaderSessionCompleted != null)
                         DownloaderSessionCompleted.Invoke(this, DownloaderSessionCompletedEvent);
                     break;
 
                 case DjMessages.UM_DOWNLOADER_SESSION_FAILED:
                     DownloaderSessionFailedEventArgs DownloaderSessionFailedEvent = new DownloaderSessionFailedEventArgs();
-                    DownloaderSessionFailedEvent.nUniqueId = (int)nWParam;
+                    DownloaderSessionFailedEvent.nUniqueId = nWParam;
                     // The low word of lParam, sign-extended, is the engine error code.
-                    DownloaderSessionFailedEvent.nDjErrorCode = (enumErrorCodes)(Int16)((int)(nLParam) & 0xFFFF);
+                    DownloaderSessionFailedEvent.nDjErrorCode = (enumErrorCodes)(Int16)(nLParam & 0xFFFF);
                     Boolean bReportDownloadFailureToApplication = false;
                     // File failures carry a cause in the high word, and timeouts carry none. Any
                     // other code means lParam is a whole Windows SDK error code, and it goes
@@ -1136,7 +1135,7 @@ namespace AudioSoundRecorder
                     {
                         // This is set only on this path; for the codes handled above,
                         // nWinSdkErrorCode keeps its initial value.
-                        DownloaderSessionFailedEvent.nWinSdkErrorCode = (int)nLParam;
+                        DownloaderSessionFailedEvent.nWinSdkErrorCode = nLParam;
 
                         // These constants are compared against the full 32-bit lParam, not the low
                         // word.
@@ -1151,20 +1150,20 @@ namespace AudioSoundRecorder
                             // An external stop is reported as DownloaderSessionStopped instead of
                             // a failure. The return skips both DownloaderSessionFailed and
                             // DownloaderSessionStop.
-                            case (UInt32)(nDownloaderExternalStopErrorCode):
+                            case nDownloaderExternalStopErrorCode:
                                 DownloaderEventArgs DownloaderSessionStoppedEvent = new DownloaderEventArgs();
-                                DownloaderSessionStoppedEvent.nUniqueId = (int)nWParam;
+                                DownloaderSessionStoppedEvent.nUniqueId = nWParam;
                                 if (DownloaderSessionStopped != null)
                                     DownloaderSessionStopped.Invoke(this, DownloaderSessionStoppedEvent);
                                 return;
 
                             // These two codes are remapped to the engine's own not-found codes.
                             // Any other code keeps the value taken from the low word.
-                            case (UInt32)(nError404UrlNotFound):
+                            case nError404UrlNotFound:
                                 DownloaderSessionFailedEvent.nDjErrorCode = enumErrorCodes.ERR_DOWNLOADER_URL_NOT_FOUND;
                                 break;
 
-                            case (UInt32)(nError2xxButFileNotFound):
+                            case nError2xxButFileNotFound:
                                 DownloaderSessionFailedEvent.nDjErrorCode = enumErrorCodes.ERR_DOWNLOADER_FILE_NOT_FOUND;
                                 break;
                         }
@@ -1179,7 +1178,7 @@ namespace AudioSoundRecorder
 
                 case DjMessages.UM_DOWNLOADER_SESSION_PROGRESS:
                     DownloaderSessionProgressEventArgs DownloaderSessionProgressEvent = new DownloaderSessionProgressEventArgs();
-                    DownloaderSessionProgressEvent.nUniqueId = (int)nWParam;
+                    DownloaderSessionProgressEvent.nUniqueId = nWParam;
                     // Progress is the low 16 bits of lParam.
                     DownloaderSessionProgressEvent.nProgressPerc = (Int16)(nLParam);
                     if (DownloaderSessionProgress != null)
@@ -1188,7 +1187,7 @@ namespace AudioSoundRecorder
 
                 case DjMessages.UM_DOWNLOADER_SESSION_STARTED:
                     DownloaderEventArgs DownloaderSessionStartedEvent = new DownloaderEventArgs();
-                    DownloaderSessionStartedEvent.nUniqueId = (int)nWParam;
+                    DownloaderSessionStartedEvent.nUniqueId = nWParam;
                     if (DownloaderSessionStarted != null)
                         DownloaderSessionStarted.Invoke(this, DownloaderSessionStartedEvent);
                     break;
@@ -1204,7 +1203,7 @@ namespace AudioSoundRecorder
 
                 case DjMessages.UM_COREAUDIO_DEVICE_PART_CHANGE:
                     CoreAudioDevicePartVolumeChangeEventArgs CoreAudioDevicePartVolumeChangeEvent = new CoreAudioDevicePartVolumeChangeEventArgs();
-                    CoreAudioDevicePartVolumeChangeEvent.nDeviceIndex = (Int32)nWParam;
+                    CoreAudioDevicePartVolumeChangeEvent.nDeviceIndex = nWParam;
                     CoreAudioDevicePartVolumeChangeEvent.nDataFlow = (enumCoreAudioDataFlows)(nLParam & 0xFFFF);
                     // The low word is the data flow and the high word the part index, kept as
                     // 0..65535.
@@ -1215,10 +1214,9 @@ namespace AudioSoundRecorder
 
                 case DjMessages.UM_METATAGCHANGED:
                     {
-                        short nUnique = (short)(nWParam);
                         // AnalyzeFile runs for the index in wParam before MetaTagChanged is
                         // raised.
-                        DJ.AnalyzeFile(nUnique);
+                        DJ.AnalyzeFile((short)nWParam);
                         EventArgs MetaTagChangedEvent = new EventArgs();
                         if (MetaTagChanged != null)
                             MetaTagChanged.Invoke(this, MetaTagChangedEvent);

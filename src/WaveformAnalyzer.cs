@@ -1122,8 +1122,7 @@ namespace AudioSoundRecorder
                 m_recorder.m_errorLast = enumErrorCodes.ERR_NOERROR;
                 // The whole buffer is turned into a string; the zero characters left after the
                 // name are cut, then whitespace is trimmed.
-                String aString = new string(strFriendlyName);
-                return aString.TrimEnd('\0').Trim();
+                return new string(strFriendlyName).TrimEnd('\0').Trim();
 
             }
             else
@@ -1310,7 +1309,7 @@ namespace AudioSoundRecorder
             int nLineColor = m_recorder.ColorToInt(color);
             // The engine returns the new item's ID, with 0 meaning failure. The cause is then read
             // with GetLastError.
-            short retVal = m_recorder.DJ.WaveformAnalyzerGraphicItemVerticalLineAdd((short)(m_recorder.m_nRecorderIndex + 1000), strFriendlyName, nPositionInMs, nLineColor, (short)nMode, (short)nWidth, nReserved);
+            short retVal = m_recorder.DJ.WaveformAnalyzerGraphicItemVerticalLineAdd((short)(m_recorder.m_nRecorderIndex + 1000), strFriendlyName, nPositionInMs, nLineColor, (short)nMode, nWidth, nReserved);
             if (retVal == 0)
             {
                 // The error is taken from the engine's last-error state, because the return value
@@ -1374,8 +1373,7 @@ namespace AudioSoundRecorder
         {
 
             int nLineColor = m_recorder.ColorToInt(color);
-            // nWidth is already short; the cast changes nothing.
-            m_recorder.m_errorLast = (enumErrorCodes)( m_recorder.DJ.WaveformAnalyzerGraphicItemVerticalLineSetParams((short)(m_recorder.m_nRecorderIndex + 1000), nUniqueID, nLineColor, (short)nMode, (short)nWidth, nReserved));
+            m_recorder.m_errorLast = (enumErrorCodes)( m_recorder.DJ.WaveformAnalyzerGraphicItemVerticalLineSetParams((short)(m_recorder.m_nRecorderIndex + 1000), nUniqueID, nLineColor, (short)nMode, nWidth, nReserved));
             return m_recorder.m_errorLast;
         }
 
@@ -2205,8 +2203,7 @@ namespace AudioSoundRecorder
                 m_recorder.m_errorLast = enumErrorCodes.ERR_NOERROR;
                 // Uses only the nStrLen characters the engine reported, so no zero characters from
                 // the buffer remain.
-                String aString = new string(strFriendlyName, 0, nStrLen);
-                return aString.Trim();
+                return new string(strFriendlyName, 0, nStrLen).Trim();
             }
             else
             {
@@ -2244,8 +2241,7 @@ namespace AudioSoundRecorder
             {
                 m_recorder.m_errorLast = enumErrorCodes.ERR_NOERROR;
                 // Cut to the reported length, as in GraphicItemNameGet.
-                String aString = new string(strDescription, 0, nStrLen);
-                return aString.Trim();
+                return new string(strDescription, 0, nStrLen).Trim();
             }
             else
             {
@@ -2759,8 +2755,8 @@ namespace AudioSoundRecorder
             dllSettings.nWaveLineIntensityFactor = settings.nWaveLineIntensityFactor;
             dllSettings.colorWaveBackground = m_recorder.ColorToInt(settings.colorWaveBackground);
             dllSettings.bUseHalfColorsForPeaks = settings.bUseHalfColorsForPeaks == true ? ( short )1 : ( short )0;
-            // The selection mode is cast to int and then to short, to fit the engine's field.
-            dllSettings.nSelectionMode = (short)(int)settings.nSelectionMode;
+            // The selection mode is narrowed to short, to fit the engine's field.
+            dllSettings.nSelectionMode = (short)settings.nSelectionMode;
             dllSettings.colorWaveLineSelPeak = m_recorder.ColorToInt(settings.colorWaveLineSelPeak);
             dllSettings.colorWaveLineSelCenter = m_recorder.ColorToInt(settings.colorWaveLineSelCenter);
             dllSettings.colorWaveSelBackground = m_recorder.ColorToInt(settings.colorWaveSelBackground);
