@@ -79,8 +79,8 @@ namespace AdjMmsEngWrapper
 		internal static string CdDiscId()
 		{
 			int[] seconds = CdFrameOffsets().Select(nFrame => nFrame / 75).ToArray();
-			int nDigits = seconds.Take(CdTrackLengthsMs.Length).Sum(n => n.ToString().Sum(c => c - '0'));
-			return ((nDigits % 255) << 24 | (seconds[seconds.Length - 1] - seconds[0]) << 8 | CdTrackLengthsMs.Length).ToString("x8");
+			int nDigitSum = seconds.Take(CdTrackLengthsMs.Length).Sum(n => n.ToString().Sum(c => c - '0'));
+			return ((nDigitSum % 255) << 24 | (seconds[seconds.Length - 1] - seconds[0]) << 8 | CdTrackLengthsMs.Length).ToString("x8");
 		}
 
 		/// <summary>ERR_NOERROR when the drive holds its disc (the tray closed) and the track, when one is given, is on it.</summary>

@@ -55,7 +55,7 @@ namespace AdjMmsEngWrapper
 		internal bool						m_bFloatingPointQuality;
 
 		/// <summary>Runs f on the recorder of the index (not its player) and keeps its result; ERR_INVALID_INDEX when there is none.</summary>
-		private short WithRipRec(short nRecorder, Func<Recorder, short> f)
+		private short WithRecNotPlayer(short nRecorder, Func<Recorder, short> f)
 		{
 			Recorder rec = nRecorder >= 1000 ? null : Rec(nRecorder);
 			return Result(rec == null ? ERR_INVALID_INDEX : f(rec));
@@ -70,7 +70,7 @@ namespace AdjMmsEngWrapper
 		// CD ripping options ////////////////////////////////
 		public short CdRippingSetRange(short nRecorder, int nStartPosition, int nEndPosition, short nScaleUnits)
 		{
-			return WithRipRec(nRecorder, rec =>
+			return WithRecNotPlayer(nRecorder, rec =>
 			{
 				if (nScaleUnits < 0 || nScaleUnits >= RipRangeUnitsMs.Length)
 					return ERR_INVALID_INDEX;
@@ -84,7 +84,7 @@ namespace AdjMmsEngWrapper
 
 		public short CdRippingSetResampleParams(short nRecorder, int nFrequency, int nChannels, short nBitsPerSample)
 		{
-			return WithRipRec(nRecorder, rec =>
+			return WithRecNotPlayer(nRecorder, rec =>
 			{
 				rec.nRipFrequency = nFrequency;
 				rec.nRipChannels = nChannels;
@@ -95,7 +95,7 @@ namespace AdjMmsEngWrapper
 
 		public short CdRippingNormalizationEnable(short nRecorder, bool bEnable, float fTargetLevelPerc, float fBelowLevelPerc, float fAboveLevelPerc)
 		{
-			return WithRipRec(nRecorder, rec =>
+			return WithRecNotPlayer(nRecorder, rec =>
 			{
 				rec.bRipNormalize = bEnable;
 				rec.fRipNormTarget = fTargetLevelPerc;
@@ -129,7 +129,7 @@ namespace AdjMmsEngWrapper
 		// CD ripping automation ////////////////////////////////
 		public short CdRippingAutomationInit(short nRecorder, short nDrive, bool bSingleOutputFile, int nSingleFileInterTrackSilence, string strSingleFileOutputPath)
 		{
-			return WithRipRec(nRecorder, rec =>
+			return WithRecNotPlayer(nRecorder, rec =>
 			{
 				if (nDrive != 0)
 					return ERR_INVALID_INDEX;
@@ -148,7 +148,7 @@ namespace AdjMmsEngWrapper
 
 		public short CdRippingAutomationTrackAdd(short nRecorder, short nTrack, string strOutputPath)
 		{
-			return WithRipRec(nRecorder, rec =>
+			return WithRecNotPlayer(nRecorder, rec =>
 			{
 				if (rec.autoTracks == null || rec.nAutoTrack >= 0)
 					return ERR_NOT_AVAILABLE;
@@ -162,7 +162,7 @@ namespace AdjMmsEngWrapper
 		/// <summary>Rips the tracks added, one after the other, each with its own ripping messages.</summary>
 		public short CdRippingAutomationExec(short nRecorder)
 		{
-			short nError = WithRipRec(nRecorder, rec => rec.autoTracks == null || rec.autoTracks.Count == 0 || rec.nAutoTrack >= 0
+			short nError = WithRecNotPlayer(nRecorder, rec => rec.autoTracks == null || rec.autoTracks.Count == 0 || rec.nAutoTrack >= 0
 				|| m_ripRec != null || rec.nStatus != 0 ? ERR_NOT_AVAILABLE : CdCheck(rec.nAutoDrive));
 			if (nError != ERR_NOERROR)
 				return nError;

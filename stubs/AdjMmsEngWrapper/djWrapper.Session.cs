@@ -72,7 +72,7 @@ namespace AdjMmsEngWrapper
 
 		public short SplitWavRecordingEnable(short nRecorder, bool bEnable, int nChunkDurationInMs, string strChunkOutputPath, string strChunkFilenamePrefix)
 		{
-			return WithRipRec(nRecorder, rec =>
+			return WithRecNotPlayer(nRecorder, rec =>
 			{
 				if (bEnable && nChunkDurationInMs <= 0)
 					return ERR_GENERIC;
@@ -97,7 +97,7 @@ namespace AdjMmsEngWrapper
 		/// </summary>
 		private short SwitchOutput(short nRecorder, string strNewPath)
 		{
-			return WithRipRec(nRecorder, rec =>
+			return WithRecNotPlayer(nRecorder, rec =>
 			{
 				if (rec.nStatus == 0)
 					return ERR_NOT_AVAILABLE;
@@ -135,7 +135,7 @@ namespace AdjMmsEngWrapper
 		public int SwitchedOutputFileGetCount(short nRecorder)
 		{
 			int nCount = ERR_INVALID_INDEX;
-			WithRipRec(nRecorder, rec =>
+			WithRecNotPlayer(nRecorder, rec =>
 			{
 				nCount = rec.switchedFiles.Count;
 				return ERR_NOERROR;
@@ -147,7 +147,7 @@ namespace AdjMmsEngWrapper
 		private long SwitchedFileGet(short nRecorder, int nFileId, Func<SwitchedFile, long> get)
 		{
 			long nValue = ERR_INVALID_INDEX;
-			WithRipRec(nRecorder, rec =>
+			WithRecNotPlayer(nRecorder, rec =>
 			{
 				if (nFileId < 0 || nFileId >= rec.switchedFiles.Count)
 					return ERR_INVALID_INDEX;
@@ -180,7 +180,7 @@ namespace AdjMmsEngWrapper
 		// Session extras ////////////////////////////////
 		public short RecorderEncryptCurrentSession(short nRecorder, string strOutputPath, string strKey, bool bFreeContents)
 		{
-			return WithRipRec(nRecorder, rec =>
+			return WithRecNotPlayer(nRecorder, rec =>
 			{
 				if (string.IsNullOrEmpty(strOutputPath) || string.IsNullOrEmpty(strKey))
 					return ERR_GENERIC;
@@ -194,7 +194,7 @@ namespace AdjMmsEngWrapper
 		public short TagInfoAddToRecSession(short nRecorder, string strAuthor, string strTitle, string strAlbum, string strYear)
 		{
 			string[] values = { strAuthor, strTitle, strAlbum, strYear };
-			return WithRipRec(nRecorder, rec =>
+			return WithRecNotPlayer(nRecorder, rec =>
 			{
 				for (int i = 0; i < values.Length; i++)
 					if (!string.IsNullOrEmpty(values[i]))
@@ -217,7 +217,7 @@ namespace AdjMmsEngWrapper
 		/// </summary>
 		public short RequestUploadFileToFTP(short nRecorder, string strInputPathname, string strHost, string strUsername, string strPassword, int nPort, bool bPassiveMode, string strDirectory, string strFilename)
 		{
-			return WithRipRec(nRecorder, rec =>
+			return WithRecNotPlayer(nRecorder, rec =>
 			{
 				if (!File.Exists(strInputPathname))
 					return ERR_FILE_NOT_FOUND;

@@ -94,7 +94,7 @@ namespace AdjMmsEngWrapper
 			return m_recorders[nIndex];
 		}
 
-		/// <summary>Gives back ERR_NOERROR and keeps nResult as the engine's last error.</summary>
+		/// <summary>Gives back nResult and keeps it as the engine's last error.</summary>
 		internal short Result(short nResult)
 		{
 			m_nLastError = nResult;
