@@ -14,7 +14,7 @@ namespace AudioSoundRecorder.Tests
 	public class LastPieceSourcesTests
 	{
 		const enumErrorCodes OK = enumErrorCodes.ERR_NOERROR;
-		static readonly string Temp = Path.GetTempPath(), Output = Path.Combine(Temp, "piece.wav");
+		static readonly string Temp = Path.GetTempPath(), Output = Path.Combine(Temp, "session.wav");
 		static readonly string Left = Path.Combine(Temp, "left.wav"), Right = Path.Combine(Temp, "right.wav");
 
 		[Fact]
@@ -124,13 +124,13 @@ namespace AudioSoundRecorder.Tests
 			{
 				AudioSoundRecorder r = host.Recorder;
 				List<string> events = Host.Events(r);
-				Host.Refused(r, -3, r.SwitchOutputFile("b.wav"));
-				Host.Refused(r, -3, r.SwitchOutputFilesOnSplit(Left, Right));
-				Host.Refused(r, -2, r.SwitchedOutputFileGetPathname(0));
-				Host.Refused(r, -2, r.SwitchedOutputFileGetSize(-1));
-				Host.Refused(r, -2, r.SwitchedOutputFileGetDuration(1));
-				Host.Refused(r, -4, r.RequestUploadFileToFTP(strMissing, "ftp.invalid", "user", "pw", 21, false, "", "name.wav"));
-				Host.Refused(r, -4, r.SplitWavRecordingEnable(true, 40, strMissing, "chunk"));
+				Host.Refused(r, djWrapper.ERR_NOT_AVAILABLE, r.SwitchOutputFile("b.wav"));
+				Host.Refused(r, djWrapper.ERR_NOT_AVAILABLE, r.SwitchOutputFilesOnSplit(Left, Right));
+				Host.Refused(r, djWrapper.ERR_INVALID_INDEX, r.SwitchedOutputFileGetPathname(0));
+				Host.Refused(r, djWrapper.ERR_INVALID_INDEX, r.SwitchedOutputFileGetSize(-1));
+				Host.Refused(r, djWrapper.ERR_INVALID_INDEX, r.SwitchedOutputFileGetDuration(1));
+				Host.Refused(r, djWrapper.ERR_FILE_NOT_FOUND, r.RequestUploadFileToFTP(strMissing, "ftp.invalid", "user", "pw", 21, false, "", "name.wav"));
+				Host.Refused(r, djWrapper.ERR_FILE_NOT_FOUND, r.SplitWavRecordingEnable(true, 40, strMissing, "chunk"));
 				Application.DoEvents();
 				Assert.Empty(events);
 			}

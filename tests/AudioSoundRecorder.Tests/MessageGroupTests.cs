@@ -251,17 +251,17 @@ namespace AudioSoundRecorder.Tests
 		[Fact]
 		public void MouseActionsAndScrollsCarryTheEnginesDescriptionAndPosition()
 		{
-			short r = Analyzer().GraphicItemWaveRangeAdd("R", 3000, 4000, Color.Red, Color.Blue, 0);
+			short nRange = Analyzer().GraphicItemWaveRangeAdd("R", 3000, 4000, Color.Red, Color.Blue, 0);
 			// No member makes a mouse action: the test adds them where the engine keeps them (lParam says where).
 			var actions = R.DJ.m_mouseActions;
-			actions.Add(new djWrapper.MouseAction { nPlayerIndex = Player, nAction = 2, nUniqueIdGraphItem = r, nFlags = 8, xPos = 30, yPos = 40, nPressPosInPix = 70, nPressPosInMs = 1750 });
+			actions.Add(new djWrapper.MouseAction { nPlayerIndex = Player, nAction = 2, nUniqueIdGraphItem = nRange, nFlags = 8, xPos = 30, yPos = 40, nPressPosInPix = 70, nPressPosInMs = 1750 });
 			actions.Add(new djWrapper.MouseAction { hWndScroller = (IntPtr)0x4321, nAction = 1, nFlags = 2, xPos = 3, yPos = 4, nPressPosInPix = 5, nPressPosInMs = 600 });
 			int nAnalyzer = actions.Count - 2, nScroller = actions.Count - 1;
 			// On a graphic item the action is the mouse button; the item's type is the engine's.
 			foreach (var m in new[] { (M.UM_WAVEANALYZER_GRAPHITEM_CLICK, "WaveAnalyzerGraphicItemClick"), (M.UM_WAVEANALYZER_GRAPHITEM_DBLCLICK, "WaveAnalyzerGraphicItemDblClick") })
 			{
 				var click = Raise<WaveAnalyzerGraphItemClickEventArgs>(m.Item1, Player, nAnalyzer, m.Item2);
-				Assert.Equal(L(2, r, djWrapper.GRAPHIC_ITEM_WAVE_RANGE, 8, 30, 40), L((long)click.nButton, click.nUniqueID, (long)click.nGraphicItemType, click.nFlags, click.xPos, click.yPos));
+				Assert.Equal(L(2, nRange, djWrapper.GRAPHIC_ITEM_WAVE_RANGE, 8, 30, 40), L((long)click.nButton, click.nUniqueID, (long)click.nGraphicItemType, click.nFlags, click.xPos, click.yPos));
 				Assert.False(Raised(m.Item1, Player + 1, nAnalyzer, m.Item2));
 			}
 			var action = Raise<WaveAnalyzerMouseActionEventArgs>(M.UM_WAVEANALYZER_MOUSE_ACTION, Player, nAnalyzer, "WaveAnalyzerMouseAction");

@@ -26,12 +26,12 @@ namespace AudioSoundRecorder.Tests
 				r.RecordingFinalizationDone += (sender, e) => events.Add("finalized " + e.nResult);
 
 				Assert.Equal(enumErrorCodes.ERR_NOERROR, r.StartFromDjStudioPlayer(1, true, Path.GetTempFileName()));
-				host.Post(1184, r.m_nRecorderIndex, 0, () => events.Contains("paused"));
-				host.Post(1185, r.m_nRecorderIndex, 0, () => events.Contains("resumed"));
+				host.Post((int)AudioSoundRecorder.DjMessages.UM_RECORDING_PAUSED, r.m_nRecorderIndex, 0, () => events.Contains("paused"));
+				host.Post((int)AudioSoundRecorder.DjMessages.UM_RECORDING_RESUMED, r.m_nRecorderIndex, 0, () => events.Contains("resumed"));
 				Host.Expect(events, "started", "paused", "resumed");
 				// The engine reports a failure (lParam 0): the control stops the recorder, which then
 				// reports its own successful stop.
-				host.Post(1170, r.m_nRecorderIndex, 0, () => events.Contains("stopped True"));
+				host.Post((int)AudioSoundRecorder.DjMessages.UM_RECORDING_STOP, r.m_nRecorderIndex, 0, () => events.Contains("stopped True"));
 				Assert.Equal(new[] { "stopped False", "finalizing", "finalized ERR_NOERROR", "stopped True" }, events);
 				Assert.Equal(0, (int)r.Status);
 				short i = r.m_nRecorderIndex;
@@ -47,12 +47,12 @@ namespace AudioSoundRecorder.Tests
 			using (Host host = new Host())
 			{
 				AudioSoundRecorder r = host.Recorder;
-				host.Post(0x0002, 0, 0, () => (int)r.Status < 0);
+				host.Post((int)AudioSoundRecorder.DjMessages.WM_DESTROY, 0, 0, () => (int)r.Status < 0);
 				// A call on the removed recorder fails; a second WM_DESTROY leaves that error as it is,
 				// since the teardown, which clears the last error, does not run again.
 				Assert.NotEqual(enumErrorCodes.ERR_NOERROR, r.FilterReset());
 				enumErrorCodes nError = r.LastError;
-				host.Post(0x0002, 0, 0, () => true);
+				host.Post((int)AudioSoundRecorder.DjMessages.WM_DESTROY, 0, 0, () => true);
 				Host.PumpUntil(() => false);
 				Assert.Equal(nError, r.LastError);
 			}

@@ -110,15 +110,15 @@ namespace AudioSoundRecorder.Tests
 				AudioSoundRecorder r = host.Recorder;
 				enumFilterNames name = 0;
 				enumFilterTypes type = 0;
-				float f1 = 0, f2 = 0, fGain = 0, fTime = 0;
+				float fFrequency1 = 0, fFrequency2 = 0, fGain = 0, fTime = 0;
 				Assert.Equal(OK, r.FilterApply((enumFilterNames)1, (enumFilterTypes)2, 500, 2000, 50, 100));
 				Assert.Equal(0.5f, host.Engine.fFilterGain);
 				Assert.Equal(OK, r.FilterParametersSet(300, 3000, 25, 200));
 				Assert.Equal(0.25f, host.Engine.fFilterGain);
-				Assert.Equal(OK, r.FilterParametersGet(ref name, ref type, ref f1, ref f2, ref fGain, ref fTime));
+				Assert.Equal(OK, r.FilterParametersGet(ref name, ref type, ref fFrequency1, ref fFrequency2, ref fGain, ref fTime));
 				Assert.Equal(((enumFilterNames)1, (enumFilterTypes)2, 25f), (name, type, fGain));
 				Assert.Equal(OK, r.FilterReset());
-				Assert.True(r.FilterParametersGet(ref name, ref type, ref f1, ref f2, ref fGain, ref fTime) < 0);
+				Assert.True(r.FilterParametersGet(ref name, ref type, ref fFrequency1, ref fFrequency2, ref fGain, ref fTime) < 0);
 			}
 		}
 
