@@ -76,8 +76,7 @@ namespace AudioSoundRecorder {
             retVal = DJ.GetInputDeviceDescDotNet(nInputDevice, description, (uint)description.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(description);
-                return s.TrimEnd('\0').Trim();
+                return new string(description).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -123,8 +122,7 @@ namespace AudioSoundRecorder {
                                                       (uint)description.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(description);
-                return s.TrimEnd('\0').Trim();
+                return new string(description).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -248,8 +246,7 @@ namespace AudioSoundRecorder {
             retVal = DJ.GetCdDriveDescDotNet((short)nCdDriveIndex, description, (uint)description.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(description);
-                return s.TrimEnd('\0').Trim();
+                return new string(description).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -271,8 +268,7 @@ namespace AudioSoundRecorder {
             retVal = DJ.GetCdDriveLetterDotNet((short)nCdDriveIndex, description, (uint)description.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(description);
-                return s.TrimEnd('\0').Trim();
+                return new string(description).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -316,8 +312,7 @@ namespace AudioSoundRecorder {
                                                   identification, (uint)identification.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(identification);
-                return s.TrimEnd('\0').Trim();
+                return new string(identification).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -381,8 +376,7 @@ namespace AudioSoundRecorder {
                                                  pathname, (uint)pathname.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(pathname);
-                return s.TrimEnd('\0').Trim();
+                return new string(pathname).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -457,8 +451,7 @@ namespace AudioSoundRecorder {
             retVal = DJ.GetSupportedRecordFormatDescDotNet(nInputDevice, nFormatIndex, format, (uint)format.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(format);
-                return s.TrimEnd('\0').Trim();
+                return new string(format).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -577,8 +570,7 @@ namespace AudioSoundRecorder {
                                                  pathname, (uint)pathname.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(pathname);
-                return s.TrimEnd('\0').Trim();
+                return new string(pathname).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -604,8 +596,7 @@ namespace AudioSoundRecorder {
                                                  pathname, (uint)pathname.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(pathname);
-                return s.TrimEnd('\0').Trim();
+                return new string(pathname).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -641,8 +632,7 @@ namespace AudioSoundRecorder {
                                                 infoBuffer, (uint)infoBuffer.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(infoBuffer);
-                return s.TrimEnd('\0').Trim();
+                return new string(infoBuffer).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -870,12 +860,12 @@ namespace AudioSoundRecorder {
         public enumErrorCodes RecorderStart(int nFrequency, int nChannels, int nBits, string strOutputPath) {
             // This overload takes frequency, channels and bits from its arguments and ignores the
             // resample settings in EncodeFormats.
-            string s = CheckUnicodePathname(strOutputPath, true);
+            string strOutFormatted = CheckUnicodePathname(strOutputPath, true);
             SendRecordingParameters();
             DJ.CloseSound(m_nPlayerIndex);
 
             m_errorLast = (enumErrorCodes)DJ.RecorderStartParam(m_nRecorderIndex, nFrequency,
-                                                                 nChannels, nBits, s);
+                                                                 nChannels, nBits, strOutFormatted);
 
             return m_errorLast;
         }
@@ -892,12 +882,12 @@ namespace AudioSoundRecorder {
         /// ampersand inside this string (&) to pass Unicode strings</param>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public enumErrorCodes RecorderStart(short nFormatIndex, string strOutputPath) {
-            string s = CheckUnicodePathname(strOutputPath, true);
+            string strOutFormatted = CheckUnicodePathname(strOutputPath, true);
             SendRecordingParameters();
             DJ.CloseSound(m_nPlayerIndex);
 
             // The format index comes from the argument, not from EncodeFormats.
-            m_errorLast = (enumErrorCodes)DJ.RecorderStart(m_nRecorderIndex, nFormatIndex, s);
+            m_errorLast = (enumErrorCodes)DJ.RecorderStart(m_nRecorderIndex, nFormatIndex, strOutFormatted);
 
             return m_errorLast;
         }
@@ -914,7 +904,7 @@ namespace AudioSoundRecorder {
         /// ampersand inside this string (&) to pass Unicode strings</param>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public enumErrorCodes StartFromInputDevice(string strOutputPath) {
-            string s = CheckUnicodePathname(strOutputPath, true);
+            string strOutFormatted = CheckUnicodePathname(strOutputPath, true);
             // Same preparation order as the other start methods, before the resample branch.
             SendRecordingParameters();
             DJ.CloseSound(m_nPlayerIndex);
@@ -924,11 +914,11 @@ namespace AudioSoundRecorder {
             // passed as -1.
             if (EncodeFormats.m_nResampleMode == enumResampleModes.RESAMPLE_MODE_NATIVE_FORMAT) {
                 m_errorLast = (enumErrorCodes)DJ.RecorderStart(m_nRecorderIndex, 
-						EncodeFormats.m_nResampleNativeFormat, s);
+						EncodeFormats.m_nResampleNativeFormat, strOutFormatted);
             }
             else {
                 m_errorLast = (enumErrorCodes)DJ.RecorderStartParam(m_nRecorderIndex,
-                                EncodeFormats.m_nResampleCustomFrequency, EncodeFormats.m_nResampleCustomChannels, -1, s);
+                                EncodeFormats.m_nResampleCustomFrequency, EncodeFormats.m_nResampleCustomChannels, -1, strOutFormatted);
             }
 
             return m_errorLast;
@@ -1110,8 +1100,8 @@ namespace AudioSoundRecorder {
         [EditorBrowsable(EditorBrowsableState.Never)]
         public enumErrorCodes RecordedSoundSaveToDisk(string strPathname) {
             // The save path is formatted with the output flag true before it is handed on.
-            string s = CheckUnicodePathname(strPathname, true);
-            m_errorLast = RecordedSound.SaveToDisk(s);
+            string strPathnameFormatted = CheckUnicodePathname(strPathname, true);
+            m_errorLast = RecordedSound.SaveToDisk(strPathnameFormatted);
 
             return m_errorLast;
         }
@@ -1146,8 +1136,7 @@ namespace AudioSoundRecorder {
             retVal = DJ.GetFormattedTime(0, (uint)nTimeInMs, time, (uint)64, bShowHour, bShowMs);
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(time);
-                return s.TrimEnd('\0').Trim();
+                return new string(time).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;
@@ -1180,8 +1169,7 @@ namespace AudioSoundRecorder {
             retVal = DJ.GetOutputDescDotNet(nOutputIndex, description, (uint)description.GetLength(0));
             if (retVal == 0) {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                string s = new string(description);
-                return s.TrimEnd('\0').Trim();
+                return new string(description).TrimEnd('\0').Trim();
             }
             else {
                 m_errorLast = (enumErrorCodes)retVal;

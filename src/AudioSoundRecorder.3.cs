@@ -256,8 +256,7 @@ namespace AudioSoundRecorder
             if (nRet == 0)
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                String strTemp = new string(strBuffer);
-                return strTemp.TrimEnd('\0').Trim();
+                return new string(strBuffer).TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)nRet;
             return "";
@@ -300,8 +299,7 @@ namespace AudioSoundRecorder
             if (nRet == 0)
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                String strTemp = new string(strBuffer);
-                return strTemp.TrimEnd('\0').Trim();
+                return new string(strBuffer).TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)nRet;
             return "";
@@ -447,8 +445,7 @@ namespace AudioSoundRecorder
             if (nRet == 0)
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                String strTemp = new string(strBuffer);
-                return strTemp.TrimEnd('\0').Trim();
+                return new string(strBuffer).TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)nRet;
             return "";
@@ -535,8 +532,7 @@ namespace AudioSoundRecorder
             if (nRet == 0)
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                String strTemp = new string(strBuffer);
-                return strTemp.TrimEnd('\0').Trim();
+                return new string(strBuffer).TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)nRet;
             return "";

@@ -397,8 +397,7 @@ namespace AudioSoundRecorder
 			if (res == 0)
 			{
 				m_errorLast = enumErrorCodes.ERR_NOERROR;
-				String retVal = new String(szBuffer);
- 				return retVal.TrimEnd('\0').Trim();
+				return new String(szBuffer).TrimEnd('\0').Trim();
 			}
 			
 			m_errorLast = (enumErrorCodes)res;

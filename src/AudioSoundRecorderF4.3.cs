@@ -408,14 +408,12 @@ namespace AudioSoundRecorder
             // Only 0 counts as success; failure yields an empty string with the code stored in
             // m_errorLast.
             char[] desc = new char[1024];
-            string tmp;
 
             retv = DJ.GetMixerDescDotNet(nMixerIndex, desc, 1024);
             if (retv == 0)
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                tmp = new string(desc);
-                return tmp.TrimEnd('\0').Trim();
+                return new string(desc).TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)retv;
             return "";
@@ -791,15 +789,13 @@ namespace AudioSoundRecorder
         {
             char[] pPathname = new char[1024];
             Int16 retv;
-            string tmp;
 
             // Same 1024-character buffer convention as GetMixerDesc; only 0 counts as success.
             retv = DJ.SwitchedOutputFileGetPathname(m_nRecorderIndex, nFileId, pPathname, 1024);
             if (retv == 0)
             {
                 m_errorLast = enumErrorCodes.ERR_NOERROR;
-                tmp = new string(pPathname);
-                return tmp.TrimEnd('\0').Trim();
+                return new string(pPathname).TrimEnd('\0').Trim();
             }
             m_errorLast = (enumErrorCodes)retv;
             return "";
