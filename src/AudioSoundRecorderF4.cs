@@ -444,12 +444,12 @@ namespace AudioSoundRecorder
 
                 case DjMessages.UM_WAVE_ANALYSIS_STOP:
                     WaveAnalysisStopEventArgs WaveAnalysisStopEvent = new WaveAnalysisStopEventArgs();
-                    Int32 numberOfCWaveAnalysisDetectedPeaks = nLParam;
+                    Int32 numberOfWaveAnalysisDetectedPeaks = nLParam;
                     // This is float division, so zero peaks gives Infinity, or NaN when the
                     // duration is also zero, instead of throwing. For example, a duration of 60000
                     // with 120 peaks gives 500.
-                    float peakDuration = ((float)DJ.GetSoundDuration((short)nWParam) / numberOfCWaveAnalysisDetectedPeaks);
-                    WaveAnalysisStopEvent.nTotalPeaksDetected = numberOfCWaveAnalysisDetectedPeaks;
+                    float peakDuration = ((float)DJ.GetSoundDuration((short)nWParam) / numberOfWaveAnalysisDetectedPeaks);
+                    WaveAnalysisStopEvent.nTotalPeaksDetected = numberOfWaveAnalysisDetectedPeaks;
                     WaveAnalysisStopEvent.fPeakDurationInMs = peakDuration;
 
                     if (WaveAnalysisStop != null)
@@ -458,14 +458,14 @@ namespace AudioSoundRecorder
                     // WaveAnalysisStop and WaveAnalysisDone fire for the same message, in that
                     // order, with the same peak count and duration.
                     WaveAnalysisDoneEventArgs WaveAnalysisDoneEvent = new WaveAnalysisDoneEventArgs();
-                    WaveAnalysisDoneEvent.nTotalPeaksDetected = numberOfCWaveAnalysisDetectedPeaks;
+                    WaveAnalysisDoneEvent.nTotalPeaksDetected = numberOfWaveAnalysisDetectedPeaks;
                     WaveAnalysisDoneEvent.fPeakDurationInMs = peakDuration;
                     // wParam is the player index, used both for the duration above and for the
                     // peak query.
                     short nAnalyzedPlayerIndex = (short)nWParam;
                     // With no peaks the engine is not asked for the maxima, and nMaxPeakLeft and
                     // nMaxPeakRight keep their initial values.
-                    if (numberOfCWaveAnalysisDetectedPeaks != 0)
+                    if (numberOfWaveAnalysisDetectedPeaks != 0)
                         DJ.GetSoundWaveformMaxPeaks(nAnalyzedPlayerIndex, ref WaveAnalysisDoneEvent.nMaxPeakLeft, ref WaveAnalysisDoneEvent.nMaxPeakRight);
 
                     if (WaveAnalysisDone != null)
@@ -895,11 +895,11 @@ namespace AudioSoundRecorder
                     // wParam is the player index and lParam the scroller window handle. The new
                     // position is the player's current position, read at handling time.
                     hWndWaveformScroller = (System.IntPtr)nLParam;
-                    WaveScrollerMabualScrollEventArgs WaveScrollerMabualScrollEvent = new WaveScrollerMabualScrollEventArgs();
-                    WaveScrollerMabualScrollEvent.hWndWaveformScroller = hWndWaveformScroller;
-                    WaveScrollerMabualScrollEvent.nNewPosInMs = DJ.GetCurrentPos(nPlayerIndex);
+                    WaveScrollerMabualScrollEventArgs WaveScrollerManualScrollEvent = new WaveScrollerMabualScrollEventArgs();
+                    WaveScrollerManualScrollEvent.hWndWaveformScroller = hWndWaveformScroller;
+                    WaveScrollerManualScrollEvent.nNewPosInMs = DJ.GetCurrentPos(nPlayerIndex);
                     if (WaveScrollerManualScroll != null)
-                        WaveScrollerManualScroll.Invoke(this, WaveScrollerMabualScrollEvent);
+                        WaveScrollerManualScroll.Invoke(this, WaveScrollerManualScrollEvent);
                     break;
 
                 case DjMessages.UM_WAVEANALYZER_HORZLINE_MOVED:
@@ -993,17 +993,17 @@ namespace AudioSoundRecorder
                 case DjMessages.UM_WAVEANALYZER_GRAPHITEM_DBLCLICK:
                     nPlayerIndex = (short)(nWParam);
                     nMouseActionPosition = nLParam;
-                    MOUSE_ACTION_DESC_3 MouseActionDescriptor4 = new MOUSE_ACTION_DESC_3();
-                    if (DJ.WaveformAnalyzerMouseActionGet3(nPlayerIndex, nMouseActionPosition, MouseActionDescriptor4) != 0)
+                    MOUSE_ACTION_DESC_3 MouseActionDescriptorDblClick = new MOUSE_ACTION_DESC_3();
+                    if (DJ.WaveformAnalyzerMouseActionGet3(nPlayerIndex, nMouseActionPosition, MouseActionDescriptorDblClick) != 0)
                         return;
 
                     WaveAnalyzerGraphItemClickEventArgs WaveAnalyzerGraphItemDblClickEvent = new WaveAnalyzerGraphItemClickEventArgs();
-                    WaveAnalyzerGraphItemDblClickEvent.nButton = (enumMouseButtons)MouseActionDescriptor4.nAction;
-                    WaveAnalyzerGraphItemDblClickEvent.nUniqueID = MouseActionDescriptor4.nUniqueIdGraphItem;
-                    WaveAnalyzerGraphItemDblClickEvent.nFlags = MouseActionDescriptor4.nFlags;
-                    WaveAnalyzerGraphItemDblClickEvent.nUniqueID = MouseActionDescriptor4.nUniqueIdGraphItem;
-                    WaveAnalyzerGraphItemDblClickEvent.xPos = MouseActionDescriptor4.xPos;
-                    WaveAnalyzerGraphItemDblClickEvent.yPos = MouseActionDescriptor4.yPos;
+                    WaveAnalyzerGraphItemDblClickEvent.nButton = (enumMouseButtons)MouseActionDescriptorDblClick.nAction;
+                    WaveAnalyzerGraphItemDblClickEvent.nUniqueID = MouseActionDescriptorDblClick.nUniqueIdGraphItem;
+                    WaveAnalyzerGraphItemDblClickEvent.nFlags = MouseActionDescriptorDblClick.nFlags;
+                    WaveAnalyzerGraphItemDblClickEvent.nUniqueID = MouseActionDescriptorDblClick.nUniqueIdGraphItem;
+                    WaveAnalyzerGraphItemDblClickEvent.xPos = MouseActionDescriptorDblClick.xPos;
+                    WaveAnalyzerGraphItemDblClickEvent.yPos = MouseActionDescriptorDblClick.yPos;
                     nGraphicItemType = 0;
                     DJ.WaveformAnalyzerGraphicItemGetType((short)nWParam, WaveAnalyzerGraphItemDblClickEvent.nUniqueID, ref nGraphicItemType);
                     WaveAnalyzerGraphItemDblClickEvent.nGraphicItemType = (enumGraphicItemType)nGraphicItemType;

@@ -1746,8 +1746,7 @@ namespace AudioSoundRecorder
             dllSettings.nAlignment = (int)settings.nAlignment;
             dllSettings.nResizeWidth = settings.nResizeWidth;
             dllSettings.nResizeHeight = settings.nResizeHeight;
-            // The second semicolon is an empty statement and does nothing.
-            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0); ;
+            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0);
 
 
             m_recorder.m_errorLast = (enumErrorCodes)(m_recorder.DJ.WaveformAnalyzerGraphicItemBuddyPictureSet((short)(m_recorder.m_nRecorderIndex + 1000),
@@ -1775,7 +1774,7 @@ namespace AudioSoundRecorder
             dllSettings.nAlignment = (int)settings.nAlignment;
             dllSettings.nResizeWidth = settings.nResizeWidth;
             dllSettings.nResizeHeight = settings.nResizeHeight;
-            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0); ;
+            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0);
 
 
             // GetBuffer returns the stream's whole internal array, which can be longer than the
@@ -1810,7 +1809,7 @@ namespace AudioSoundRecorder
             dllSettings.nAlignment = (int)settings.nAlignment;
             dllSettings.nResizeWidth = settings.nResizeWidth;
             dllSettings.nResizeHeight = settings.nResizeHeight;
-            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0); ;
+            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0);
 
 
             m_recorder.m_errorLast = (enumErrorCodes)(m_recorder.DJ.WaveformAnalyzerGraphicItemBuddyPictureSetFromHandle((short)(m_recorder.m_nRecorderIndex + 1000),
@@ -1860,7 +1859,7 @@ namespace AudioSoundRecorder
             dllSettings.nAlignment = (int)settings.nAlignment;
             dllSettings.nResizeWidth = settings.nResizeWidth;
             dllSettings.nResizeHeight = settings.nResizeHeight;
-            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0); ;
+            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0);
 
 
             m_recorder.m_errorLast = (enumErrorCodes)(m_recorder.DJ.WaveformAnalyzerGraphicItemBuddyPictureSetParams((short)(m_recorder.m_nRecorderIndex + 1000),
@@ -1895,7 +1894,7 @@ namespace AudioSoundRecorder
             settings.nResizeWidth = dllSettings.nResizeWidth;
             settings.nResizeHeight = dllSettings.nResizeHeight;
             // Only 1 counts as true, matching the setters, which write 1 and 0.
-            settings.bKeepVisible = dllSettings.bKeepVisible == 1 ? true : false; ;
+            settings.bKeepVisible = dllSettings.bKeepVisible == 1 ? true : false;
 
             return m_recorder.m_errorLast;
 
@@ -1919,7 +1918,7 @@ namespace AudioSoundRecorder
             dllSettings.nOutlineWidth = settings.nOutlineWidth;
             dllSettings.nTranspFactor = settings.nTranspFactor;
             dllSettings.nAlignment = (int)settings.nAlignment;
-            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0); ;
+            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0);
 
 
             // The font goes to the engine as LOGFONT fields plus a separate face name, not as a
@@ -2043,7 +2042,7 @@ namespace AudioSoundRecorder
             dllSettings.nOutlineWidth = settings.nOutlineWidth;
             dllSettings.nTranspFactor = settings.nTranspFactor;
             dllSettings.nAlignment = (int)settings.nAlignment;
-            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0); ;
+            dllSettings.bKeepVisible = (short)(settings.bKeepVisible == true ? 1 : 0);
 
 
             // Changes the style only; the text and font set by GraphicItemBuddyTextSet stay.
@@ -2079,7 +2078,7 @@ namespace AudioSoundRecorder
             settings.nOutlineWidth = dllSettings.nOutlineWidth;
             settings.nTranspFactor = dllSettings.nTranspFactor;
             settings.nAlignment = (enumBuddyAlignment)dllSettings.nAlignment;
-            settings.bKeepVisible = dllSettings.bKeepVisible == 1 ? true : false; ;
+            settings.bKeepVisible = dllSettings.bKeepVisible == 1 ? true : false;
 
             return m_recorder.m_errorLast;
 
@@ -2322,7 +2321,7 @@ namespace AudioSoundRecorder
 
             // Only ms.Length bytes of the buffer are meaningful; the length below bounds what the
             // engine reads.
-            byte[] memBuffer = ms.GetBuffer(); ;
+            byte[] memBuffer = ms.GetBuffer();
             int nLenOfSource = ( int )ms.Length;
 
             m_recorder.m_errorLast = (enumErrorCodes)( m_recorder.DJ.WaveformAnalyzerGraphicItemsLoadFromBuffer((short)(m_recorder.m_nRecorderIndex + 1000),
@@ -2976,8 +2975,7 @@ namespace AudioSoundRecorder
         /// <returns>Error code.</returns>
         public enumErrorCodes SnapshotViewDrawToHdc(enumWaveSnapshotViewMode nMode, int hDC, int nPosLeft, int nPosTop, int nWidth, int nHeight, enumWaveformChannels nChannel, bool bShowMaskedGraphicItems, int nStartPos, int nEndPos)
         {
-            // hDC is already an int here. The ternary gives back the same bool it tests.
-            m_recorder.m_errorLast = (enumErrorCodes)( m_recorder.DJ.DrawWaveSnapshotViewOnHDC((short)(m_recorder.m_nRecorderIndex + 1000), (short)nMode, hDC, nPosLeft, nPosTop, nWidth, nHeight, (short)nChannel, bShowMaskedGraphicItems == true ? true : false, nStartPos, nEndPos));
+            m_recorder.m_errorLast = (enumErrorCodes)( m_recorder.DJ.DrawWaveSnapshotViewOnHDC((short)(m_recorder.m_nRecorderIndex + 1000), (short)nMode, hDC, nPosLeft, nPosTop, nWidth, nHeight, (short)nChannel, bShowMaskedGraphicItems, nStartPos, nEndPos));
             return m_recorder.m_errorLast;
         }
 
