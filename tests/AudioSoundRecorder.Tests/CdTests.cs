@@ -1,4 +1,4 @@
-// Tests of the CD drive, ripping, CDDB and cover jobs of AudioSoundRecorder.2.cs, through the control on a form.
+// Tests of the CD drive, ripping, CDDB and cover jobs of AudioSoundRecorder.DevicesAndRecording.cs, through the control on a form.
 using System.Collections.Generic;
 using System.IO;
 using AdjMmsEngWrapper;

@@ -1,4 +1,4 @@
-// Tests of the jobs of AudioSoundRecorder.2.cs: input and output devices, recording starts, modes, the recorded sound and utilities.
+// Tests of the jobs of AudioSoundRecorder.DevicesAndRecording.cs: input and output devices, recording starts, modes, the recorded sound and utilities.
 using System;
 using System.Collections.Generic;
 using System.IO;

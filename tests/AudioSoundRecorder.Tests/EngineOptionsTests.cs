@@ -1,4 +1,4 @@
-// Tests of the jobs of AudioSoundRecorderF4.3.cs that reach the engine's options: CD ripping options and automation, legacy mixer, gain controller, drivers, quality and versions.
+// Tests of the jobs of AudioSoundRecorder.SessionsAndRipping.cs that reach the engine's options: CD ripping options and automation, legacy mixer, gain controller, drivers, quality and versions.
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -7,7 +7,7 @@ using Xunit;
 
 namespace AudioSoundRecorder.Tests
 {
-	public class LastPieceEngineTests
+	public class EngineOptionsTests
 	{
 		const enumErrorCodes OK = enumErrorCodes.ERR_NOERROR;
 		const int BadIndex = djWrapper.ERR_INVALID_INDEX;

@@ -1,4 +1,4 @@
-// Tests of the jobs of AudioSoundRecorder.3.cs: position markers, output, playback options, mixers and CD drive settings.
+// Tests of the jobs of AudioSoundRecorder.MarkersAndOutput.cs: position markers, output, playback options, mixers and CD drive settings.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

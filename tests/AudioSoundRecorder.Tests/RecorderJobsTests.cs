@@ -1,4 +1,4 @@
-// Tests of the jobs of AudioSoundRecorder.4.cs and of the encoding and silence settings, through the control on a form.
+// Tests of the jobs of AudioSoundRecorder.FiltersAndEqualizer.cs and of the encoding and silence settings, through the control on a form.
 using System;
 using System.Collections.Generic;
 using System.IO;

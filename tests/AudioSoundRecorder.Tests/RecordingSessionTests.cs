@@ -1,4 +1,4 @@
-// Tests of the jobs of AudioSoundRecorderF4.3.cs around a recording: resets, WAV chunks, output files, session extras and the upload (its starts are in SourcesTests).
+// Tests of the jobs of AudioSoundRecorder.SessionsAndRipping.cs around a recording: resets, WAV chunks, output files, session extras and the upload (its starts are in SourcesTests).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,7 @@ using Xunit;
 
 namespace AudioSoundRecorder.Tests
 {
-	public class LastPieceSourcesTests
+	public class RecordingSessionTests
 	{
 		const enumErrorCodes OK = enumErrorCodes.ERR_NOERROR;
 		static readonly string Temp = Path.GetTempPath(), Output = Path.Combine(Temp, "session.wav");

@@ -1,4 +1,4 @@
-// Tests of the recording starts of AudioSoundRecorder.3.cs and AudioSoundRecorderF4.3.cs, and of the queue, file tools, formatted time, sound activation, BASS access and callbacks.
+// Tests of the recording starts of AudioSoundRecorder.MarkersAndOutput.cs and AudioSoundRecorder.SessionsAndRipping.cs, and of the queue, file tools, formatted time, sound activation, BASS access and callbacks.
 using System;
 using System.Collections.Generic;
 using System.IO;
